@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public partial class CameraOrbit : MonoBehaviour
+{
+    public float speed = 0.1f;
+
+    private void OnEnable()
+    {
+        transform.position = new Vector3(lookAtPoint.position.x, 2, lookAtPoint.position.y);
+    }
+
+    void Update()
+    {
+        transform.Rotate(Vector3.up, speed);
+    }
+}
