@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class CameraOrbit : MonoBehaviour
 {
     public float speed = 0.1f;
+    public Transform lookAtPoint;
 
     private void OnEnable()
     {

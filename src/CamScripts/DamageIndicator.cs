@@ -5,6 +5,8 @@ public partial class DamageIndicator : MonoBehaviour
 {
     public CharacterStats statsScript; public CanvasGroup blood, vignete;
     public bool active;
+    public GameObject bloodObj;
+    public GameObject vigneteObj;
 
     public void Hurtness()
     {

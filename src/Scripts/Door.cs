@@ -5,6 +5,7 @@ using UnityStandardAssets.Characters.FirstPerson;
 public partial class Door : MonoBehaviour
 {
     public bool closed;
+    public Transform door;
 
     bool open;
     bool close;

@@ -13,6 +13,8 @@ public partial class FloorTorch : MonoBehaviour
     public float burnTime = 600;
     public SaveLoadManager slm;
     public WeatherMaster wm;
+    public GameObject fat;
+    public GameObject fire;
 
     bool doOnce;
 

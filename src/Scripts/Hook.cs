@@ -15,6 +15,20 @@ public partial class Hook : MonoBehaviour
     public Sprite hookThrow;
     public Sprite hookPull;
     public ActiveItem activeSlot;
+    public Animator armsAnim;
+    public Transform armsTrans;
+    public Transform cam;
+    public Transform hand;
+    public Transform handFinder;
+    public Transform hookTarget;
+    public Transform playerTrans;
+    public Vector3 playerPos;
+    public Transform ropePosL;
+    public Transform ropePosR;
+    public Transform ropePosZ;
+    public GameObject fillBar;
+    public GameObject blocker_1;
+    public GameObject blocker_2;
 
     Rigidbody rb;
     float force;

@@ -20,6 +20,14 @@ public partial class Pickable : MonoBehaviour
     public bool onRaft;
     public Quaternion eulerX;
     public FirstPersonController fpsc;
+    public Transform hook;
+    public Transform center;
+    public Transform playerTrans;
+    public Vector3 playerPos;
+    public Vector3 thisPosition;
+    public Vector3 thisRotation;
+    public Vector3 targetPos;
+    public Vector3 movement;
     float xAngle;
     float zAngle;
     float swingTemp;

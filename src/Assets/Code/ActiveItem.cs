@@ -12,6 +12,9 @@ public partial class ActiveItem : MonoBehaviour
     private int lastCond;
     private bool doOnce;
     public GUI_manager guiManager;
+    public Animator anim;
+    public GameObject[] items;
+    public GameObject[] actionButtons;
 
     public void SetActiveSlot(Pickable slot, MyId script)
     {

@@ -18,6 +18,8 @@ public partial class MyId : MonoBehaviour
     public ItemInfo_Manager Item_info_manager;
 
     public Image health;
+    public GameObject my_item;
+    public GameObject my_counter;
     public ActiveItem activeSlot;
     public bool inventory;
 

@@ -9,6 +9,7 @@ public partial class AddTextTest : MonoBehaviour
     Text uiText;
     public bool add = false, sub = false;
     public int cash;
+    public Animator anim;
     int targetCash;
     [HideInInspector]
     public float refvel;

@@ -9,6 +9,8 @@ public partial class BuildTrigger : MonoBehaviour {
 
     public int lastIndex;
     public bool isActive;
+    public GameObject[] phantoms = new GameObject[18];
+    public GameObject[] triggers;
 
     // Use this for initialization
     void Start () {

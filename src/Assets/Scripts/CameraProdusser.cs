@@ -12,6 +12,9 @@ public class CameraProdusser : MonoBehaviour
     {
         public Camera _cam;
         public bool create_structure = false;
+        public Transform _cam_tr;
+        public Transform _h_tr;
+        public Transform _rot_tr;
     }
 
     [System.Serializable]
@@ -64,6 +67,7 @@ public class CameraProdusser : MonoBehaviour
         public string name;
         public bool use_this = false;
         public CamProdPref valuses = new CamProdPref();
+        public Vector3 father_pos;
     }
 
     public MyPrefs _my_prefs;

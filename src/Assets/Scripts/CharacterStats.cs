@@ -13,11 +13,16 @@ public partial class CharacterStats : MonoBehaviour {
     public Image waterBar;
     public Slider expBar;
     public Text lvlText;
+    public GameObject health;
+    public GameObject food;
+    public GameObject water;
+    public GameObject exp;
 
     public bool runInEditMode;
 
     public bool barIsFull;
     public GUI_manager guiManager;
+    public Animator anim;
 
     public static bool playCraft;
 
@@ -29,6 +34,8 @@ public partial class CharacterStats : MonoBehaviour {
     public Image[] craftImages;
     public Toggle[] buildToggles;
     public Image[] buildImages;
+    public GameObject[] craftTexts;
+    public GameObject[] buildTexts;
 
 
 

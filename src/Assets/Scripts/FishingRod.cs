@@ -23,6 +23,21 @@ public partial class FishingRod : MonoBehaviour
     public Crafting craftScript;
     public SaveLoadManager slManager;
     public Button invButton;
+    public Animator anim;
+    public Transform armsBase;
+    public GameObject bttnStart;
+    public GameObject bttnStop;
+    public GameObject bttnFinish;
+    public GameObject crossHair;
+    public GameObject fzGO;
+    public Transform corkTrans;
+    public Transform corkParent;
+    public Transform corkTop;
+    public Transform rodTop;
+    public Vector3 corkPos;
+    public Vector3 corkRot;
+    public Vector3 rodRot;
+    public Vector3 toCork;
     private bool doOnce = false;
     private bool canReset = false;
 

@@ -10,6 +10,11 @@ public partial class FishingZone : MonoBehaviour
     public bool working = false;
     public UnityStandardAssets.Characters.FirstPerson.FirstPersonController fpsc;
     public Color colorBlue;
+    public Transform cam;
+    public Transform cork;
+    public Transform raft;
+    public Vector3 thisPosition;
+    public Vector3 thisTransformPosition;
 
     void OnEnable()
     {

@@ -43,6 +43,7 @@ public class ItemInfo_Manager : MonoBehaviour
 #pragma warning disable 0649
         public int my_id;
 #pragma warning restore 0649
+        public Animator InfoPanel_anim;
     }
 
     [System.Serializable]

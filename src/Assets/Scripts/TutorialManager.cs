@@ -19,6 +19,14 @@ public partial class TutorialManager : MonoBehaviour
 
     public CharacterStats statsScript;
     public Hook hookScript;
+    public Animator questInfoAnim;
+    public Animator[] pageAnims;
+    public GameObject inventoryWindow;
+    public GameObject planButton;
+    public GameObject sharkG;
+    public Transform sharkT;
+    public Transform player;
+    public Transform cam;
 
     public int lang = 1;
 

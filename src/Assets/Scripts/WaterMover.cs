@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class WaterMover : MonoBehaviour
 {
+    public Transform charTrans;
+    public Vector3 prevCharPos;
+    public Vector3 currCharPos;
+
     // Use this for initialization
     void Start()
     {

@@ -35,6 +35,7 @@ public partial class IOGFXPostProcessing : MonoBehaviour {
 	public int currentLookUp;
 
 	public Texture2D vignetteTexture;
+	public GameObject vignetteObject;
 	public Color vignetteColor=new Vector4(0f,0f,0f,1f);
 	public float vignetteUpScale=1f;
 	public float vignetteContraction=1f;

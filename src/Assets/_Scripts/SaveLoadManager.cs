@@ -85,6 +85,23 @@ public partial class SaveLoadManager : MonoBehaviour
 	public List<bool> palmBoxWet;
 	public List<float> palmBoxAnimTime;
 
+	public List<Transform> floorsT;
+	public List<Transform> ceilsT;
+	public List<Transform> stairsT;
+	public List<Transform> wallsT;
+	public List<Transform> doorsT;
+	public List<Transform> windowsT;
+	public List<Transform> columnsT;
+	public List<Transform> spikesT;
+	public List<Transform> floorTorchT;
+	public List<Transform> netT;
+	public List<Transform> palmBoxT;
+	public List<Transform> chestsT;
+	public List<Transform> bedsT;
+	public List<Transform> tablesT;
+	public List<Transform> watermakerT;
+	public List<Transform> furnaceT;
+
 	bool loaded;
 	
 	bool checkSupports;
@@ -100,6 +117,12 @@ public partial class SaveLoadManager : MonoBehaviour
 	public static SaveLoadManager Instance;
 
 	public Toggle slotOne;
+	public GameObject continueBttn;
+	public GameObject newGameWC;
+	public GameObject newGameWOC;
+	public Transform character;
+	public Transform shark;
+	public GameObject[] prefabs;
 	bool isNewGame;
 
 	[FMODUnity.EventRef]

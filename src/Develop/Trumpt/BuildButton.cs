@@ -7,6 +7,8 @@ public partial class BuildButton : MonoBehaviour
     public Text text1;
     public Text text2;
     public CheckFreeSpace buildScript;
+    public GameObject bttnAct;
+    public GameObject bttnDea;
 
     private void OnEnable()
     {

@@ -38,6 +38,7 @@ public partial class CheckFreeSpace : MonoBehaviour
     public bool haveSpace;
 
     public bool bttnAct;
+    public GameObject buttonCantBuild;
     private Toggle tempToggle;
     private bool done;
     private bool gotRes;

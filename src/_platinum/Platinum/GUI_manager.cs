@@ -16,6 +16,20 @@ public partial class GUI_manager : MonoBehaviour
     private bool BlackScreen_IsActive;
     public ToggleGroup Сells_ToggleGroup;
     public ItemInfo_Manager ItemInfo_Panel;
+    public Animator mainMenu;
+    public Animator settingPanel;
+    public Animator newGameAcceptPanel;
+    public Animator deadScreen;
+    public Animator GameplayMainFrame;
+    public Animator BotFastInventoryPanel;
+    public Animator InventoryPanel;
+    public Animator CraftingPanel;
+    public Animator BuildPanel;
+    public Animator chest_inventory;
+    public Animator BlackScreen;
+    public GameObject FastInventoryPanel_ingame;
+    public GameObject FastInventoryPanel_in_inventory;
+    public GameObject FastInventoryPanel_in_chest;
     private bool mainMenu_IsActive;
     private bool settingPanel_IsActive;
     private bool newGameAcceptPanel_IsActive;
@@ -124,6 +138,10 @@ public partial class GUI_manager : MonoBehaviour
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("CloseView");
+    }
+
+    void Update1()
+    {
     }
 
     void Update()

@@ -9,6 +9,8 @@ public partial class AnimatorScript : MonoBehaviour {
     public Cork corkScript;
     public UnityStandardAssets.Characters.FirstPerson.FirstPersonController fpc;
     public bool canTake;
+    public Animator anim;
+    public GameObject blocker;
 
     public void EnableItem() => activeSlot.EnableItem();
     

@@ -6,6 +6,8 @@ public partial class CraftButton : MonoBehaviour
     public Text text1;
     public Text text2;
     public Crafting craftScript;
+    public GameObject bttnAct;
+    public GameObject bttnDea;
 
     void OnEnable()
     {

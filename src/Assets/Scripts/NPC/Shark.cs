@@ -26,6 +26,14 @@ public partial class Shark : MonoBehaviour
     public FirstPersonController fpc;
     public CharacterStats statsScript;
     public SaveLoadManager slManager;
+    public Animator animator;
+    public Transform attackPoint;
+    public Transform raft;
+    public Vector3 newPos;
+    public GameObject menu;
+    public GameObject prevNet;
+    public GameObject spikesColl;
+    public static GameObject sharkIndi;
     public bool raftAttack;
     public bool hit;
 
@@ -99,7 +107,7 @@ public partial class Shark : MonoBehaviour
         if (!fpc.onRaft)
             FMODUnity.RuntimeManager.PlayOneShot(FMODEvent_ouch, this.transform.position);
     }
-    public static void StopMusic() => FMODEventInstance_approach.stop(FMOD.Studio.STOP_MODE.ALLOW_FADEOUT);
+    public static void StopMusic() => FMODEventInstance_approach.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 
 
     void Update()

@@ -105,6 +105,12 @@ public partial class IOTouchPad : MonoBehaviour, IPointerDownHandler, IPointerUp
 
 	}
 
+	void ClampValue(ref Vector2 value)
+	{
+		value.x = Mathf.Clamp(value.x, 0f, 1f);
+		value.y = Mathf.Clamp(value.y, 0f, 1f);
+	}
+
 	public void OnBeginDrag(PointerEventData eventData)
 	{
 		isDragged = true;

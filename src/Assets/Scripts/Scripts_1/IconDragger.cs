@@ -9,6 +9,11 @@ public partial class IconDragger : MonoBehaviour, IBeginDragHandler, IDragHandle
 
 	public SaveLoadManager slManager;
 	public ChestCells chestManager;
+	public GameObject iconDragger;
+	public GameObject sourceSlot;
+	public GameObject targetSlot;
+	public GameObject currentHover;
+	public Vector3 mousePos;
 
 	private bool gotStuff = false;
 

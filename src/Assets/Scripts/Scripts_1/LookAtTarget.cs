@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class LookAtTarget : MonoBehaviour {
 
+	public Transform target;
+
 	// Use this for initialization
 	void Start () {
 	}

@@ -11,6 +11,10 @@ public partial class WallTorchController : MonoBehaviour {
 	public float timerR;
 	public float timerL;
 	public Material fired;
+	public GameObject torchLeft;
+	public GameObject torchRight;
+	public GameObject fireLeft;
+	public GameObject fireRight;
 	private bool doOnceR = false;
 	private bool doOnceL = false;
 

@@ -20,6 +20,9 @@ public partial class PalmBox : MonoBehaviour
 	public Material dirtDry;
 	public Material dirtWet;
 	public WeatherMaster wm;
+	public GameObject dirt;
+	public GameObject palm;
+	public Animator palmAnim;
 
 	/// <summary>
 	/// get components, or turn fully completed palm box in creative mode

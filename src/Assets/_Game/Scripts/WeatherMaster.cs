@@ -25,6 +25,7 @@ public partial class WeatherMaster : MonoBehaviour {
 	public static float WaveHeightMultiplyer;
 	public static float ioTime;
 	public Light sun;
+	public Transform sunTransform;
 	private float currentCloudinessTime;
 	private float nextCloudinessTime;
 	private float currentCloudiness;
@@ -36,6 +37,10 @@ public partial class WeatherMaster : MonoBehaviour {
 	public bool rainy;
 	public int rainStart;
 	public int rainEnd;
+	public GameObject rainChar_1;
+	public GameObject rainPause;
+	public GameObject splashChar;
+	public GameObject splashPause;
 	public SaveLoadManager slManager;
 	public static bool pause;
 	public bool isPause;

@@ -7,6 +7,11 @@ public partial class FishCatchZone : MonoBehaviour
     public SpriteRenderer sr;
     public Color colorBlue;
     public ActiveItem activeSlot;
+    public GameObject bttnFinish;
+    public Transform corkPos;
+    public Vector3 startSize;
+    public Vector3 endSize;
+    public Vector3 currSize;
     private bool damage = false;
 
     public FishCatchZone()

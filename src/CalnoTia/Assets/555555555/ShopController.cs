@@ -10,6 +10,8 @@ public partial class ShopController : MonoBehaviour
 {
     public Text[] moneyCounters;
     public PROJECT.Scripts.Interactions PlayerInventory;
+    public Animator shopAnimator;
+    public Animator popupCreativeMode;
 
     public int moneyPerVideo = 25;
     public static ShopController Instance;

@@ -12,6 +12,8 @@ public partial class Coconut : MonoBehaviour
 
     public WeatherMaster wm;
     public PalmBox pb;
+    public GameObject coconut;
+    public Transform parent;
 
     public bool grow;
 

@@ -42,6 +42,31 @@ namespace PROJECT.Scripts
         WaveObjectMover wave;
         public SaveLoadManager slManager;
         public CharacterStats statsScript;
+        public Animator arms;
+        public Animator eyes;
+        public Transform hook;
+        public Transform objectHit;
+        public Transform attackTarget;
+        public GameObject lastPick;
+        public GameObject blocker;
+        public GameObject torchTut;
+        public GameObject buttonInteract;
+        public GameObject buttonChop;
+        public GameObject buttonEat;
+        public GameObject buttonSit;
+        public GameObject buttonSitCancel;
+        public GameObject buttonSleep;
+        public GameObject buttonCanBuild;
+        public GameObject buttonCantBuild;
+        public GameObject buttonBuildCancel;
+        public GameObject rotButtons;
+        public GameObject[] buildAbles;
+        public GameObject[] buildControllers;
+        public Vector3 buildTriggerPrevRot;
+        public Vector3 camPos;
+        public Vector3 camRot;
+        public Vector3 bedCamPos;
+        public Vector3 bedCamRot;
 
         bool chop = false;
         public static bool isSleeping = false;
@@ -1526,7 +1551,7 @@ namespace PROJECT.Scripts
                     int i = 0;
 
                     if (CrossPlatformInputManager.GetButtonUp("Take"))
-                        pick = true;
+                        this.pick = true;
 
                     if (!activeSlot.actionButtons[0].activeSelf)
                         activeSlot.actionButtons[0].SetActive(true);

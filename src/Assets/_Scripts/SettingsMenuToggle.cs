@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SettingsMenuToggle : MonoBehaviour
+{
+    public Toggle toggle;
+
+    public void SetToggleValue(bool value)
+    {
+        toggle.isOn = value;
+    }
+}

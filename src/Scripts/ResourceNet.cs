@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ResourceNet : MonoBehaviour
+{
+    public bool gotProp;
+    public Pickable propScript;
+}
