@@ -1,6 +1,121 @@
+// The host program: plays the part of the Unity player on the engine stand-in. It builds the scene, runs the
+// frame loop, feeds the player's input from an input script, and prints a summary of the game's state.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
+
 public static class Program
 {
-    public static void Main(string[] args)
+    public const float Step = 1 / 30f;
+
+    public static int Main(string[] args)
     {
+        string script = Path.Combine(AppContext.BaseDirectory, "newgame.txt");
+        string data = Path.Combine(Directory.GetCurrentDirectory(), "data");
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data") data = args[++i];
+            else script = args[i];
+        }
+        var host = new Host(data);
+        host.Start(0);
+        foreach (string line in File.ReadAllLines(script))
+        {
+            if (Engine.quitRequested) break;
+            host.Run(line);
+        }
+        host.Quit();
+        Console.WriteLine(host.Summary());
+        return 0;
+    }
+}
+
+public class Host
+{
+    public Scene scene;
+
+    public Host(string dataFolder)
+    {
+        Directory.CreateDirectory(dataFolder);
+        Application.dataPath = Application.persistentDataPath = dataFolder;
+        UnityEngine.Random.InitState(1);
+        Screen.SetResolution(1280, 720, true);
+        Engine.quitRequested = false;
+        Engine.sceneLoader = Start;
+    }
+
+    // Loads scene i (0 survival, 1 creative) as Unity would at start or on SceneManager.LoadScene.
+    public void Start(int i) => scene = SceneBuilder.Build(i);
+
+    public void Frames(float seconds)
+    {
+        for (float t = 0; t < seconds - 1e-4f && !Engine.quitRequested; t += Program.Step) Engine.Frame(Program.Step);
+    }
+
+    // One command of an input script (see the README).
+    public void Run(string line)
+    {
+        string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || w[0].StartsWith("#")) return;
+        switch (w[0])
+        {
+            case "wait": Frames(Number(w[1])); break;
+            case "press": CrossPlatformInputManager.SetButtonDown(w[1]); Frames(Program.Step); CrossPlatformInputManager.SetButtonUp(w[1]); Frames(Program.Step); break;
+            case "hold": CrossPlatformInputManager.SetButtonDown(w[1]); Frames(Number(w[2])); CrossPlatformInputManager.SetButtonUp(w[1]); Frames(Program.Step); break;
+            case "down": CrossPlatformInputManager.SetButtonDown(w[1]); Frames(Program.Step); break;
+            case "release": CrossPlatformInputManager.SetButtonUp(w[1]); Frames(Program.Step); break;
+            case "axis": CrossPlatformInputManager.SetAxis(w[1], Number(w[2])); break;
+            case "key":
+                var k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+                Input.SetKey(k, true); Frames(Program.Step); Input.SetKey(k, false); Frames(Program.Step);
+                break;
+            case "look":
+                var target = GameObject.Find(w[1]);
+                Camera.main.transform.LookAt(target.transform);
+                break;
+            case "send":
+                var go = GameObject.Find(w[1]);
+                if (go == null) { Debug.Log("No object " + w[1]); break; }
+                if (w.Length > 3) go.SendMessage(w[2], Argument(w[3]));
+                else go.SendMessage(w[2]);
+                Frames(Program.Step);
+                break;
+            default: Debug.Log("Unknown command: " + line); break;
+        }
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static object Argument(string s)
+    {
+        if (s == "true" || s == "false") return s == "true";
+        if (int.TryParse(s, out int i)) return i;
+        if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
+        return s;
+    }
+
+    // As Android does when the player leaves the game: the application is paused, then it quits.
+    public void Quit()
+    {
+        Engine.SendToAll("OnApplicationPause", true);
+        Engine.SendToAll("OnApplicationQuit");
+    }
+
+    public string Summary()
+    {
+        var s = scene;
+        var w = s.weather;
+        var slots = string.Join(" ", s.saveManager.playerSlots.Select(p => p.propID[0] + "x" + p.quantity[0]));
+        return "Day " + w.days + ", hour " + ((int)w.cycle).ToString() +
+            "\nHealth " + s.stats.currentHealth.ToString("0.00", CultureInfo.InvariantCulture) +
+            ", food " + s.stats.currentFood.ToString("0.00", CultureInfo.InvariantCulture) +
+            ", water " + s.stats.currentWater.ToString("0.00", CultureInfo.InvariantCulture) +
+            ", level " + s.stats.lvl +
+            "\nSlots " + slots +
+            "\nMoney " + s.shop.money +
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t);
     }
 }

@@ -83,10 +83,25 @@ namespace UnityEngine
             components.Add(c);
             if (c is MonoBehaviour mb)
             {
+                Serialized(mb);
                 Engine.behaviours.Add(mb);
                 if (activeInHierarchy) mb.WakeUp();
             }
             return c;
+        }
+
+        // As a scene's deserialised script: serialised strings, lists, arrays and [Serializable] classes are never null.
+        static void Serialized(object o)
+        {
+            foreach (var f in o.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (f.GetValue(o) != null || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(o, Activator.CreateInstance(t));
+            }
         }
 
         public T GetComponent<T>()

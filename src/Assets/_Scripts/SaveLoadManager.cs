@@ -862,7 +862,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (floorsT.Count > 0 && loaded)
 		{
 			int i = 0;
-			foreach (Transform floor in floorsT)
+			foreach (Transform floor in floorsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[0]);
 				go.transform.position = new Vector3(floorsT[i].position.x, 1, floorsT[i].position.z);
@@ -879,7 +879,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (wallsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform wall in wallsT)
+			foreach (Transform wall in wallsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[1]);
 				int i2 = 0;
@@ -949,7 +949,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (columnsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform column in columnsT)
+			foreach (Transform column in columnsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[9]);
 				int i2 = 0;
@@ -986,7 +986,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (spikesT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform spike in spikesT)
+			foreach (Transform spike in spikesT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[12]);
 				int i2 = 0;
@@ -1008,7 +1008,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (netT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform net in netT)
+			foreach (Transform net in netT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[15]);
 				int i2 = 0;
@@ -1030,7 +1030,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (bedsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform bed in bedsT)
+			foreach (Transform bed in bedsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[16]);
 				int i2 = 0;
@@ -1067,7 +1067,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (tablesT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform table in tablesT)
+			foreach (Transform table in tablesT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[17]);
 				int i2 = 0;
@@ -1104,7 +1104,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (doorsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform door in doorsT)
+			foreach (Transform door in doorsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[2]);
 				int i2 = 0;
@@ -1154,7 +1154,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (windowsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform window in windowsT)
+			foreach (Transform window in windowsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[8]);
 				int i2 = 0;
@@ -1204,7 +1204,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (watermakerT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform watMak in watermakerT)
+			foreach (Transform watMak in watermakerT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[5]);
 				int i2 = 0;
@@ -1265,7 +1265,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (furnaceT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform furnace in furnaceT)
+			foreach (Transform furnace in furnaceT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[6]);
 				int i2 = 0;
@@ -1325,7 +1325,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (palmBoxT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform palmBox in palmBoxT)
+			foreach (Transform palmBox in palmBoxT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[11]);
 				int i2 = 0;
@@ -1383,7 +1383,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (floorTorchT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform trans in floorTorchT)
+			foreach (Transform trans in floorTorchT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[14]);
 				int i2 = 0;
@@ -1442,7 +1442,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (chestsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform chest in chestsT)
+			foreach (Transform chest in chestsT.ToArray())
 			{
 				GameObject go = Instantiate(prefabs[7]);
 				int i2 = 0;
@@ -1499,7 +1499,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (stairsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform stairs in stairsT)
+			foreach (Transform stairs in stairsT.ToArray())
 				if (stairs.gameObject.name == "Easy Save 2 Loaded Component")
 				{
 					GameObject go = Instantiate(prefabs[3]);
@@ -1555,7 +1555,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		if (ceilsT.Count > 0)
 		{
 			int i = 0;
-			foreach (Transform ceil in ceilsT)
+			foreach (Transform ceil in ceilsT.ToArray())
 				if (ceil.gameObject.name == "Easy Save 2 Loaded Component")
 				{
 					GameObject go = Instantiate(prefabs[4]);

@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+public class NewGameTests
+{
+    [Fact]
+    public void NewGameResetsTheWorldToTheSurvivalKit()
+    {
+        var game = Play.Start();
+        var s = game.scene;
+        var m = s.saveManager;
+        Play.Set(m.playerSlots[0], 1, 7);
+        Play.Set(m.playerSlots[12], 0, 0);
+        s.weather.days = 9;
+        s.stats.currentHealth = 0.3f;
+        s.stats.lvl = 5;
+
+        s.tutorial.TutorSkip();
+        m.NewGame(0);
+        game.Frames(0.1f);
+
+        Assert.Equal(0, m.playerSlots[0].propID[0]);
+        Assert.Equal((11, 1), (m.playerSlots[12].propID[0], m.playerSlots[12].quantity[0]));
+        Assert.Equal((16, 5), (m.playerSlots[15].propID[0], m.playerSlots[15].quantity[0]));
+        Assert.Equal((35, 5), (m.playerSlots[16].propID[0], m.playerSlots[16].quantity[0]));
+        Assert.Equal(0, s.weather.days);
+        Assert.Equal(1, s.stats.lvl);
+        Assert.True(s.stats.currentHealth > 0.99f);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Raft"));
+        Assert.False(TutorialManager.isTutor);
+        Assert.True(m.shark.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void CreativeNewGameGivesHammerAndAxe()
+    {
+        var game = Play.Start(1);
+        var m = game.scene.saveManager;
+
+        m.NewGame(0);
+
+        Assert.Equal(12, m.playerSlots[12].propID[0]);
+        Assert.Equal(13, m.playerSlots[13].propID[0]);
+        Assert.Equal(0, m.playerSlots[15].propID[0]);
+    }
+
+    [Fact]
+    public void TutorialStartsLockedAndAdvancesWhenItsStageHolds()
+    {
+        var game = Play.Start();
+        var t = game.scene.tutorial;
+
+        t.TutorStart();
+        Assert.Equal(1, ES2.Load<int>("TutorStage"));
+        Assert.All(t.craftToggles, toggle => Assert.False(toggle.interactable));
+
+        ES2.Save(2, "TutorStage");
+        t.Check();
+        game.Frames(1);
+        Assert.Equal(2, TutorialManager.step);
+
+        var slots = game.scene.saveManager.playerSlots;
+        Play.Set(slots[0], 1, 2);
+        Play.Set(slots[1], 4, 4);
+        game.Frames(1);
+
+        Assert.Equal(3, TutorialManager.step);
+        Assert.Equal(3, ES2.Load<int>("TutorStage"));
+        Assert.Contains("Show", t.pageAnims[3].triggers);
+    }
+}
