@@ -22,7 +22,7 @@ public class Scene
     public ShopController shop;
     public ActiveItem activeItem;
     public Hook hook;
-    public MyId[] hotbar;
+    public MyId[] cells;
     public GameObject floorPrefab;
 }
 
@@ -174,9 +174,9 @@ public static class SceneBuilder
         for (int i = 0; i < s.activeItem.actionButtons.Length; i++) s.activeItem.actionButtons[i] = Child(canvas, "actionButton" + i);
         Wire(s.activeItem);
 
-        // The hotbar: the first 10 slots as toggles in one group
-        s.hotbar = new MyId[10];
-        for (int i = 0; i < s.hotbar.Length; i++)
+        // A cell for each slot, toggles in one group: the inventory (slots 0-11) and the hotbar (12-19)
+        s.cells = new MyId[20];
+        for (int i = 0; i < s.cells.Length; i++)
         {
             var cell = Child(cells, "Cell" + i);
             var toggle = Add<Toggle>(cell);
@@ -192,7 +192,7 @@ public static class SceneBuilder
             id.my_counter = Child(cell, "Counter");
             Add<Text>(id.my_counter);
             Wire(id);
-            s.hotbar[i] = id;
+            s.cells[i] = id;
         }
 
         // Tutorial
@@ -204,7 +204,7 @@ public static class SceneBuilder
         s.tutorial.buildToggles = Toggles(canvas, "Build", 18);
         s.tutorial.craftImages = Images(s.tutorial.craftToggles);
         s.tutorial.buildImages = Images(s.tutorial.buildToggles);
-        s.tutorial.hotbar = s.saveManager.playerSlots.GetRange(0, 10).ToArray();
+        s.tutorial.hotbar = s.saveManager.playerSlots.GetRange(12, 8).ToArray();
         s.tutorial.player = player.transform;
         s.tutorial.cam = camGo.transform;
 
@@ -263,7 +263,7 @@ public static class SceneBuilder
         m.tutorManager = s.tutorial;
         m.weatherMaster = s.weather;
         m.langToggle = langToggle;
-        m.slotOne = s.hotbar[0].my_toggle;
+        m.slotOne = s.cells[12].my_toggle;
         m.character = player.transform;
         m.shark = shark.transform;
         m.daysText = s.weather.daystext;

@@ -39,7 +39,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
     public enum SystemLanguage { English, Russian, Ukrainian, Belarusian, German, French, Spanish, Chinese, Unknown }
@@ -60,15 +59,11 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, lines);
         }
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); Save(); }
-        public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public static class Screen
@@ -104,7 +99,6 @@ namespace UnityEngine
 
         internal static void EndFrame() { down.Clear(); up.Clear(); }
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetKeyDown(string name) => GetKeyDown(ToKeyCode(name));

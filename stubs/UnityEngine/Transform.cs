@@ -73,8 +73,6 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
 
         public Transform root => parentField is null ? this : parentField.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public int GetSiblingIndex()
@@ -103,12 +101,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t is not null; t = t.parentField) if (t == p) return true;
-            return false;
-        }
-
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(float x, float y, float z) => lr = lr * Quaternion.Euler(x, y, z);
         public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
@@ -120,9 +112,7 @@ namespace UnityEngine
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-        public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
     }
 }
