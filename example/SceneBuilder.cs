@@ -14,23 +14,17 @@ public class Scene
 {
     public SaveLoadManager saveManager;
     public WeatherMaster weather;
-    public GameObject player;
     public CharacterStats stats;
-    public Interactions interactions;
     public GUI_manager gui;
     public TutorialManager tutorial;
     public ShopController shop;
-    public ActiveItem activeItem;
-    public Hook hook;
-    public MyId[] cells;
-    public GameObject floorPrefab;
 }
 
 public static class SceneBuilder
 {
     // Every inspector field of a stand-in engine type that the scene left empty gets a blank object of its own,
     // named after the field, under the script's object (arrays are sized where they are built).
-    public static void Wire(Component script)
+    static void Wire(Component script)
     {
         foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
@@ -41,7 +35,7 @@ public static class SceneBuilder
         }
     }
 
-    public static UnityEngine.Object Blank(Type t, string name, Transform parent)
+    static UnityEngine.Object Blank(Type t, string name, Transform parent)
     {
         if (t == typeof(Sprite)) return new Sprite { name = name };
         if (t == typeof(Material)) return new Material((Shader)null) { name = name };
@@ -51,12 +45,6 @@ public static class SceneBuilder
         if (t == typeof(GameObject)) return go;
         if (t == typeof(Transform)) return go.transform;
         return go.AddComponent(t);
-    }
-
-    static T Add<T>(GameObject go) where T : Component
-    {
-        T c = go.AddComponent<T>();
-        return c;
     }
 
     static GameObject Root(string name, string tag = "Untagged")
@@ -76,7 +64,7 @@ public static class SceneBuilder
 
     static Pickable Slot(GameObject parent, int i)
     {
-        var p = Add<Pickable>(Child(parent, "Slot" + i));
+        var p = Child(parent, "Slot" + i).AddComponent<Pickable>();
         p.isSlot = true;
         p.propID = new int[1];
         p.propCond = new int[1];
@@ -97,15 +85,14 @@ public static class SceneBuilder
         var floor = Child(prefabs, "Floor");
         floor.tag = "Raft";
         floor.layer = LayerMask.NameToLayer("Raft");
-        Add<BoxCollider>(floor).size = new Vector3(2, 0.2f, 2);
-        Add<Floor>(floor);
-        Add<WaveObjectMover>(floor);
-        s.floorPrefab = floor;
+        floor.AddComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
+        floor.AddComponent<Floor>();
+        floor.AddComponent<WaveObjectMover>();
 
         // SAVE_MANAGER with the player's 20 inventory slots
         var sm = Root("SAVE_MANAGER");
         roots.Add(sm);
-        s.saveManager = Add<SaveLoadManager>(sm);
+        s.saveManager = sm.AddComponent<SaveLoadManager>();
         s.saveManager.creativeToggle = sceneIndex == 1;
         var slots = Child(sm, "Slots");
         for (int i = 0; i < 20; i++) s.saveManager.playerSlots.Add(Slot(slots, i));
@@ -116,11 +103,11 @@ public static class SceneBuilder
         // Weather
         var wmGo = Root("WeatherMaster");
         roots.Add(wmGo);
-        s.weather = Add<WeatherMaster>(wmGo);
+        s.weather = wmGo.AddComponent<WeatherMaster>();
         for (int i = 0; i < s.weather.colors.Length; i++)
             s.weather.colors[i] = new WeatherMaster.ColorsPack { highGradientColor = Color.white, lowGradientColor = Color.white, sunHaloColor = Color.white, sunColor = Color.white };
         foreach (var n in new[] { "rainChar_1", "rainPause", "splashChar", "splashPause" })
-            typeof(WeatherMaster).GetField(n).SetValue(s.weather, Add<MeshRenderer>(Child(wmGo, n)).gameObject);
+            typeof(WeatherMaster).GetField(n).SetValue(s.weather, Child(wmGo, n).AddComponent<MeshRenderer>().gameObject);
         s.weather.slManager = s.saveManager;
         Wire(s.weather);
 
@@ -129,77 +116,76 @@ public static class SceneBuilder
         roots.Add(player);
         player.layer = LayerMask.NameToLayer("Player");
         player.transform.position = new Vector3(0, 2, 0);
-        s.player = player;
         var camGo = Child(player, "FirstPersonCharacter");
         camGo.tag = "MainCamera";
-        var cam = Add<Camera>(camGo);
-        var fpc = Add<FirstPersonController>(player);
-        s.stats = Add<CharacterStats>(player);
-        s.interactions = Add<Interactions>(player);
-        Add<CheckSupports>(player);
-        Add<CharacterController>(player);
+        var cam = camGo.AddComponent<Camera>();
+        var fpc = player.AddComponent<FirstPersonController>();
+        s.stats = player.AddComponent<CharacterStats>();
+        var interactions = player.AddComponent<Interactions>();
+        player.AddComponent<CheckSupports>();
+        player.AddComponent<CharacterController>();
 
         // Arms
         var arms = Root("arms");
         roots.Add(arms);
-        var armsAnim = Add<Animator>(arms);
-        var animScript = Add<AnimatorScript>(arms);
+        var armsAnim = arms.AddComponent<Animator>();
+        var animScript = arms.AddComponent<AnimatorScript>();
 
         // The user interface
         var canvas = Root("Canvas");
         roots.Add(canvas);
-        Add<GraphicRaycaster>(canvas);
-        s.gui = Add<GUI_manager>(canvas);
+        canvas.AddComponent<GraphicRaycaster>();
+        s.gui = canvas.AddComponent<GUI_manager>();
         var es = Child(canvas, "EventSystem");
-        Add<EventSystem>(es);
-        var cells = Child(canvas, "Cells");
-        var group = Add<ToggleGroup>(cells);
+        es.AddComponent<EventSystem>();
+        var cellsGo = Child(canvas, "Cells");
+        var group = cellsGo.AddComponent<ToggleGroup>();
         s.gui.Сells_ToggleGroup = group;
-        var info = Add<ItemInfo_Manager>(Child(canvas, "ItemInfo_Manager"));
+        var info = Child(canvas, "ItemInfo_Manager").AddComponent<ItemInfo_Manager>();
         info.Sprites_by_id = new Sprite[64];
         for (int i = 0; i < info.Sprites_by_id.Length; i++) info.Sprites_by_id[i] = new Sprite { name = "item" + i };
         s.gui.ItemInfo_Panel = info;
-        s.activeItem = Add<ActiveItem>(Child(canvas, "ActiveItem"));
-        s.activeItem.anim = armsAnim;
-        s.activeItem.interactions = s.interactions;
-        s.activeItem.guiManager = s.gui;
-        s.activeItem.theirSlot = s.saveManager.playerSlots[0];
-        s.activeItem.items = new GameObject[8];
-        for (int i = 0; i < s.activeItem.items.Length; i++)
+        var activeItem = Child(canvas, "ActiveItem").AddComponent<ActiveItem>();
+        activeItem.anim = armsAnim;
+        activeItem.interactions = interactions;
+        activeItem.guiManager = s.gui;
+        activeItem.theirSlot = s.saveManager.playerSlots[0];
+        activeItem.items = new GameObject[8];
+        for (int i = 0; i < activeItem.items.Length; i++)
         {
-            s.activeItem.items[i] = Child(arms, "item" + i);
-            s.activeItem.items[i].SetActive(false);
+            activeItem.items[i] = Child(arms, "item" + i);
+            activeItem.items[i].SetActive(false);
         }
-        s.activeItem.actionButtons = new GameObject[8];
-        for (int i = 0; i < s.activeItem.actionButtons.Length; i++) s.activeItem.actionButtons[i] = Child(canvas, "actionButton" + i);
-        Wire(s.activeItem);
+        activeItem.actionButtons = new GameObject[8];
+        for (int i = 0; i < activeItem.actionButtons.Length; i++) activeItem.actionButtons[i] = Child(canvas, "actionButton" + i);
+        Wire(activeItem);
 
         // A cell for each slot, toggles in one group: the inventory (slots 0-11) and the hotbar (12-19)
-        s.cells = new MyId[20];
-        for (int i = 0; i < s.cells.Length; i++)
+        var cells = new MyId[20];
+        for (int i = 0; i < cells.Length; i++)
         {
-            var cell = Child(cells, "Cell" + i);
-            var toggle = Add<Toggle>(cell);
+            var cell = Child(cellsGo, "Cell" + i);
+            var toggle = cell.AddComponent<Toggle>();
             toggle.group = group;
-            var id = Add<MyId>(cell);
+            var id = cell.AddComponent<MyId>();
             id.isSlot = true;
             id.slot = s.saveManager.playerSlots[i];
             id.my_toggle = toggle;
             id.Item_info_manager = info;
-            id.activeSlot = s.activeItem;
+            id.activeSlot = activeItem;
             id.my_item = Child(cell, "Item");
-            Add<Image>(id.my_item);
+            id.my_item.AddComponent<Image>();
             id.my_counter = Child(cell, "Counter");
-            Add<Text>(id.my_counter);
+            id.my_counter.AddComponent<Text>();
             Wire(id);
-            s.cells[i] = id;
+            cells[i] = id;
         }
 
         // Tutorial
-        s.tutorial = Add<TutorialManager>(Child(canvas, "TutorialManager"));
+        s.tutorial = Child(canvas, "TutorialManager").AddComponent<TutorialManager>();
         s.tutorial.statsScript = s.stats;
         s.tutorial.pageAnims = new Animator[26];
-        for (int i = 0; i < s.tutorial.pageAnims.Length; i++) s.tutorial.pageAnims[i] = Add<Animator>(Child(s.tutorial.gameObject, "Page" + i));
+        for (int i = 0; i < s.tutorial.pageAnims.Length; i++) s.tutorial.pageAnims[i] = Child(s.tutorial.gameObject, "Page" + i).AddComponent<Animator>();
         s.tutorial.craftToggles = Toggles(canvas, "Craft", 12);
         s.tutorial.buildToggles = Toggles(canvas, "Build", 18);
         s.tutorial.craftImages = Images(s.tutorial.craftToggles);
@@ -209,21 +195,21 @@ public static class SceneBuilder
         s.tutorial.cam = camGo.transform;
 
         // The hook item in hand (items[0])
-        s.hook = Add<Hook>(s.activeItem.items[0]);
-        s.tutorial.hookScript = s.hook;
+        var hook = activeItem.items[0].AddComponent<Hook>();
+        s.tutorial.hookScript = hook;
         Wire(s.tutorial);
 
         // Shop, shark indicator, ES2 types
-        s.shop = Add<ShopController>(Child(canvas, "Shop"));
-        s.shop.PlayerInventory = s.interactions;
-        s.shop.moneyCounters = new[] { Add<Text>(Child(canvas, "Money")) };
+        s.shop = Child(canvas, "Shop").AddComponent<ShopController>();
+        s.shop.PlayerInventory = interactions;
+        s.shop.moneyCounters = new[] { Child(canvas, "Money").AddComponent<Text>() };
         Wire(s.shop);
         Child(canvas, "SharkAttack");
-        var langToggle = Add<SettingsMenuToggle>(Child(canvas, "LangToggle"));
-        langToggle.toggle = Add<Toggle>(langToggle.gameObject);
+        var langToggle = Child(canvas, "LangToggle").AddComponent<SettingsMenuToggle>();
+        langToggle.toggle = langToggle.gameObject.AddComponent<Toggle>();
         Wire(s.gui);
         var es2 = Root("ES2Init");
-        Add<ES2Init>(es2);
+        es2.AddComponent<ES2Init>();
 
         // The player's scripts
         s.stats.guiManager = s.gui;
@@ -235,21 +221,21 @@ public static class SceneBuilder
         s.stats.buildTexts = Blanks(canvas, "buildText", 18);
         s.stats.anim = armsAnim;
         Wire(s.stats);
-        s.interactions.cam = cam;
-        s.interactions.guiManager = s.gui;
-        s.interactions.wmMaster = s.weather;
-        s.interactions.activeSlot = s.activeItem;
-        s.interactions.fpsc = fpc;
-        s.interactions.slManager = s.saveManager;
-        s.interactions.statsScript = s.stats;
-        s.interactions.arms = armsAnim;
-        s.interactions.hook = s.activeItem.items[0].transform;
-        Wire(s.interactions);
-        s.interactions.objectHit = null;
-        s.interactions.attackTarget = null;
-        s.interactions.lastPick = null;
-        animScript.activeSlot = s.activeItem;
-        animScript.interaction = s.interactions;
+        interactions.cam = cam;
+        interactions.guiManager = s.gui;
+        interactions.wmMaster = s.weather;
+        interactions.activeSlot = activeItem;
+        interactions.fpsc = fpc;
+        interactions.slManager = s.saveManager;
+        interactions.statsScript = s.stats;
+        interactions.arms = armsAnim;
+        interactions.hook = activeItem.items[0].transform;
+        Wire(interactions);
+        interactions.objectHit = null;
+        interactions.attackTarget = null;
+        interactions.lastPick = null;
+        animScript.activeSlot = activeItem;
+        animScript.interaction = interactions;
         animScript.fpc = fpc;
         animScript.anim = armsAnim;
         Wire(animScript);
@@ -263,7 +249,7 @@ public static class SceneBuilder
         m.tutorManager = s.tutorial;
         m.weatherMaster = s.weather;
         m.langToggle = langToggle;
-        m.slotOne = s.cells[12].my_toggle;
+        m.slotOne = cells[12].my_toggle;
         m.character = player.transform;
         m.shark = shark.transform;
         m.daysText = s.weather.daystext;
@@ -280,14 +266,14 @@ public static class SceneBuilder
     static Toggle[] Toggles(GameObject parent, string name, int n)
     {
         var t = new Toggle[n];
-        for (int i = 0; i < n; i++) t[i] = Add<Toggle>(Child(parent, name + i));
+        for (int i = 0; i < n; i++) t[i] = Child(parent, name + i).AddComponent<Toggle>();
         return t;
     }
 
     static Image[] Images(Toggle[] toggles)
     {
         var t = new Image[toggles.Length];
-        for (int i = 0; i < t.Length; i++) t[i] = Add<Image>(toggles[i].gameObject);
+        for (int i = 0; i < t.Length; i++) t[i] = toggles[i].gameObject.AddComponent<Image>();
         return t;
     }
 
