@@ -83,6 +83,10 @@ public class Host
                 else go.SendMessage(w[2]);
                 Frames(Program.Step);
                 break;
+            case "set":
+                foreach (var c in GameObject.Find(w[1]).GetComponents<MonoBehaviour>())
+                    if (c.GetType().GetField(w[2]) is System.Reflection.FieldInfo f) f.SetValue(c, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                break;
             default: Debug.Log("Unknown command: " + line); break;
         }
     }

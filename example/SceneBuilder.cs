@@ -202,7 +202,7 @@ public static class SceneBuilder
         // Shop, shark indicator, ES2 types
         s.shop = Child(canvas, "Shop").AddComponent<ShopController>();
         s.shop.PlayerInventory = interactions;
-        s.shop.moneyCounters = new[] { Child(canvas, "Money").AddComponent<Text>() };
+        Shop(s.shop, canvas, player, cells);
         Wire(s.shop);
         Child(canvas, "SharkAttack");
         var langToggle = Child(canvas, "LangToggle").AddComponent<SettingsMenuToggle>();
@@ -261,6 +261,35 @@ public static class SceneBuilder
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // The shop: money texts (HUD and shop panel), the shop panel and creative popup animators, a BuyItemButton with
+    // its price text per product, the AddTextTest counter, and the player's Inventory that packs fill via AddItem.
+    static void Shop(ShopController shop, GameObject canvas, GameObject player, MyId[] cells)
+    {
+        var panel = Child(shop.gameObject, "ShopPanel");
+        shop.shopAnimator = panel.AddComponent<Animator>();
+        shop.popupCreativeMode = Child(canvas, "PopupCreativeMode").AddComponent<Animator>();
+        shop.moneyCounters = new[] { Child(canvas, "Money").AddComponent<Text>(), Child(panel, "ShopMoney").AddComponent<Text>() };
+        foreach (var id in new[] { "watter_pack", "fish_pack", "build_pack", "inventory_pack", "wood_pack", "straw_pack", "metal_pack", "random_pack", "exp_boost_2", "exp_boost_5" })
+        {
+            var button = Child(panel, id);
+            button.AddComponent<Button>();
+            button.AddComponent<BuyItemButton>().productId = id;
+            Child(button, "Price").AddComponent<Text>();
+        }
+        var counter = Child(panel, "CashCounter");
+        counter.AddComponent<Text>();
+        counter.AddComponent<Animator>();
+        counter.AddComponent<AddTextTest>();
+        var inventory = player.AddComponent<Inventory>();
+        inventory.slots = Array.ConvertAll(cells, c => c.gameObject.AddComponent<InventorySlotUI>());
+        foreach (var ui in inventory.slots)
+        {
+            ui.inventory = inventory;
+            ui.slotQuantity = ui.GetComponent<MyId>().my_counter.GetComponent<Text>();
+        }
+        shop.PlayerInventory.inventory = inventory;
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)

@@ -16,6 +16,12 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+
+        // A click, as the EventSystem hands it to the Button (the host sends it by name).
+        public void OnPointerClick(EventSystems.PointerEventData eventData)
+        {
+            if (interactable) onClick.Invoke();
+        }
     }
 
     public class Slider : Selectable
