@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityStandardAssets.CrossPlatformInput;
 
 public static class Program
@@ -40,6 +41,7 @@ public class Host
     public Host(string dataFolder)
     {
         Directory.CreateDirectory(dataFolder);
+        Directory.CreateDirectory(Path.Combine(dataFolder, "screenshots")); // the project's folder for HiResScreenShots
         Application.dataPath = Application.persistentDataPath = dataFolder;
         UnityEngine.Random.InitState(1);
         Screen.SetResolution(1280, 720, true);
@@ -83,8 +85,38 @@ public class Host
                 else go.SendMessage(w[2]);
                 Frames(Program.Step);
                 break;
+            case "touch": Touch(GameObject.Find(w[1]), new Vector2(Number(w[2]), Number(w[3])), Number(w[4])); break;
+            case "show":
+                var t = GameObject.Find(w[1]).transform;
+                Debug.Log(w[1] + " at " + t.position + ", turned " + t.eulerAngles + (t.GetComponent<Camera>() is Camera c ? ", fov " + c.fieldOfView : ""));
+                break;
             default: Debug.Log("Unknown command: " + line); break;
         }
+    }
+
+    // A finger on the UI object go, as the EventSystem hands it on: pressed, moved by `move` pixels over `seconds`
+    // (a drag once past the EventSystem's drag threshold), lifted.
+    public void Touch(GameObject go, Vector2 move, float seconds)
+    {
+        var e = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+        e.pressPosition = e.position;
+        go.SendMessage("OnPointerDown", e);
+        bool drag = move.magnitude >= EventSystem.current.pixelDragThreshold;
+        if (drag) go.SendMessage("OnBeginDrag", e);
+        int n = Mathf.Max(1, Mathf.RoundToInt(seconds / Program.Step));
+        for (int i = 0; i < n; i++)
+        {
+            if (drag)
+            {
+                e.delta = move / n;
+                e.position = e.position + e.delta;
+                go.SendMessage("OnDrag", e);
+            }
+            Frames(Program.Step);
+        }
+        if (drag) go.SendMessage("OnEndDrag", e);
+        go.SendMessage("OnPointerUp", e);
+        Frames(Program.Step);
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -116,6 +148,8 @@ public class Host
             ", level " + s.stats.lvl +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
-            "\nRaft floors " + s.saveManager.floorsT.Count(t => t);
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            "\nLanguage " + SmartLocalization.LanguageManager.Instance.languageCode +
+            ", Android calls " + string.Join(" ", AndroidJavaObject.calls.Select(c => c.Substring(c.LastIndexOf('.') + 1)));
     }
 }

@@ -257,10 +257,39 @@ public static class SceneBuilder
         m.newGameWC = Child(canvas, "NewGameWithContinue");
         m.newGameWOC = Child(canvas, "NewGame");
 
+        SettingsTouchAndCameras(s, canvas, es, cam, player, roots);
+
         // Wake the scene as Unity loads it: ES2 types first, then every object.
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // Settings, touch controls, and the camera and graphics scripts (issue 17).
+    static void SettingsTouchAndCameras(Scene s, GameObject canvas, GameObject es, Camera cam, GameObject player, List<GameObject> roots)
+    {
+        s.saveManager.langToggle.toggle.isOn = true;
+        es.AddComponent<CyneVik.Utils.DragThreshold>();
+        Child(canvas, "TouchPad").AddComponent<IOTouchPad>().sendPressTime = true;
+        Child(canvas, "HideOnAndroid").AddComponent<HideIfPlatform>().hideOnAndroid = true;
+        cam.gameObject.AddComponent<InitCamera>();
+        cam.gameObject.AddComponent<IOGFXPostProcessing>();
+        cam.gameObject.AddComponent<CamCullingMatrix>()._camera = cam;
+        cam.gameObject.AddComponent<HiResScreenShots>();
+        // the menu's view orbiting the player, and a sign that faces the player's camera
+        var orbit = Root("MenuCamera");
+        orbit.AddComponent<CameraOrbit>().lookAtPoint = player.transform;
+        var sign = Root("Sign");
+        sign.transform.position = new Vector3(0, 2, 10);
+        sign.AddComponent<LookAtTarget>().target = cam.transform;
+        // a camera whose producer tool is set to build its rig
+        var producer = Root("ProducerCamera");
+        producer.transform.position = new Vector3(10, 0, 0);
+        producer.AddComponent<Camera>();
+        var cp = producer.AddComponent<CameraProdusser>();
+        cp._my_prefs.create_structure = true;
+        cp._cameraPropertys = new CameraProdusser.CamProdPref { _height = 2, _rot_around = 90, _angle = 30, _distance = 5, _cam_fov = 40 };
+        roots.AddRange(new[] { orbit, sign, producer });
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)

@@ -85,12 +85,12 @@ namespace UnityStandardAssets.CrossPlatformInput
 			b.upFrame = Time.frameCount;
 		}
 
-		// Host setter: sets a registered axis, or registers one of that name.
+		// Host setter: the host's own axis of that name takes over from any UI control (IOTouchPad) that registered one.
 		public static void SetAxis(string name, float value)
 		{
-			if (!axes.TryGetValue(name, out VirtualAxis a))
-				RegisterVirtualAxis(a = new VirtualAxis(name));
+			var a = new VirtualAxis(name);
 			a.Update(value);
+			RegisterVirtualAxis(a);
 		}
 	}
 }

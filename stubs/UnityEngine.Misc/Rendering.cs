@@ -1,6 +1,11 @@
 // Stand-in for UnityEngine's rendering types (Unity engine): renderers, materials, shaders, textures and
 // render settings only keep the values they are given; nothing is drawn.
+using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -112,13 +117,46 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY) { }
 
-        // No pixels are kept, so the image is empty.
-        public byte[] EncodeToPNG() { return new byte[0]; }
+        // Nothing is drawn, so every pixel is black: an 8-bit RGB PNG of the texture's size, rows unfiltered.
+        public byte[] EncodeToPNG()
+        {
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            var header = new byte[13];
+            BinaryPrimitives.WriteInt32BigEndian(header, width);
+            BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+            header[8] = 8;
+            header[9] = 2;
+            Chunk(png, "IHDR", header);
+            var data = new MemoryStream();
+            using (var z = new ZLibStream(data, CompressionLevel.Fastest)) z.Write(new byte[height * (1 + 3 * width)]);
+            Chunk(png, "IDAT", data.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        // length, type, data, CRC-32 of type and data
+        static void Chunk(Stream png, string type, byte[] data)
+        {
+            var b = new byte[12 + data.Length];
+            BinaryPrimitives.WriteInt32BigEndian(b, data.Length);
+            Encoding.ASCII.GetBytes(type, 0, 4, b, 4);
+            data.CopyTo(b, 8);
+            uint crc = 0xFFFFFFFF;
+            for (int i = 4; i < 8 + data.Length; i++)
+            {
+                crc ^= b[i];
+                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+            }
+            BinaryPrimitives.WriteUInt32BigEndian(b.AsSpan(8 + data.Length), ~crc);
+            png.Write(b);
+        }
     }
 
     public class RenderTexture : Texture
     {
         public static RenderTexture active;
+        public int antiAliasing = 1;
 
         public RenderTexture(int width, int height, int depth)
         {
@@ -130,16 +168,19 @@ namespace UnityEngine
             RenderTextureFormat format = RenderTextureFormat.Default,
             RenderTextureReadWrite readWrite = RenderTextureReadWrite.Default, int antiAliasing = 1)
         {
-            return new RenderTexture(width, height, depthBuffer);
+            return new RenderTexture(width, height, depthBuffer) { antiAliasing = antiAliasing };
         }
 
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
+    // The blits asked for during the last frame's rendering (a null dest is the screen).
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
+        public static List<(Texture source, RenderTexture dest, Material mat, int pass)> blits = new List<(Texture, RenderTexture, Material, int)>();
+
+        public static void Blit(Texture source, RenderTexture dest) => Blit(source, dest, null);
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) => blits.Add((source, dest, mat, pass));
     }
 
     public static class RenderSettings

@@ -66,6 +66,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray())
                 if (go.activeInHierarchy && go.GetComponent<Animator>() is Animator anim && anim.enabled) anim.Advance(dt);
             RunScripts("LateUpdate");
+            Graphics.blits.Clear();
             foreach (var go in objects.ToArray())
                 if (go.activeInHierarchy && go.GetComponent<Camera>() is Camera cam && cam.enabled) cam.Render();
 
@@ -182,7 +183,10 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object r = m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null);
+                var ps = m.GetParameters();
+                // a message from Java (UnitySendMessage) or the host always comes as text to a method that takes text
+                if (ps.Length == 1 && ps[0].ParameterType == typeof(string) && arg != null) arg = Convert.ToString(arg, System.Globalization.CultureInfo.InvariantCulture);
+                object r = m.Invoke(target, ps.Length == 1 ? new[] { arg } : null);
                 if (r is IEnumerator e) target.StartCoroutine(e);
             }
             catch (TargetInvocationException e) { Error(e.InnerException); }

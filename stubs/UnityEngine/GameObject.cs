@@ -100,7 +100,12 @@ namespace UnityEngine
                 if (t == typeof(string)) f.SetValue(o, "");
                 else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
-                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(o, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object v = Activator.CreateInstance(t);
+                    Serialized(v);
+                    f.SetValue(o, v);
+                }
             }
         }
 
