@@ -219,7 +219,6 @@ public static class SceneBuilder
         s.stats.buildImages = s.tutorial.buildImages;
         s.stats.craftTexts = Blanks(canvas, "craftText", 12);
         s.stats.buildTexts = Blanks(canvas, "buildText", 18);
-        s.stats.anim = armsAnim;
         Wire(s.stats);
         interactions.cam = cam;
         interactions.guiManager = s.gui;
@@ -257,10 +256,36 @@ public static class SceneBuilder
         m.newGameWC = Child(canvas, "NewGameWithContinue");
         m.newGameWOC = Child(canvas, "NewGame");
 
+        Survival(s, canvas, roots);
+
         // Wake the scene as Unity loads it: ES2 types first, then every object.
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // Survival: the exp bar's animator, the damage indicator, the dead screen's respawn button, a thorns trigger.
+    static void Survival(Scene s, GameObject canvas, List<GameObject> roots)
+    {
+        s.stats.deathSpeed = 0.01f; // an inspector value the sources do not hold: 100 s from full health with one stat empty
+        s.stats.anim = s.stats.exp.AddComponent<Animator>();
+        var dmg = Child(canvas, "DamageIndicator").AddComponent<DamageIndicator>();
+        dmg.statsScript = s.stats;
+        dmg.blood = Child(dmg.gameObject, "Blood").AddComponent<CanvasGroup>();
+        dmg.vignete = Child(dmg.gameObject, "Vignete").AddComponent<CanvasGroup>();
+        dmg.bloodObj = dmg.blood.gameObject;
+        dmg.vigneteObj = dmg.vignete.gameObject;
+        dmg.bloodObj.SetActive(false);
+        dmg.vigneteObj.SetActive(false);
+        s.stats.dmgIndi = dmg;
+        Child(s.gui.deadScreen.gameObject, "Respawn").AddComponent<Button>().onClick.AddListener(s.saveManager.AfterDeath);
+        // Shark.Start finds the shark indicator that AfterDeath hides; the shark itself is not in this scene yet.
+        Shark.sharkIndi = canvas.transform.Find("SharkAttack").gameObject;
+        var thorns = Root("Thorns");
+        roots.Add(thorns);
+        thorns.transform.position = new Vector3(0, 2, 4);
+        thorns.AddComponent<BoxCollider>().isTrigger = true;
+        thorns.AddComponent<Thorns>();
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)
