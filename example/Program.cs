@@ -5,6 +5,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 
 public static class Program
@@ -83,8 +85,22 @@ public class Host
                 else go.SendMessage(w[2]);
                 Frames(Program.Step);
                 break;
+            case "toggle": GameObject.Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on"; Frames(Program.Step); break;
+            case "click": GameObject.Find(w[1]).GetComponent<Button>().onClick.Invoke(); Frames(Program.Step); break;
+            case "drag": Drag(GameObject.Find(w[1]), GameObject.Find(w[2])); Frames(Program.Step); break;
             default: Debug.Log("Unknown command: " + line); break;
         }
+    }
+
+    // A finger drags from one object to another: the EventSystem hands the drag handlers of the first object
+    // the object under the finger.
+    static void Drag(GameObject from, GameObject to)
+    {
+        var e = new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = from } };
+        foreach (var h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+        e.pointerCurrentRaycast = new RaycastResult { gameObject = to };
+        foreach (var h in from.GetComponents<IDragHandler>()) h.OnDrag(e);
+        foreach (var h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -18,6 +18,8 @@ public class Scene
     public GUI_manager gui;
     public TutorialManager tutorial;
     public ShopController shop;
+    public MyId[] cells;
+    public ActiveItem activeItem;
 }
 
 public static class SceneBuilder
@@ -168,7 +170,7 @@ public static class SceneBuilder
             var toggle = cell.AddComponent<Toggle>();
             toggle.group = group;
             var id = cell.AddComponent<MyId>();
-            id.isSlot = true;
+            id.isSlot = i >= 12;
             id.slot = s.saveManager.playerSlots[i];
             id.my_toggle = toggle;
             id.Item_info_manager = info;
@@ -208,6 +210,9 @@ public static class SceneBuilder
         var langToggle = Child(canvas, "LangToggle").AddComponent<SettingsMenuToggle>();
         langToggle.toggle = langToggle.gameObject.AddComponent<Toggle>();
         Wire(s.gui);
+        s.cells = cells;
+        s.activeItem = activeItem;
+        InventoryAndCrafting(s, canvas, info);
         var es2 = Root("ES2Init");
         es2.AddComponent<ES2Init>();
 
@@ -261,6 +266,53 @@ public static class SceneBuilder
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // Inventory and crafting: each cell's toggle wired as in the inspector (its icon and the held item, the info
+    // panel of its item), dragging between cells and onto the destroy zone, the inventory's quantity texts, the
+    // items' info panels, the rope recipe with its CraftButton, and the build menu's toggle enabler.
+    static void InventoryAndCrafting(Scene s, GameObject canvas, ItemInfo_Manager info)
+    {
+        var dragIcon = Child(canvas, "DragIcon");
+        dragIcon.AddComponent<Image>();
+        dragIcon.SetActive(false);
+        Child(canvas, "ItemDestroyZone").tag = "ItemDestroyZone";
+        var inventory = Child(canvas, "Inventory").AddComponent<Inventory>();
+        inventory.slots = new InventorySlotUI[s.cells.Length];
+        for (int i = 0; i < s.cells.Length; i++)
+        {
+            MyId cell = s.cells[i];
+            cell.tag = "Slot";
+            cell.my_toggle.onValueChanged.AddListener(on => { cell.SetID_in_that_cell(); info.Inventory_ItemToggle(cell); });
+            var dragger = cell.gameObject.AddComponent<IconDragger>();
+            dragger.slManager = s.saveManager;
+            dragger.iconDragger = dragIcon;
+            inventory.slots[i] = cell.gameObject.AddComponent<InventorySlotUI>();
+            inventory.slots[i].inventory = inventory;
+            inventory.slots[i].slotQuantity = Child(cell.gameObject, "Quantity").AddComponent<Text>();
+            Wire(inventory.slots[i]);
+        }
+        foreach (int id in new[] { 1, 2, 3, 4, 6, 7, 8, 10, 11, 12, 13, 15, 16, 17, 18, 19, 30, 31, 32, 34, 35, 37 })
+            info.inventory_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = id, InfoPanel_anim = Child(info.gameObject, "Info" + id).AddComponent<Animator>() });
+
+        // Rope (10) from a plank (1) and two seaweeds (4), stacking up to 10
+        var recipe = Child(canvas, "Recipe10").AddComponent<Toggle>();
+        var rope = recipe.gameObject.AddComponent<Crafting>();
+        rope.resultId = 10;
+        rope.resultQ = 1;
+        rope.resultMS = 10;
+        rope.neededIds = new[] { 1, 4 };
+        rope.neededQs = new[] { 1, 2 };
+        var panel = Child(info.gameObject, "CraftInfo10");
+        info.crafting_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = 10, InfoPanel_anim = panel.AddComponent<Animator>() });
+        var button = panel.AddComponent<CraftButton>();
+        button.craftScript = rope;
+        button.bttnAct = Child(panel, "CraftRopeButton");
+        Wire(button);
+        recipe.onValueChanged.AddListener(on => { rope.Check(recipe); button.Pressed(); });
+        button.bttnAct.AddComponent<Button>().onClick.AddListener(() => { rope.Craft(); button.Pressed(); });
+
+        s.gui.BuildPanel.gameObject.AddComponent<BuildMenuToggleEnabler>().toggles = s.tutorial.buildToggles;
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)

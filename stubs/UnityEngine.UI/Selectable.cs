@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI's Selectable, Button, Slider, Toggle and ToggleGroup (Unity UI): values only;
-// a toggle turned on in a group turns the group's other toggles off.
+// a toggle turned on in a group turns the group's other toggles off; a toggle whose value changes tells its listeners.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -28,6 +28,10 @@ namespace UnityEngine.UI
         bool on;
         ToggleGroup toggleGroup;
 
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged { get; } = new ToggleEvent();
+
         public ToggleGroup group
         {
             get { return toggleGroup; }
@@ -45,8 +49,10 @@ namespace UnityEngine.UI
             get { return on; }
             set
             {
+                if (on == value) return;
                 on = value;
                 if (on && toggleGroup != null) toggleGroup.TurnOthersOff(this);
+                onValueChanged.Invoke(on);
             }
         }
 
