@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 
 public static class Program
@@ -94,6 +95,9 @@ public class Host
                 var t = GameObject.Find(w[1]).transform;
                 Debug.Log(w[1] + " at " + t.position + ", turned " + t.eulerAngles + (t.GetComponent<Camera>() is Camera c ? ", fov " + c.fieldOfView : ""));
                 break;
+            case "toggle": GameObject.Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on"; Frames(Program.Step); break;
+            case "click": GameObject.Find(w[1]).GetComponent<Button>().onClick.Invoke(); Frames(Program.Step); break;
+            case "drag": Drag(GameObject.Find(w[1]), GameObject.Find(w[2])); Frames(Program.Step); break;
             default: Debug.Log("Unknown command: " + line); break;
         }
     }
@@ -121,6 +125,17 @@ public class Host
         if (drag) go.SendMessage("OnEndDrag", e);
         go.SendMessage("OnPointerUp", e);
         Frames(Program.Step);
+    }
+
+    // A finger drags from one object to another: the EventSystem hands the drag handlers of the first object
+    // the object under the finger.
+    static void Drag(GameObject from, GameObject to)
+    {
+        var e = new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = from } };
+        foreach (var h in from.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+        e.pointerCurrentRaycast = new RaycastResult { gameObject = to };
+        foreach (var h in from.GetComponents<IDragHandler>()) h.OnDrag(e);
+        foreach (var h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);

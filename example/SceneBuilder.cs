@@ -18,6 +18,8 @@ public class Scene
     public GUI_manager gui;
     public TutorialManager tutorial;
     public ShopController shop;
+    public MyId[] cells;
+    public ActiveItem activeItem;
 }
 
 public static class SceneBuilder
@@ -168,7 +170,7 @@ public static class SceneBuilder
             var toggle = cell.AddComponent<Toggle>();
             toggle.group = group;
             var id = cell.AddComponent<MyId>();
-            id.isSlot = true;
+            id.isSlot = i >= 12;
             id.slot = s.saveManager.playerSlots[i];
             id.my_toggle = toggle;
             id.Item_info_manager = info;
@@ -202,12 +204,15 @@ public static class SceneBuilder
         // Shop, shark indicator, ES2 types
         s.shop = Child(canvas, "Shop").AddComponent<ShopController>();
         s.shop.PlayerInventory = interactions;
-        Shop(s.shop, canvas, player, cells);
+        Shop(s.shop, canvas);
         Wire(s.shop);
         Child(canvas, "SharkAttack");
         var langToggle = Child(canvas, "LangToggle").AddComponent<SettingsMenuToggle>();
         langToggle.toggle = langToggle.gameObject.AddComponent<Toggle>();
         Wire(s.gui);
+        s.cells = cells;
+        s.activeItem = activeItem;
+        InventoryAndCrafting(s, canvas, info);
         var es2 = Root("ES2Init");
         es2.AddComponent<ES2Init>();
 
@@ -266,8 +271,8 @@ public static class SceneBuilder
     }
 
     // The shop: money texts (HUD and shop panel), the shop panel and creative popup animators, a BuyItemButton with
-    // its price text per product, the AddTextTest counter, and the player's Inventory that packs fill via AddItem.
-    static void Shop(ShopController shop, GameObject canvas, GameObject player, MyId[] cells)
+    // its price text per product, and the AddTextTest counter.
+    static void Shop(ShopController shop, GameObject canvas)
     {
         var panel = Child(shop.gameObject, "ShopPanel");
         shop.shopAnimator = panel.AddComponent<Animator>();
@@ -284,14 +289,6 @@ public static class SceneBuilder
         counter.AddComponent<Text>();
         counter.AddComponent<Animator>();
         counter.AddComponent<AddTextTest>();
-        var inventory = player.AddComponent<Inventory>();
-        inventory.slots = Array.ConvertAll(cells, c => c.gameObject.AddComponent<InventorySlotUI>());
-        foreach (var ui in inventory.slots)
-        {
-            ui.inventory = inventory;
-            ui.slotQuantity = ui.GetComponent<MyId>().my_counter.GetComponent<Text>();
-        }
-        shop.PlayerInventory.inventory = inventory;
     }
 
     // Settings, touch controls, and the camera and graphics scripts (issue 17).
@@ -343,6 +340,54 @@ public static class SceneBuilder
         thorns.transform.position = new Vector3(0, 2, 4);
         thorns.AddComponent<BoxCollider>().isTrigger = true;
         thorns.AddComponent<Thorns>();
+    }
+
+    // Inventory and crafting: each cell's toggle wired as in the inspector (its icon and the held item, the info
+    // panel of its item), dragging between cells and onto the destroy zone, the inventory's quantity texts, the
+    // items' info panels, the rope recipe with its CraftButton, and the build menu's toggle enabler.
+    static void InventoryAndCrafting(Scene s, GameObject canvas, ItemInfo_Manager info)
+    {
+        var dragIcon = Child(canvas, "DragIcon");
+        dragIcon.AddComponent<Image>();
+        dragIcon.SetActive(false);
+        Child(canvas, "ItemDestroyZone").tag = "ItemDestroyZone";
+        var inventory = Child(canvas, "Inventory").AddComponent<Inventory>();
+        inventory.slots = new InventorySlotUI[s.cells.Length];
+        for (int i = 0; i < s.cells.Length; i++)
+        {
+            MyId cell = s.cells[i];
+            cell.tag = "Slot";
+            cell.my_toggle.onValueChanged.AddListener(on => { cell.SetID_in_that_cell(); info.Inventory_ItemToggle(cell); });
+            var dragger = cell.gameObject.AddComponent<IconDragger>();
+            dragger.slManager = s.saveManager;
+            dragger.iconDragger = dragIcon;
+            inventory.slots[i] = cell.gameObject.AddComponent<InventorySlotUI>();
+            inventory.slots[i].inventory = inventory;
+            inventory.slots[i].slotQuantity = Child(cell.gameObject, "Quantity").AddComponent<Text>();
+            Wire(inventory.slots[i]);
+        }
+        s.shop.PlayerInventory.inventory = inventory;
+        foreach (int id in new[] { 1, 2, 3, 4, 6, 7, 8, 10, 11, 12, 13, 15, 16, 17, 18, 19, 30, 31, 32, 34, 35, 37 })
+            info.inventory_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = id, InfoPanel_anim = Child(info.gameObject, "Info" + id).AddComponent<Animator>() });
+
+        // Rope (10) from a plank (1) and two seaweeds (4), stacking up to 10
+        var recipe = Child(canvas, "Recipe10").AddComponent<Toggle>();
+        var rope = recipe.gameObject.AddComponent<Crafting>();
+        rope.resultId = 10;
+        rope.resultQ = 1;
+        rope.resultMS = 10;
+        rope.neededIds = new[] { 1, 4 };
+        rope.neededQs = new[] { 1, 2 };
+        var panel = Child(info.gameObject, "CraftInfo10");
+        info.crafting_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = 10, InfoPanel_anim = panel.AddComponent<Animator>() });
+        var button = panel.AddComponent<CraftButton>();
+        button.craftScript = rope;
+        button.bttnAct = Child(panel, "CraftRopeButton");
+        Wire(button);
+        recipe.onValueChanged.AddListener(on => { rope.Check(recipe); button.Pressed(); });
+        button.bttnAct.AddComponent<Button>().onClick.AddListener(() => { rope.Craft(); button.Pressed(); });
+
+        s.gui.BuildPanel.gameObject.AddComponent<BuildMenuToggleEnabler>().toggles = s.tutorial.buildToggles;
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)
