@@ -239,6 +239,7 @@ public static class SceneBuilder
         animScript.fpc = fpc;
         animScript.anim = armsAnim;
         Wire(animScript);
+        Building(prefabs, floor, interactions, s.saveManager, s.tutorial.buildToggles, roots);
 
         // The shark lives in the sea
         var shark = Root("Shark");
@@ -261,6 +262,221 @@ public static class SceneBuilder
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // Building: the build controllers and their trigger spots on the floor prefab, the buildable prefabs in
+    // Interactions.buildAbles / SaveLoadManager.prefabs order, the "Phantoms" the build triggers find, and a
+    // BuildButton on each build-menu toggle. Sizes in metres: a floor is 2 x 2, walls 2.5 high. What each piece
+    // costs (neededIds/neededQs) is not in the code: placeholders (1 planks, 2 metal, 3 leaf, 4 seaweed, 10 rope).
+    static readonly string[] phantomNames = { "planksPhantom", "wallPhantom", "doorPhantom", "stairsPhantom", "ceil_1_Phantom",
+        "watermakerPhantom", "fireplacePhantom", "chestPhantom", "windowPhantom", "columnPhantom", "columnPhantom", "palmboxPhantom",
+        "spikesPhantom", "wallTorchPhantom", "floorTorchPhantom", "netPhantom", "bedPhantom", "tablePhantom" };
+    static readonly int[][] needs = { new[] { 1, 10, 4, 2 }, new[] { 1, 4 }, new[] { 1, 10, 4, 2 }, new[] { 1, 6 }, new[] { 1, 4 },
+        new[] { 1, 2, 5, 10 }, new[] { 1, 2, 4, 6 }, new[] { 1, 8 }, new[] { 1, 4 }, new[] { 1, 2 }, new[] { 1, 2 }, new[] { 1, 3, 4, 4 },
+        new[] { 1, 2, 2, 4 }, new[] { 1, 10, 1, 1 }, new[] { 1, 10, 2, 1 }, new[] { 1, 10, 2, 6 }, new[] { 1, 4, 6, 6 }, new[] { 1, 6 } };
+
+    static void Building(GameObject prefabs, GameObject floor, Interactions interactions, SaveLoadManager saveManager, Toggle[] buildToggles, List<GameObject> roots)
+    {
+        int raft = LayerMask.NameToLayer("Raft"), use = LayerMask.NameToLayer("Interactions");
+        FloorSpots(floor);
+
+        var wall = Part(prefabs, "Wall", raft, new Vector3(0, 1.25f, 0), new Vector3(0.2f, 2.5f, 2));
+        var wtc = wall.AddComponent<WallTorchController>();
+        var torchGroups = Controller(wall);
+        foreach (var side in new[] { "Right", "Left" })
+        {
+            float z = side == "Right" ? -0.5f : 0.5f;
+            var torch = Part(wall, "wall_torch_" + side.ToLower(), raft, Vector3.zero, new Vector3(0.2f, 0.4f, 0.2f));
+            torch.transform.localPosition = new Vector3(-0.3f, 1.5f, z);
+            torch.AddComponent<MeshRenderer>();
+            torch.SetActive(false);
+            Part(torch, side.Substring(0, 1).ToLower() + "_torch_interact_trigger", use, Vector3.zero, new Vector3(0.3f, 0.5f, 0.3f)).tag = "Interactable";
+            var fire = Child(torch, "fire");
+            fire.SetActive(false);
+            if (side == "Right") { wtc.torchRight = torch; wtc.fireRight = fire; } else { wtc.torchLeft = torch; wtc.fireLeft = fire; }
+            Spot(torchGroups[13], "TorchTrigger" + side, new Vector3(-0.1f, 0, z), 0, new Vector3(0.4f, 0.5f, 0.4f), LayerMask.NameToLayer("WallTorch")).center = new Vector3(0, 1.5f, 0);
+        }
+        wtc.fired = new Material((Shader)null) { name = "fired" };
+
+        var door = Part(prefabs, "Door", raft, new Vector3(0, 1.25f, 0), new Vector3(0.2f, 2.5f, 2));
+        var doorBox = Part(door, "DoorBox", use, new Vector3(0, 1.1f, 0), new Vector3(0.1f, 2.2f, 1));
+        doorBox.tag = "Interactable";
+        var leaf = doorBox.AddComponent<Door>();
+        leaf.door = Child(doorBox, "Leaf").transform;
+        leaf.closed = true;
+
+        var stairs = Child(prefabs, "Stairs");
+        stairs.AddComponent<Floor>();
+        Part(stairs, "StairsModel", raft, new Vector3(0, 1.25f, 0), new Vector3(1, 2.5f, 2));
+
+        var ceil = Part(prefabs, "Ceil", raft, Vector3.zero, new Vector3(2, 0.2f, 2));
+        ceil.tag = "Ceil";
+        ceil.AddComponent<Floor>();
+        FloorSpots(ceil);
+
+        var waterMaker = Station(prefabs, "WaterMaker", "Watermaker", out GameObject use5);
+        use5.AddComponent<WaterMaker>();
+        var firePlace = Station(prefabs, "FirePlace", "Furnace", out GameObject use6);
+        use6.AddComponent<FirePlace>();
+        var chest = Station(prefabs, "Chest", "Chest", out GameObject use7);
+        use7.AddComponent<Chest>();
+        var window = Part(prefabs, "Window", raft, new Vector3(0, 1.25f, 0), new Vector3(0.2f, 2.5f, 2));
+        var column = Part(prefabs, "Column", raft, new Vector3(0, 1.25f, 0), new Vector3(0.2f, 2.5f, 0.2f));
+
+        var palmBox = Part(prefabs, "PalmBox", raft, new Vector3(0, 0.25f, 0), new Vector3(1, 0.5f, 1));
+        var box = Part(palmBox, "Box", use, new Vector3(0, 0.3f, 0), new Vector3(0.9f, 0.6f, 0.9f));
+        box.tag = "Interactable";
+        var pb = box.AddComponent<PalmBox>();
+        pb.dirt = Child(box, "dirt");
+        pb.dirt.AddComponent<MeshRenderer>();
+        pb.dirt.SetActive(false);
+        pb.palm = Child(box, "palm");
+        pb.palmAnim = pb.palm.AddComponent<Animator>();
+        pb.nut_1_script = Child(pb.palm, "nut_1").AddComponent<Coconut>();
+        pb.nut_2_script = Child(pb.palm, "nut_2").AddComponent<Coconut>();
+        pb.nut_3_script = Child(pb.palm, "nut_3").AddComponent<Coconut>();
+        Wire(pb);
+
+        var spikes = Part(prefabs, "Spikes", raft, new Vector3(0, 0.1f, 0), new Vector3(0.2f, 0.2f, 2));
+        var thorns = Part(spikes, "thorns", LayerMask.NameToLayer("Spikes"), new Vector3(0.5f, 0.3f, 0), new Vector3(1, 0.6f, 2));
+        thorns.GetComponent<BoxCollider>().isTrigger = true;
+        thorns.AddComponent<Thorns>();
+
+        var floorTorch = Part(prefabs, "FloorTorch", raft, new Vector3(0, 0.75f, 0), new Vector3(0.2f, 1.5f, 0.2f));
+        var ft = floorTorch.AddComponent<FloorTorch>();
+        ft.fat = Child(floorTorch, "fat");
+        ft.fire = Child(floorTorch, "fire");
+        ft.fat.SetActive(false);
+        ft.fire.SetActive(false);
+        Part(floorTorch, "FloorTorchInteractionTrigger", use, new Vector3(0, 1.5f, 0), new Vector3(0.4f, 0.4f, 0.4f)).tag = "Interactable";
+
+        var net = Child(prefabs, "Net");
+        net.AddComponent<ResourceNet>();
+        Part(net, "web", LayerMask.NameToLayer("Spikes"), Vector3.zero, new Vector3(2, 0.1f, 2)).transform.localPosition = new Vector3(1, 0.05f, -1);
+
+        var bed = Part(prefabs, "Bed", raft, new Vector3(0, 0.25f, -1), new Vector3(1, 0.5f, 2));
+        var bedUse = Part(bed, "bed", use, new Vector3(0, 0.3f, -1), new Vector3(0.9f, 0.6f, 1.9f));
+        bedUse.tag = "Interactable";
+        Child(bedUse, "CamPos").transform.localPosition = new Vector3(0, 0.8f, -1.5f);
+        var table = Part(prefabs, "Table", raft, new Vector3(0, 0.4f, 0), new Vector3(1, 0.8f, 1));
+        foreach (var n in new[] { "table", "chair" }) Part(table, n, use, new Vector3(0, 0.4f, 0), new Vector3(0.8f, 0.8f, 0.8f)).tag = "Interactable";
+        Child(table, "CamPos").transform.localPosition = new Vector3(0, 1.2f, -0.8f);
+
+        // index 10 repeats the column (as BuildTrigger's phantoms do); 13, the wall torch, is switched on on its wall
+        var parts = new[] { floor, wall, door, stairs, ceil, waterMaker, firePlace, chest, window, column, column, palmBox, spikes,
+            null, floorTorch, net, bed, table };
+        interactions.buildAbles = parts;
+        interactions.buildControllers = new GameObject[0];
+        saveManager.prefabs = parts;
+
+        // The phantoms the build triggers place, resting (renderers, collider and checker off) under "Phantoms"
+        var phantoms = Root("Phantoms");
+        roots.Add(phantoms);
+        phantoms.transform.position = new Vector3(0, 1, 0);
+        phantoms.transform.eulerAngles = new Vector3(0, 25, 0);
+        var made = new Dictionary<string, CheckFreeSpace>();
+        for (int i = 0; i < phantomNames.Length; i++)
+        {
+            if (made.ContainsKey(phantomNames[i])) continue;
+            var ph = Child(phantoms, phantomNames[i]);
+            ph.tag = "Phantom";
+            var script = ph.AddComponent<PhantomScript>();
+            script.renderers = new[] { ph.AddComponent<MeshRenderer>() };
+            script.renderers[0].enabled = false;
+            var col = ph.AddComponent<BoxCollider>();
+            col.isTrigger = true;
+            col.enabled = false;
+            var cfs = ph.AddComponent<CheckFreeSpace>();
+            cfs.enabled = false;
+            cfs.phantomScript = script;
+            cfs.buttonCantBuild = interactions.buttonCantBuild;
+            int[] n = needs[i];
+            cfs.neededIds = n.Length > 2 ? new[] { n[0], n[1] } : new[] { n[0] };
+            cfs.neededQs = n.Length > 2 ? new[] { n[2], n[3] } : new[] { n[1] };
+            cfs.isFloor = i == 0;
+            cfs.isCeil = i == 4;
+            cfs.isPalmbox = i == 11;
+            cfs.isBed = i == 16;
+            made[phantomNames[i]] = cfs;
+        }
+
+        // The build menu: a BuildButton on each build toggle, showing what its piece needs
+        for (int i = 0; i < buildToggles.Length; i++)
+        {
+            var bb = buildToggles[i].gameObject.AddComponent<BuildButton>();
+            bb.buildScript = made[phantomNames[i]];
+            bb.text1 = Child(bb.gameObject, "text1").AddComponent<Text>();
+            bb.text2 = Child(bb.gameObject, "text2").AddComponent<Text>();
+            bb.bttnAct = Child(bb.gameObject, "bttnAct");
+            bb.bttnDea = Child(bb.gameObject, "bttnDea");
+        }
+    }
+
+    // A piece (or a part of one) with its box collider on a layer
+    static GameObject Part(GameObject parent, string name, int layer, Vector3 center, Vector3 size)
+    {
+        var go = Child(parent, name);
+        go.layer = layer;
+        var col = go.AddComponent<BoxCollider>();
+        col.center = center;
+        col.size = size;
+        return go;
+    }
+
+    // A station: its body on the raft, the "Trigger" SaveLoadManager turns with it, and the part the player uses
+    static GameObject Station(GameObject prefabs, string name, string useName, out GameObject use)
+    {
+        var root = Part(prefabs, name, LayerMask.NameToLayer("Raft"), new Vector3(0, 0.4f, 0), new Vector3(0.8f, 0.8f, 0.8f));
+        use = Part(Child(root, "Trigger"), useName, LayerMask.NameToLayer("Interactions"), new Vector3(0, 0.5f, 0), new Vector3(0.9f, 0.9f, 0.9f));
+        use.tag = "Interactable";
+        return root;
+    }
+
+    // A build controller: a BuildTrigger with one inactive group of trigger spots for each build index
+    static GameObject[] Controller(GameObject piece)
+    {
+        var c = Child(piece, "BuildController");
+        c.tag = "BuildController";
+        c.layer = LayerMask.NameToLayer("Ignore Raycast");
+        var sphere = c.AddComponent<SphereCollider>();
+        sphere.radius = 0.1f;
+        sphere.center = new Vector3(0, -0.3f, 0);
+        var bt = c.AddComponent<BuildTrigger>();
+        bt.triggers = Blanks(c, "Spots", 18);
+        foreach (var group in bt.triggers) group.SetActive(false);
+        return bt.triggers;
+    }
+
+    static BoxCollider Spot(GameObject group, string name, Vector3 pos, float rotY, Vector3 size, int layer)
+    {
+        var go = Part(group, name, layer, Vector3.zero, size);
+        go.tag = "BuildTrigger";
+        go.transform.localPosition = pos;
+        go.transform.localEulerAngles = new Vector3(0, rotY, 0);
+        return go.GetComponent<BoxCollider>();
+    }
+
+    // The spots of a floor or ceiling: the next floor, walls, doors, windows, spikes and nets on its four sides
+    // (N E S W), columns at its corners, a ceiling 2.5 m up, and the rest on its middle.
+    static void FloorSpots(GameObject piece)
+    {
+        int raft = LayerMask.NameToLayer("Raft");
+        var g = Controller(piece);
+        string[] sides = { "N", "E", "S", "W" };
+        float[] rot = { -90, 0, 180, 90 };
+        for (int k = 0; k < 4; k++)
+        {
+            var q = Quaternion.Euler(0, rot[k], 0);
+            Vector3 d = q * Vector3.right, up = new Vector3(0, 0.15f, 0);
+            string n = "Trigger" + sides[k];
+            Spot(g[0], n, d * 2 + up, 0, new Vector3(2, 0.2f, 2), raft);
+            foreach (int i in new[] { 1, 2, 8 }) Spot(g[i], n, d + up, rot[k], new Vector3(0.4f, 0.2f, 2), raft);
+            Spot(g[12], n, d, rot[k], new Vector3(0.4f, 0.2f, 2), raft);
+            Spot(g[15], n, d * 2 - q * new Vector3(1, 0, -1) + up, rot[k], new Vector3(0.4f, 0.2f, 0.4f), raft);
+            foreach (int i in new[] { 9, 10 }) Spot(g[i], n, q * new Vector3(0.9f, 0, 0.9f) + up, 0, new Vector3(0.4f, 0.2f, 0.4f), raft);
+        }
+        Spot(g[4], "Trigger", new Vector3(0, 2.6f, 0), 0, new Vector3(2, 0.2f, 2), raft);
+        foreach (int i in new[] { 3, 5, 6, 7, 11, 14, 16, 17 }) Spot(g[i], "Trigger", new Vector3(0, 0.15f, 0), 0, new Vector3(1, 0.2f, 1), raft);
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)
