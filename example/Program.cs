@@ -113,7 +113,7 @@ public class Host
             "\nHealth " + s.stats.currentHealth.ToString("0.00", CultureInfo.InvariantCulture) +
             ", food " + s.stats.currentFood.ToString("0.00", CultureInfo.InvariantCulture) +
             ", water " + s.stats.currentWater.ToString("0.00", CultureInfo.InvariantCulture) +
-            ", level " + s.stats.lvl +
+            ", level " + s.stats.lvl + " (exp " + s.stats.currentExp + ")" +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
             "\nRaft floors " + s.saveManager.floorsT.Count(t => t);

@@ -18,6 +18,8 @@ public class Scene
     public GUI_manager gui;
     public TutorialManager tutorial;
     public ShopController shop;
+    public Hook hook;
+    public Pickable[] debris;
 }
 
 public static class SceneBuilder
@@ -257,10 +259,89 @@ public static class SceneBuilder
         m.newGameWC = Child(canvas, "NewGameWithContinue");
         m.newGameWOC = Child(canvas, "NewGame");
 
+        HookAndDebris(s, roots, canvas, player, cam, arms, activeItem, interactions, animScript);
+
         // Wake the scene as Unity loads it: ES2 types first, then every object.
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // The hook's rigging, the look touch pad, the inventory the picks go into, and the floating debris (issue 8)
+    static void HookAndDebris(Scene s, List<GameObject> roots, GameObject canvas, GameObject player, Camera cam, GameObject arms,
+        ActiveItem activeItem, Interactions interactions, AnimatorScript animScript)
+    {
+        var fpc = player.GetComponent<FirstPersonController>();
+        var pad = Child(canvas, "TouchPad").AddComponent<IOTouchPad>();
+        pad.horizontalAxisName = "Mouse X";
+        pad.verticalAxisName = "Mouse Y";
+        var inv = Child(canvas, "Inventory").AddComponent<Inventory>();
+        inv.slots = new InventorySlotUI[20];
+        for (int i = 0; i < inv.slots.Length; i++)
+        {
+            inv.slots[i] = Child(inv.gameObject, "SlotUI" + i).AddComponent<InventorySlotUI>();
+            inv.slots[i].inventory = inv;
+            inv.slots[i].slotQuantity = inv.slots[i].gameObject.AddComponent<Text>();
+        }
+        interactions.inventory = inv;
+
+        // The arms follow the camera; the hook hangs in the right hand, its rope runs to the rope points.
+        // handFinder, where the rope ties on, is the hook itself: Hook pulls its rigidbody home.
+        arms.transform.SetParent(cam.transform, false);
+        var hand = Child(arms, "hand");
+        hand.transform.localPosition = new Vector3(0.25f, -0.3f, 0.5f);
+        var go = activeItem.items[0];
+        go.tag = "Hook";
+        go.transform.SetParent(hand.transform, false);
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<MeshRenderer>();
+        var look = go.AddComponent<LookAtTarget>();
+        look.target = hand.transform;
+        look.enabled = false;
+        var hook = s.hook = go.GetComponent<Hook>();
+        hook.col = go.AddComponent<MeshCollider>();
+        hook.col.size = Vector3.one * 0.2f;
+        hook.lr = go.AddComponent<LineRenderer>();
+        hook.touchPad = pad;
+        hook.guiManager = s.gui;
+        hook.activeSlot = activeItem;
+        hook.armsAnim = arms.GetComponent<Animator>();
+        hook.armsTrans = arms.transform;
+        hook.cam = cam.transform;
+        hook.hand = hand.transform;
+        hook.handFinder = go.transform;
+        hook.hookTarget = Child(cam.gameObject, "HookTarget").transform;
+        hook.hookTarget.localPosition = new Vector3(0, 15, 40);
+        hook.playerTrans = player.transform;
+        hook.fpsc = fpc;
+        hook.ropePosL = Child(arms, "ropePosL").transform;
+        hook.ropePosR = Child(arms, "ropePosR").transform;
+        hook.ropePosZ = Child(arms, "ropePosZ").transform;
+        hook.fillBar = Child(canvas, "HookFillBar");
+        hook.fillBar.AddComponent<Image>();
+        hook.FMODEvent_hook = "event:/Hook";
+        Wire(hook);
+
+        // Debris piles drifting towards the raft: planks, metal, leaf, straw, seeds, raw food
+        s.debris = new Pickable[4];
+        for (int i = 0; i < s.debris.Length; i++)
+        {
+            var d = Root("Debris" + i, "Pickable");
+            roots.Add(d);
+            d.layer = LayerMask.NameToLayer("Pickable");
+            d.transform.position = new Vector3(12 + 20 * i, 1, 2 - 4 * i);
+            d.AddComponent<Rigidbody>().useGravity = false;
+            d.AddComponent<BoxCollider>().size = new Vector3(1, 0.3f, 1);
+            var p = s.debris[i] = d.AddComponent<Pickable>();
+            p.propID = new[] { 1, 2, 3, 4, 6, 15 };
+            p.propCond = new int[6];
+            p.quantity = new int[6];
+            p.maxStack = new[] { 50, 50, 50, 50, 50, 50 };
+            p.center = Child(d, "center").transform;
+            p.playerTrans = player.transform;
+            p.fpsc = fpc;
+            p.animScript = animScript;
+        }
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)

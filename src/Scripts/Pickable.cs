@@ -137,6 +137,7 @@ public partial class Pickable : MonoBehaviour
         {
             netScript.gotProp = false;
             netScript = null;
+            atNet = false;
         }
 
         onRaft = false;

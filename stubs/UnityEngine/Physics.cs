@@ -64,8 +64,12 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true, freezeRotation;
+        public bool useGravity = true, freezeRotation;
         public Vector3 velocity;
+        bool kinematic;
+
+        // A kinematic body is moved by the game only: it keeps no velocity of its own.
+        public bool isKinematic { get => kinematic; set { kinematic = value; if (value) velocity = Vector3.zero; } }
         public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
