@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -15,9 +16,12 @@ public class NewGameTests
         s.stats.currentHealth = 0.3f;
         s.stats.lvl = 5;
 
+        foreach (var toggle in s.tutorial.buildToggles) toggle.interactable = false;
         s.tutorial.TutorSkip();
         m.NewGame(0);
         game.Frames(0.1f);
+
+        Assert.Equal(new[] { true, true, false }, s.tutorial.buildToggles.Take(3).Select(t => t.interactable));
 
         Assert.Equal(0, m.playerSlots[0].propID[0]);
         Assert.Equal((11, 1), (m.playerSlots[12].propID[0], m.playerSlots[12].quantity[0]));

@@ -150,6 +150,7 @@ public partial class TutorialManager : MonoBehaviour
             i++;
             if (i == 5) break;
         }
+        i = 0;
         foreach (Toggle toggle in buildToggles)
         {
             toggle.interactable = true;
