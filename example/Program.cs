@@ -116,6 +116,11 @@ public class Host
             ", level " + s.stats.lvl +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
-            "\nRaft floors " + s.saveManager.floorsT.Count(t => t);
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            "\nCloudiness " + w.cloudiness.ToString("0.00", CultureInfo.InvariantCulture) +
+            ", wind " + WeatherMaster.WindSpeed.ToString("0.00", CultureInfo.InvariantCulture) +
+            ", waves " + WeatherMaster.WaveHeightMultiplyer.ToString("0.00", CultureInfo.InvariantCulture) +
+            ", rain " + w.rain + " " + w.rainStart + "-" + w.rainEnd + ", raining " + w.rainy + ", raft height " + s.saveManager.floorsT.Where(t => t).Select(t => t.position.y.ToString("0.000", CultureInfo.InvariantCulture)).FirstOrDefault() +
+            ", water at " + s.water.transform.position;
     }
 }

@@ -18,6 +18,7 @@ public class Scene
     public GUI_manager gui;
     public TutorialManager tutorial;
     public ShopController shop;
+    public WaterMover water;
 }
 
 public static class SceneBuilder
@@ -243,6 +244,12 @@ public static class SceneBuilder
         // The shark lives in the sea
         var shark = Root("Shark");
         roots.Add(shark);
+
+        // The sea: the water plane that keeps under the player (WaterMover)
+        var water = Root("Water", "Water");
+        roots.Add(water);
+        s.water = water.AddComponent<WaterMover>();
+        s.water.charTrans = player.transform;
 
         var m = s.saveManager;
         m.statsScript = s.stats;

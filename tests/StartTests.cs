@@ -16,7 +16,7 @@ public class StartTests
         Assert.Equal((35, 5), (slots[16].propID[0], slots[16].quantity[0]));
         Assert.Equal(11, ES2.LoadList<int>("SlotsPropID")[12]);
         Assert.Single(s.saveManager.floorsT);
-        Assert.Equal(1f, s.saveManager.floorsT[0].position.y, 3);
+        Assert.Equal(1f, s.saveManager.floorsT[0].position.y, 0.15f); // riding the waves
         Assert.Contains("Show", s.gui.mainMenu.triggers);
         Assert.True(s.saveManager.newGameWOC.activeSelf);
         Assert.False(s.saveManager.continueBttn.activeSelf);
