@@ -45,7 +45,8 @@ public class BuildingTests
         game.Frames(0.1f);
     }
 
-    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+    // Within 5 cm: the raft bobs and rolls on the waves (WaveObjectMover).
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual);
 
     static CheckFreeSpace Phantom(string name) => GameObject.Find("Phantoms/" + name).GetComponent<CheckFreeSpace>();
 
