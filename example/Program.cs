@@ -67,7 +67,7 @@ public class Host
             case "hold": CrossPlatformInputManager.SetButtonDown(w[1]); Frames(Number(w[2])); CrossPlatformInputManager.SetButtonUp(w[1]); Frames(Program.Step); break;
             case "down": CrossPlatformInputManager.SetButtonDown(w[1]); Frames(Program.Step); break;
             case "release": CrossPlatformInputManager.SetButtonUp(w[1]); Frames(Program.Step); break;
-            case "axis": CrossPlatformInputManager.SetAxis(w[1], Number(w[2])); break;
+            case "axis": CrossPlatformInputManager.SetAxis(string.Join(" ", w, 1, w.Length - 2), Number(w[w.Length - 1])); break; // "Mouse X" has a space
             case "key":
                 var k = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
                 Input.SetKey(k, true); Frames(Program.Step); Input.SetKey(k, false); Frames(Program.Step);

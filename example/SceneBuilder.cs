@@ -18,6 +18,7 @@ public class Scene
     public GUI_manager gui;
     public TutorialManager tutorial;
     public ShopController shop;
+    public FishingRod rod;
 }
 
 public static class SceneBuilder
@@ -257,10 +258,90 @@ public static class SceneBuilder
         m.newGameWC = Child(canvas, "NewGameWithContinue");
         m.newGameWOC = Child(canvas, "NewGame");
 
+        Fishing(s, activeItem, cells, animScript, canvas, camGo.transform, fpc);
+
         // Wake the scene as Unity loads it: ES2 types first, then every object.
         es2.SetActive(true);
         foreach (var r in roots) r.SetActive(true);
         return s;
+    }
+
+    // Fishing: the rod in hand (items[4]) with its tip, line and spring joint, the cork with its rigidbody, waves and
+    // fish on the hook, the fishing zone marker, the catch zone, the buttons, the fish in the hands, the sea's water
+    // collider and the Crafting component that adds the caught fish (raw fish, id 15).
+    static void Fishing(Scene s, ActiveItem activeItem, MyId[] cells, AnimatorScript animScript, GameObject canvas, Transform cam, FirstPersonController fpc)
+    {
+        var water = Root("Water", "Water");
+        water.layer = LayerMask.NameToLayer("Water");
+        water.transform.position = new Vector3(0, -0.1f, 0);
+        water.AddComponent<BoxCollider>().size = new Vector3(1000, 2, 1000);
+        water.SetActive(true);
+
+        var rodGo = activeItem.items[4];
+        rodGo.transform.localPosition = new Vector3(0, 2, 0.3f);
+        var rod = s.rod = rodGo.AddComponent<FishingRod>();
+        rod.rodTop = rod.corkParent = Child(rodGo, "RodTop").transform;
+        rod.rodTop.localPosition = new Vector3(0, 0.3f, 1);
+        rod.lr = rodGo.AddComponent<LineRenderer>();
+        rod.lr.positionCount = 2;
+        rod.guiManager = s.gui;
+        rod.activeSlot = activeItem;
+        rod.slManager = s.saveManager;
+        rod.anim = activeItem.anim;
+        rod.armsBase = rodGo.transform.parent;
+        rod.invButton = Child(canvas, "InventoryButton").AddComponent<Button>();
+        rod.bttnStart = Child(canvas, "FishingStart");
+        rod.bttnStop = Child(canvas, "FishingStop");
+        rod.bttnFinish = Child(canvas, "FishingFinish");
+        rod.crossHair = Child(canvas, "CrossHair");
+        foreach (var b in new[] { rod.bttnStart, rod.bttnStop, rod.bttnFinish }) b.SetActive(false);
+
+        var fish = rod.craftScript = Child(canvas, "FishCrafting").AddComponent<Crafting>();
+        fish.resultId = 15;
+        fish.resultQ = 1;
+        fish.resultMS = 10;
+        fish.myIdScripts = cells;
+
+        var corkGo = Child(rod.rodTop.gameObject, "Cork");
+        corkGo.transform.localPosition = new Vector3(0, -0.3f, 0);
+        corkGo.AddComponent<SphereCollider>().radius = 0.05f;
+        var cork = rod.corkScript = animScript.corkScript = corkGo.AddComponent<Cork>();
+        cork.rb = rod.corkRB = corkGo.AddComponent<Rigidbody>();
+        cork.rb.isKinematic = true;
+        rod.joint = corkGo.AddComponent<SpringJoint>();
+        rod.corkTrans = corkGo.transform;
+        cork.fishRodScript = rod;
+        cork.anim = corkGo.AddComponent<Animator>();
+        cork.corkTop = rod.corkTop = Child(corkGo, "CorkTop").transform;
+        cork.rodTop = rod.rodTop;
+        cork.fprsRot = fpc.transform;
+        cork.activeWaves = Child(corkGo, "ActiveWaves");
+        cork.activeWaves.AddComponent<ParticleSystem>();
+        cork.idleWaves = Child(corkGo, "IdleWaves");
+        cork.splash = Child(corkGo, "Splash");
+        cork.fish_1 = Child(corkGo, "Fish1");
+        cork.fish_2 = Child(rodGo.transform.parent.gameObject, "Fish2");
+        foreach (var g in new[] { cork.activeWaves, cork.idleWaves, cork.splash, cork.fish_1, cork.fish_2 }) g.SetActive(false);
+
+        rod.fzGO = Child(rodGo, "FishingZone");
+        rod.fzGO.transform.localPosition = new Vector3(0, -0.85f, 5);
+        var zone = cork.fishZone = rod.fzGO.AddComponent<FishingZone>();
+        zone.sr = rod.fzGO.AddComponent<SpriteRenderer>();
+        zone.colorBlue = new Color(0, 0.5f, 1, 0.5f);
+        zone.corkScript = cork;
+        zone.fpsc = fpc;
+        zone.cam = cam;
+        zone.cork = corkGo.transform;
+        rodGo.AddComponent<CorkThrow>().cork = cork;
+
+        cork.catchZoneGo = new GameObject("CatchZone");
+        cork.catchZoneGo.SetActive(false);
+        var catchZone = cork.catchZoneScript = cork.catchZoneGo.AddComponent<FishCatchZone>();
+        catchZone.sr = cork.catchZoneGo.AddComponent<SpriteRenderer>();
+        catchZone.colorBlue = zone.colorBlue;
+        catchZone.activeSlot = activeItem;
+        catchZone.bttnFinish = rod.bttnFinish;
+        catchZone.corkPos = corkGo.transform;
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)
@@ -282,5 +363,23 @@ public static class SceneBuilder
         var t = new GameObject[n];
         for (int i = 0; i < n; i++) t[i] = Child(parent, name + i);
         return t;
+    }
+}
+
+// Stands in for the rod's swing animation and spring joint, which in Unity carry the released cork out on its rope
+// to the fishing zone marker: the host puts it there, at rest, once a cast, and it falls onto the water.
+public class CorkThrow : MonoBehaviour
+{
+    public Cork cork;
+    bool thrown;
+
+    void FixedUpdate()
+    {
+        if (cork.floating && !cork.rodRotator && !thrown)
+        {
+            cork.transform.position = cork.fishZone.transform.position;
+            cork.rb.velocity = Vector3.zero;
+        }
+        thrown = cork.floating;
     }
 }
