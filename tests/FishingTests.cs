@@ -58,6 +58,9 @@ public class FishingTests
         Assert.True(Until(game, () => !rod.fzGO.activeSelf, 3));
         Assert.True(cork.rodRotator);
         Assert.Equal(Color.green, cork.fishZone.sr.color);
+        float y = cork.transform.position.y;
+        game.Frames(0.3f);
+        Assert.NotEqual(y, cork.transform.position.y);
         Assert.True(Until(game, () => cork.gotFish, 16));
         Assert.True(cork.splash.activeSelf);
 
@@ -85,6 +88,7 @@ public class FishingTests
         game.Frames(2);
         Assert.Equal((15, 1), (Slots(game)[0].propID[0], Slots(game)[0].quantity[0]));
         Assert.Equal(15, ES2.LoadList<int>("SlotsPropID")[0]);
+        Assert.Equal(0.5f, rod.joint.maxDistance);
         Assert.Equal(rod.corkParent, cork.transform.parent);
         Assert.False(rod.fishing || rod.bttnFinish.activeSelf);
         Assert.True(rod.bttnStart.activeSelf);
