@@ -113,7 +113,7 @@ public class WeatherTests
             float a = Mathf.Sin(raft.position.x - 1 + WeatherMaster.ioTime * 4) * 0.2f * WeatherMaster.WaveHeightMultiplyer;
             float b = Mathf.Sin(raft.position.x + WeatherMaster.ioTime * 4) * 0.2f * WeatherMaster.WaveHeightMultiplyer;
             Assert.Equal(1 + (a + b) * 0.5f, raft.position.y, 4);
-            Assert.Equal(Mathf.Asin(b - a) * Mathf.Rad2Deg, Mathf.DeltaAngle(0, raft.eulerAngles.z), 2);
+            Assert.Equal(Mathf.Asin(b - a) * Mathf.Rad2Deg, Mathf.DeltaAngle(0, raft.eulerAngles.z), 0.01f);
             Assert.Equal(25f, raft.eulerAngles.y, 2);
             heights[i] = raft.position.y;
         }
