@@ -12,15 +12,15 @@ public class BuildingTests
     Interactions it;
     Transform floor;
 
-    // A new survival game with the given item (12 hammer, 13 axe) in hand (slot 0) and materials in slots 1-4.
+    // A new survival game, the player in a corner of the raft, with the given item (12 hammer, 13 axe) in hand (slot 0) and materials in slots 1-4.
     void Start(int inHand)
     {
         game = Play.Start();
         m = game.scene.saveManager;
         it = GameObject.FindWithTag("Player").GetComponent<Interactions>();
         floor = m.floorsT[0];
-        Play.Set(m.playerSlots[0], inHand, 1);
-        m.playerSlots[0].propCond[0] = 100;
+        it.transform.position = floor.TransformPoint(new Vector3(-0.95f, 1, -0.95f)); // off the middle, where pieces go
+        Hold(inHand);
         Play.Set(m.playerSlots[1], 1, 3);
         Play.Set(m.playerSlots[2], 1, 20);
         Play.Set(m.playerSlots[3], 10, 10);
@@ -30,10 +30,21 @@ public class BuildingTests
         cell.SetID_in_that_cell();
     }
 
-    // Build mode for a piece, as the build menu's choice sends it, the camera turned to a point of the floor.
+    void Hold(int id)
+    {
+        Play.Set(m.playerSlots[0], id, 1);
+        m.playerSlots[0].propCond[0] = 100;
+    }
+
+    // Build mode for a piece (after the cancel button), as the build menu's choice sends it, the camera turned to a point of the floor.
     void Aim(int index, Vector3 local, Transform on = null)
     {
-        if (index >= 0) it.gameObject.SendMessage("BuildOn", index);
+        if (index >= 0)
+        {
+            it.BuildOff(); // the cancel button, which puts the last phantom away
+            game.Frames(0.1f);
+            it.gameObject.SendMessage("BuildOn", index);
+        }
         Camera.main.transform.LookAt((on ?? floor).TransformPoint(local));
         game.Frames(0.2f);
     }
@@ -98,5 +109,96 @@ public class BuildingTests
         Assert.False(TutorialManager.floor);
         Assert.True(floor.GetComponent<WaveObjectMover>().enabled);
         TutorialManager.floor = true;
+    }
+
+    [Fact]
+    public void AWallTakesATorchAndTheAxeChopsBothOff()
+    {
+        Start(12);
+        Aim(1, new Vector3(1, 0.25f, 0));
+        Press("Build", new Vector3(1, 0.25f, 0));
+        var wall = m.wallsT.Single();
+        Assert.Equal((floor, 0), (wall.parent, m.wallsPids.Single()));
+
+        var torchSpot = new Vector3(-0.1f, 1.5f, -0.5f);
+        Aim(13, torchSpot, wall);
+        Assert.False(floor.GetComponent<WaveObjectMover>().enabled);
+        Press("Build", torchSpot, wall);
+        var wtc = wall.GetComponent<WallTorchController>();
+        Assert.Equal((1, 300f), (wtc.hasTorches, wtc.timerR));
+        Assert.True(wtc.torchRight.activeSelf);
+
+        it.BuildOff();
+        Hold(13);
+        Aim(-1, new Vector3(-0.3f, 1.5f, -0.5f), wall);
+        Assert.True(it.buttonChop.activeSelf);
+        Press("Chop", new Vector3(-0.3f, 1.5f, -0.5f), wall);
+        Assert.Equal(0, wtc.hasTorches);
+        Press("Chop", new Vector3(0, 1, 0.7f), wall);
+        Assert.Empty(m.wallsT);
+        Assert.Empty(m.wallsPids);
+        Assert.Equal(94, m.playerSlots[0].propCond[0]);
+    }
+
+    [Fact]
+    public void StairsTurnBy90AndStationsBy45()
+    {
+        Start(12);
+        var middle = new Vector3(0.3f, 0.25f, 0.3f);
+        Aim(3, middle);
+        Press("RotRight", middle);
+        Press("Build", middle);
+        Assert.Equal(115f, m.stairsT.Single().eulerAngles.y, 2);
+        Assert.Equal((1, 0), (m.stairsIds.Single(), m.stairsPids.Single()));
+
+        Start(12); // a new raft, its middle free
+        Play.Set(m.playerSlots[5], 2, 10);
+        Aim(5, middle);
+        Press("RotLeft", middle);
+        Press("Build", middle);
+        var maker = m.watermakerT.Single();
+        Assert.Equal(340f, maker.eulerAngles.y, 2);
+        Assert.Equal(maker.localEulerAngles.y, maker.Find("Trigger").localEulerAngles.y, 2);
+        Assert.Equal(0f, floor.Find("BuildController/Spots5/Trigger").localEulerAngles.y, 2);
+    }
+
+    [Fact]
+    public void ACeilingNeedsAWallUnderItAndFallsWithIt()
+    {
+        Start(12);
+        var up = new Vector3(0.3f, 2.6f, 0.3f);
+        Aim(4, up);
+        Assert.False(it.canBuild);
+
+        Aim(1, new Vector3(1, 0.25f, 0));
+        Press("Build", new Vector3(1, 0.25f, 0));
+        Aim(4, up);
+        Assert.True(it.canBuild);
+        Press("Build", up);
+        var ceil = m.ceilsT.Single();
+        Assert.Equal((floor, 0, "Ceil"), (ceil.parent, m.ceilsPids.Single(), ceil.tag));
+
+        it.BuildOff();
+        Hold(13);
+        Press("Chop", new Vector3(0, 1, 0.7f), m.wallsT[0]);
+        game.Frames(0.2f);
+        Assert.Empty(m.wallsT);
+        Assert.Empty(m.ceilsT);
+        Assert.Empty(m.ceilsF);
+    }
+
+    [Fact]
+    public void PlayersCheckSupportsTakesDownACeilingLeftStanding()
+    {
+        Start(12);
+        Aim(1, new Vector3(1, 0.25f, 0));
+        Press("Build", new Vector3(1, 0.25f, 0));
+        Aim(4, new Vector3(0.3f, 2.6f, 0.3f));
+        Press("Build", new Vector3(0.3f, 2.6f, 0.3f));
+        Object.DestroyImmediate(m.wallsT[0].gameObject); // as the shark's bite takes what stood on a floor
+
+        it.GetComponent<CheckSupports>().checkNow = true;
+        game.Frames(0.2f);
+        Assert.Empty(m.ceilsT);
     }
 }

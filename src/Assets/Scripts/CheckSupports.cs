@@ -20,7 +20,7 @@ public class CheckSupports : MonoBehaviour {
     public void CheckNow()
     {
         checkNow = false;
-        GameObject[] floors = GameObject.FindGameObjectsWithTag("Raft");
+        GameObject[] floors = GameObject.FindGameObjectsWithTag("Ceil");
         foreach(GameObject floor in floors)
         {
             if (floor && floor.name == "Ceil(Clone)")
