@@ -467,16 +467,16 @@ public static class SceneBuilder
         for (int k = 0; k < 4; k++)
         {
             var q = Quaternion.Euler(0, rot[k], 0);
-            Vector3 d = q * Vector3.right, up = new Vector3(0, 0.15f, 0);
+            Vector3 d = q * Vector3.right, up = new Vector3(0, 0.1f, 0);
             string n = "Trigger" + sides[k];
             Spot(g[0], n, d * 2 + up, 0, new Vector3(2, 0.2f, 2), raft);
             foreach (int i in new[] { 1, 2, 8 }) Spot(g[i], n, d + up, rot[k], new Vector3(0.4f, 0.2f, 2), raft);
-            Spot(g[12], n, d, rot[k], new Vector3(0.4f, 0.2f, 2), raft);
+            Spot(g[12], n, d, rot[k], new Vector3(0.4f, 0.4f, 2), raft);
             Spot(g[15], n, d * 2 - q * new Vector3(1, 0, -1) + up, rot[k], new Vector3(0.4f, 0.2f, 0.4f), raft);
             foreach (int i in new[] { 9, 10 }) Spot(g[i], n, q * new Vector3(0.9f, 0, 0.9f) + up, 0, new Vector3(0.4f, 0.2f, 0.4f), raft);
         }
         Spot(g[4], "Trigger", new Vector3(0, 2.6f, 0), 0, new Vector3(2, 0.2f, 2), raft);
-        foreach (int i in new[] { 3, 5, 6, 7, 11, 14, 16, 17 }) Spot(g[i], "Trigger", new Vector3(0, 0.15f, 0), 0, new Vector3(1, 0.2f, 1), raft);
+        foreach (int i in new[] { 3, 5, 6, 7, 11, 14, 16, 17 }) Spot(g[i], "Trigger", new Vector3(0, 0.1f, 0), 0, new Vector3(1, 0.2f, 1), raft);
     }
 
     static Toggle[] Toggles(GameObject parent, string name, int n)

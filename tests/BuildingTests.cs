@@ -64,7 +64,7 @@ public class BuildingTests
     public void BuildModePlacesTheFloorPhantomGreenWithResourcesAndRedWithout()
     {
         Start(12);
-        Aim(0, new Vector3(2, 0.25f, 0));
+        Aim(0, new Vector3(2, 0.15f, 0));
 
         var planks = Phantom("planksPhantom");
         Vector3 spot = floor.TransformPoint(new Vector3(2, 0.15f, 0));
@@ -91,8 +91,8 @@ public class BuildingTests
     {
         Start(12);
         float exp = game.scene.stats.currentExp;
-        Aim(0, new Vector3(2, 0.25f, 0));
-        Press("Build", new Vector3(2, 0.25f, 0));
+        Aim(0, new Vector3(2, 0.15f, 0));
+        Press("Build", new Vector3(2, 0.15f, 0));
 
         Assert.Equal(2, m.floorsT.Count);
         var built = m.floorsT[1];
@@ -115,8 +115,8 @@ public class BuildingTests
     public void AWallTakesATorchAndTheAxeChopsBothOff()
     {
         Start(12);
-        Aim(1, new Vector3(1, 0.25f, 0));
-        Press("Build", new Vector3(1, 0.25f, 0));
+        Aim(1, new Vector3(1, 0.15f, 0));
+        Press("Build", new Vector3(1, 0.15f, 0));
         var wall = m.wallsT.Single();
         Assert.Equal((floor, 0), (wall.parent, m.wallsPids.Single()));
 
@@ -144,7 +144,7 @@ public class BuildingTests
     public void StairsTurnBy90AndStationsBy45()
     {
         Start(12);
-        var middle = new Vector3(0.3f, 0.25f, 0.3f);
+        var middle = new Vector3(0.3f, 0.15f, 0.3f);
         Aim(3, middle);
         Press("RotRight", middle);
         Press("Build", middle);
@@ -170,8 +170,8 @@ public class BuildingTests
         Aim(4, up);
         Assert.False(it.canBuild);
 
-        Aim(1, new Vector3(1, 0.25f, 0));
-        Press("Build", new Vector3(1, 0.25f, 0));
+        Aim(1, new Vector3(1, 0.15f, 0));
+        Press("Build", new Vector3(1, 0.15f, 0));
         Aim(4, up);
         Assert.True(it.canBuild);
         Press("Build", up);
@@ -191,8 +191,8 @@ public class BuildingTests
     public void PlayersCheckSupportsTakesDownACeilingLeftStanding()
     {
         Start(12);
-        Aim(1, new Vector3(1, 0.25f, 0));
-        Press("Build", new Vector3(1, 0.25f, 0));
+        Aim(1, new Vector3(1, 0.15f, 0));
+        Press("Build", new Vector3(1, 0.15f, 0));
         Aim(4, new Vector3(0.3f, 2.6f, 0.3f));
         Press("Build", new Vector3(0.3f, 2.6f, 0.3f));
         Object.DestroyImmediate(m.wallsT[0].gameObject); // as the shark's bite takes what stood on a floor
@@ -200,5 +200,33 @@ public class BuildingTests
         it.GetComponent<CheckSupports>().checkNow = true;
         game.Frames(0.2f);
         Assert.Empty(m.ceilsT);
+    }
+
+    [Fact]
+    public void ABedNeedsTwoFloorsAndNoWallBesideItAndNoFloorGoesOverThorns()
+    {
+        Start(12);
+        it.transform.position = floor.TransformPoint(new Vector3(0.95f, 1, 0.95f));
+        Play.Set(m.playerSlots[5], 2, 10);
+        var middle = new Vector3(0.3f, 0.15f, 0.3f);
+        Aim(16, middle);
+        Assert.False(it.canBuild);
+
+        Aim(0, new Vector3(0, 0.15f, -2));
+        Press("Build", new Vector3(0, 0.15f, -2));
+        Aim(16, middle);
+        Assert.True(it.canBuild);
+        Press("Build", middle);
+        var bed = m.bedsT.Single();
+        Assert.Equal((floor, 0, Vector3.zero), (bed.parent, m.bedsPids.Single(), bed.localPosition));
+
+        Aim(1, new Vector3(0, 0.15f, -1));
+        Assert.False(it.canBuild);
+
+        Aim(12, new Vector3(-1, 0.15f, 0));
+        Press("Build", new Vector3(-1, 0.15f, 0));
+        Assert.Equal(floor, m.spikesT.Single().parent);
+        Aim(0, new Vector3(-2, 0.15f, 0));
+        Assert.False(it.canBuild);
     }
 }
