@@ -116,6 +116,8 @@ public class Host
             ", level " + s.stats.lvl +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
-            "\nRaft floors " + s.saveManager.floorsT.Count(t => t);
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            "\nBuilt: walls " + s.saveManager.wallsT.Count + ", stairs " + s.saveManager.stairsT.Count + ", ceilings " + s.saveManager.ceilsT.Count +
+            ", water makers " + s.saveManager.watermakerT.Count + ", beds " + s.saveManager.bedsT.Count + ", wall torches " + s.saveManager.hasTorches.Sum(h => h == 3 ? 2 : h > 0 ? 1 : 0);
     }
 }
