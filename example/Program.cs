@@ -174,6 +174,8 @@ public class Host
             ", wind " + WeatherMaster.WindSpeed.ToString("0.00", CultureInfo.InvariantCulture) +
             ", waves " + WeatherMaster.WaveHeightMultiplyer.ToString("0.00", CultureInfo.InvariantCulture) +
             ", rain " + w.rain + " " + w.rainStart + "-" + w.rainEnd + ", raining " + w.rainy + ", raft height " + s.saveManager.floorsT.Where(t => t).Select(t => t.position.y.ToString("0.000", CultureInfo.InvariantCulture)).FirstOrDefault() +
-            ", water at " + s.water.transform.position;
+            ", water at " + s.water.transform.position +
+            "\nBuilt: walls " + s.saveManager.wallsT.Count + ", stairs " + s.saveManager.stairsT.Count + ", ceilings " + s.saveManager.ceilsT.Count +
+            ", water makers " + s.saveManager.watermakerT.Count + ", beds " + s.saveManager.bedsT.Count + ", wall torches " + s.saveManager.hasTorches.Sum(h => h == 3 ? 2 : h > 0 ? 1 : 0);
     }
 }
