@@ -88,7 +88,9 @@ public class Host
                 break;
             case "set":
                 foreach (var script in GameObject.Find(w[1]).GetComponents<MonoBehaviour>())
-                    if (script.GetType().GetField(w[2]) is System.Reflection.FieldInfo f) f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                    if (script.GetType().GetField(w[2]) is System.Reflection.FieldInfo f)
+                        if (f.FieldType.IsArray) ((Array)f.GetValue(script)).SetValue(Convert.ChangeType(Argument(w[3]), f.FieldType.GetElementType(), CultureInfo.InvariantCulture), 0);
+                        else f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
                 break;
             case "touch": Touch(GameObject.Find(w[1]), new Vector2(Number(w[2]), Number(w[3])), Number(w[4])); break;
             case "show":
@@ -168,6 +170,12 @@ public class Host
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
             "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            UnityEngine.Object.FindObjectsOfType<WaterMaker>().Aggregate("", (a, w) => a + "\nWater maker: wood " + w.gotWood + ", water " + w.gotWater +
+                ", cup " + w.gotCup + " (" + w.cupCond + "), ready " + w.ready + ", timer " + w.timer) +
+            UnityEngine.Object.FindObjectsOfType<FirePlace>().Aggregate("", (a, f) => a + "\nFurnace: wood " + f.gotWood + ", food " + f.foodType +
+                ", fat " + f.gotFat + ", timer " + f.timer) +
+            UnityEngine.Object.FindObjectsOfType<Chest>().Aggregate("", (a, c) => a + "\nChest " + c.chestId + ": " +
+                string.Join(" ", c.slots.Select(p => p.propID[0] + "x" + p.quantity[0]))) +
             "\nLanguage " + SmartLocalization.LanguageManager.Instance.languageCode +
             ", Android calls " + string.Join(" ", AndroidJavaObject.calls.Select(c => c.Substring(c.LastIndexOf('.') + 1)));
     }

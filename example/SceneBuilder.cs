@@ -246,6 +246,7 @@ public static class SceneBuilder
         animScript.anim = armsAnim;
         Wire(animScript);
         Building(prefabs, floor, interactions, s.saveManager, s.tutorial.buildToggles, roots);
+        Stations(s, prefabs, canvas, info, interactions);
 
         // The shark lives in the sea
         var shark = Root("Shark");
@@ -540,6 +541,62 @@ public static class SceneBuilder
             bb.bttnAct = Child(bb.gameObject, "bttnAct");
             bb.bttnDea = Child(bb.gameObject, "bttnDea");
         }
+    }
+
+    // The water maker, the furnace and the chest (issue 11): the models each station shows, the chest's slots, and
+    // the chest panel's cells.
+    static void Stations(Scene s, GameObject prefabs, GameObject canvas, ItemInfo_Manager info, Interactions interactions)
+    {
+        var wm = prefabs.transform.Find("WaterMaker/Trigger/Watermaker").GetComponent<WaterMaker>();
+        wm.wood = Model(wm.gameObject, "wood");
+        wm.water = Model(wm.gameObject, "water");
+        wm.cup = Model(wm.gameObject, "cup");
+        wm.fire = Model(wm.gameObject, "fire");
+        var fp = prefabs.transform.Find("FirePlace/Trigger/Furnace").GetComponent<FirePlace>();
+        fp.wood = Model(fp.gameObject, "wood");
+        fp.food = Model(fp.gameObject, "food");
+        fp.fire = Model(fp.gameObject, "fire");
+
+        var chest = prefabs.transform.Find("Chest/Trigger/Chest").GetComponent<Chest>();
+        chest.slots = new List<Pickable>();
+        chest.IDs = new List<int>();
+        chest.conds = new List<int>();
+        chest.quants = new List<int>();
+        chest.stacks = new List<int>();
+        // The chest panel (GUI_manager.chest_inventory): its cells wait, disabled, for ChestCells.OpenChest.
+        var panel = s.gui.chest_inventory.gameObject;
+        var chestCells = panel.AddComponent<ChestCells>();
+        chestCells.actionsScript = interactions;
+        chestCells.myIdScripts = new MyId[12];
+        for (int i = 0; i < 12; i++)
+        {
+            chest.slots.Add(Slot(chest.gameObject, i));
+            foreach (var list in new[] { chest.IDs, chest.conds, chest.quants, chest.stacks }) list.Add(0);
+            var cell = Child(panel, "ChestCell" + i);
+            cell.tag = "ChestSlot";
+            var id = chestCells.myIdScripts[i] = cell.AddComponent<MyId>();
+            id.enabled = false;
+            id.my_toggle = cell.AddComponent<Toggle>();
+            id.Item_info_manager = info;
+            id.my_item = Child(cell, "Item");
+            id.my_item.AddComponent<Image>();
+            id.my_counter = Child(cell, "Counter");
+            id.my_counter.AddComponent<Text>();
+            var dragger = cell.AddComponent<IconDragger>();
+            dragger.isChest = true;
+            dragger.chestManager = chestCells;
+            dragger.slManager = s.saveManager;
+            dragger.iconDragger = canvas.transform.Find("DragIcon").gameObject;
+        }
+        interactions.FMODEvent_chest_open = "event:/ChestOpen";
+    }
+
+    static GameObject Model(GameObject station, string name)
+    {
+        var go = Child(station, name);
+        go.AddComponent<MeshRenderer>();
+        go.SetActive(false);
+        return go;
     }
 
     // A piece (or a part of one) with its box collider on a layer

@@ -116,7 +116,8 @@ public partial class IconDragger : MonoBehaviour, IBeginDragHandler, IDragHandle
 
 			if (isChest == false) {
 				slManager.SaveSlots ();
-			}
+			} else
+				chestManager.SaveData ();
 
 			currentHover = null;
 			iconDragger.SetActive (false);
