@@ -17,7 +17,7 @@ public class StationsTests
         game = Play.Start(0, folder);
         m = game.scene.saveManager;
         hand = m.playerSlots[12];
-        TutorialManager.watermakerFire = TutorialManager.fire = TutorialManager.firePlace = true;
+        TutorialManager.waterMaker = TutorialManager.watermakerFire = TutorialManager.fire = TutorialManager.firePlace = true;
     }
 
     // A station built in the middle of the raft's floor, as Interactions builds it
@@ -55,6 +55,7 @@ public class StationsTests
     {
         Start();
         var wm = Place(5).GetComponentInChildren<WaterMaker>();
+        TutorialManager.waterMaker = true; // as the tutorial's step "put the cup and the wood in" sets it
         var arms = game.scene.activeItem.anim;
 
         Hold(1, 3, 0, 20);
@@ -66,10 +67,12 @@ public class StationsTests
         game.Run("send arms TakeEnd");
         Assert.True(wm.gotWood && wm.wood.activeSelf);
         Assert.Equal(2, hand.quantity[0]);
+        Assert.True(TutorialManager.waterMaker);
 
         Hold(30, 1, 90);
         Use("Watermaker");
         Assert.Equal((true, 90, 0), (wm.gotCup, wm.cupCond, hand.propID[0]));
+        Assert.False(TutorialManager.waterMaker);
         Assert.True(TutorialManager.watermakerFire);
 
         Hold(8, 1, 50);
@@ -91,7 +94,7 @@ public class StationsTests
         Assert.Equal((31, 1, 90), (hand.propID[0], hand.quantity[0], hand.propCond[0]));
         Assert.False(wm.ready || wm.cup.activeSelf);
         Assert.Empty(Engine.errors);
-        TutorialManager.watermakerFire = TutorialManager.fire = true;
+        TutorialManager.waterMaker = TutorialManager.watermakerFire = TutorialManager.fire = true;
     }
 
     [Fact]
@@ -99,6 +102,7 @@ public class StationsTests
     {
         Start();
         var fp = Place(6).GetComponentInChildren<FirePlace>();
+        TutorialManager.firePlace = true; // as the tutorial's step "fry the fish" sets it
 
         // raw food alone does not cook
         Hold(17, 2, 0, 3);
@@ -115,6 +119,7 @@ public class StationsTests
         game.Frames(5);
         WeatherMaster.pause = false;
         Assert.Equal(29, fp.timer);
+        Assert.True(TutorialManager.firePlace);
         game.Frames(31);
         Assert.Equal((18, false, true), (fp.foodType, fp.gotWood, fp.gotFat));
         Assert.False(fp.fire.activeSelf);
@@ -169,7 +174,7 @@ public class StationsTests
         Assert.Equal((true, 70, 0f), (wm.ready, wm.cupCond, wm.timer));
         Assert.Equal((16, true, false), (fp.foodType, fp.food.activeSelf, fp.fire.activeSelf));
         Assert.Empty(Engine.errors);
-        TutorialManager.watermakerFire = TutorialManager.fire = TutorialManager.firePlace = true;
+        TutorialManager.waterMaker = TutorialManager.watermakerFire = TutorialManager.fire = TutorialManager.firePlace = true;
     }
 
     [Fact]

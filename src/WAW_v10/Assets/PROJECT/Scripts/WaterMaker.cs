@@ -17,12 +17,16 @@ public class WaterMaker : MonoBehaviour
 
     bool boiling;
 
-    // Shows what it holds; with wood, water and a cup it boils the water into the cup.
+    // Shows what it holds (the tutorial waits for the cup and the wood); with water too it boils the water into the cup.
     public void SetStuff()
     {
         wood.SetActive(gotWood);
         water.SetActive(gotWater);
         cup.SetActive(gotCup || ready);
+
+        if (gotWood && gotCup)
+            if (TutorialManager.waterMaker)
+                TutorialManager.waterMaker = false;
 
         if (gotWood && gotWater && gotCup && !ready && !boiling)
             StartCoroutine(Boil());
