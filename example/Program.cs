@@ -76,8 +76,9 @@ public class Host
                 Input.SetKey(k, true); Frames(Program.Step); Input.SetKey(k, false); Frames(Program.Step);
                 break;
             case "look":
-                var target = GameObject.Find(w[1]);
-                Camera.main.transform.LookAt(target.transform);
+                var target = GameObject.Find(w[1]).transform;
+                if (w.Length > 4) Camera.main.transform.LookAt(target.TransformPoint(new Vector3(Number(w[2]), Number(w[3]), Number(w[4]))));
+                else Camera.main.transform.LookAt(target);
                 break;
             case "send":
                 var go = GameObject.Find(w[1]);
@@ -87,8 +88,13 @@ public class Host
                 Frames(Program.Step);
                 break;
             case "set":
+                string[] field = w[2].Split('[', ']'); // FIELD, or FIELD[i] for an element of an array
                 foreach (var script in GameObject.Find(w[1]).GetComponents<MonoBehaviour>())
-                    if (script.GetType().GetField(w[2]) is System.Reflection.FieldInfo f) f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                    if (script.GetType().GetField(field[0]) is System.Reflection.FieldInfo f)
+                    {
+                        if (field.Length > 1) ((Array)f.GetValue(script)).SetValue(Convert.ChangeType(Argument(w[3]), f.FieldType.GetElementType(), CultureInfo.InvariantCulture), int.Parse(field[1]));
+                        else f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                    }
                 break;
             case "touch": Touch(GameObject.Find(w[1]), new Vector2(Number(w[2]), Number(w[3])), Number(w[4])); break;
             case "show":

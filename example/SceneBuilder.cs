@@ -246,6 +246,7 @@ public static class SceneBuilder
         animScript.anim = armsAnim;
         Wire(animScript);
         Building(prefabs, floor, interactions, s.saveManager, s.tutorial.buildToggles, roots);
+        Coconuts(prefabs, s.saveManager.prefabs[11]);
 
         // The shark lives in the sea
         var shark = Root("Shark");
@@ -539,6 +540,19 @@ public static class SceneBuilder
             bb.text2 = Child(bb.gameObject, "text2").AddComponent<Text>();
             bb.bttnAct = Child(bb.gameObject, "bttnAct");
             bb.bttnDea = Child(bb.gameObject, "bttnDea");
+        }
+    }
+
+    // The palm box's coconuts (issue 12): the coconut each nut drops when grown, a body that settles, put under the box
+    static void Coconuts(GameObject prefabs, GameObject palmBox)
+    {
+        var coconut = Child(prefabs, "Coconut");
+        coconut.AddComponent<SphereCollider>().radius = 0.1f;
+        coconut.AddComponent<CoconutReady>().rb = coconut.AddComponent<Rigidbody>();
+        foreach (var nut in palmBox.GetComponentsInChildren<Coconut>(true))
+        {
+            nut.coconut = coconut;
+            nut.parent = palmBox.transform;
         }
     }
 

@@ -244,7 +244,7 @@ namespace PROJECT.Scripts
         {
             float currEulersX, currEulersY, currEulersZ;
 
-            while ((cam.transform.eulerAngles != camRot) || (cam.transform.position != camPos))
+            while ((cam.transform.rotation != Quaternion.Euler(camRot)) || (cam.transform.position != camPos))
             {
                 cam.transform.position = Vector3.MoveTowards(cam.transform.position, camPos, Time.deltaTime * 5);
                 currEulersX = Mathf.MoveTowardsAngle(cam.transform.eulerAngles.x, camRot.x, Time.deltaTime * 125);

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PROJECT.Scripts;
+using UnityEngine;
+using Xunit;
+
+// Doors, the bed, the table, the palm box and the torches: built with the hammer, used through the player's Interactions.
+public class FurnitureTests : IDisposable
+{
+    Host game;
+    SaveLoadManager m;
+    Interactions it;
+    Transform floor;
+    Transform cam => Camera.main.transform;
+
+    void Start(int scene = 0, string folder = null)
+    {
+        game = Play.Start(scene, folder);
+        m = game.scene.saveManager;
+        it = GameObject.FindWithTag("Player").GetComponent<Interactions>();
+        floor = m.floorsT[0];
+        int[] ids = { 1, 2, 4, 6, 10 };
+        for (int i = 0; i < ids.Length; i++) Play.Set(m.playerSlots[i], ids[i], 45);
+    }
+
+    public void Dispose() => Interactions.isSitting = Interactions.isSleeping = false;
+
+    // The item in hand: hotbar slot 13, its cell tapped
+    Pickable Hand(int id, int quantity = 1, int cond = 100)
+    {
+        var cell = game.scene.cells[13];
+        Play.Set(cell.slot, id, quantity);
+        cell.slot.propCond[0] = cond;
+        cell.slot.maxStack[0] = 50;
+        cell.my_toggle.isOn = true;
+        cell.SetID_in_that_cell();
+        game.Frames(0.1f);
+        return cell.slot;
+    }
+
+    // Builds piece `index` with the hammer on the spot at `local` on the floor, as the build menu and the Build button do,
+    // standing on the floor's corner, out of the piece's way, and coming back to the middle.
+    Transform Build(int index, Vector3 local, List<Transform> built)
+    {
+        Hand(12);
+        it.transform.position = floor.TransformPoint(new Vector3(-1.1f, 1, 1.1f));
+        it.gameObject.SendMessage("BuildOn", index);
+        Look(floor, local);
+        game.Run("press Build");
+        it.BuildOff();
+        it.transform.position = floor.TransformPoint(new Vector3(0, 1, 0));
+        game.Frames(0.1f);
+        return built.Last();
+    }
+
+    void Look(Transform t, Vector3 local)
+    {
+        cam.LookAt(t.TransformPoint(local));
+        game.Frames(0.2f);
+    }
+
+    bool Until(Func<bool> done, float seconds = 10)
+    {
+        for (float t = 0; t < seconds && !done(); t += Program.Step) game.Frames(Program.Step);
+        return done();
+    }
+
+    bool At(Transform camPos) => cam.position == camPos.position && cam.eulerAngles == camPos.eulerAngles;
+
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+
+    [Fact]
+    public void ActionOnTheDoorBoxOpensTheClosedDoorAndClosesItAgain()
+    {
+        Start();
+        var door = Build(2, new Vector3(1, 0.15f, 0), m.doorsT).GetComponentInChildren<Door>();
+        Look(door.transform, new Vector3(0, 1.1f, 0));
+        Assert.True(it.buttonInteract.activeSelf);
+
+        game.Run("press Action");
+        game.Frames(3);
+        Assert.False(door.closed);
+        Assert.Equal(105f, door.door.localEulerAngles.y, 3);
+
+        game.Run("press Action");
+        game.Frames(3);
+        Assert.True(door.closed);
+        Assert.Equal(0f, door.door.localEulerAngles.y, 3);
+    }
+
+    [Fact]
+    public void AtNightTheBedSleepsTillSevenNextDayAndInTheDayDoesNothing()
+    {
+        Start();
+        var w = game.scene.weather;
+        // As Interactions builds a bed, without the bed phantom's check: it finds no floor in the scene's sizes (issue 10's)
+        var piece = UnityEngine.Object.Instantiate(it.buildAbles[16]).transform;
+        piece.parent = floor;
+        piece.localPosition = Vector3.zero;
+        piece.localRotation = Quaternion.identity;
+        m.AddNewBuildable(16, piece);
+        var bed = piece.Find("bed");
+        var eyes = it.eyes;
+        w.cycle = 12;
+        Look(bed, new Vector3(0, 0.6f, -1));
+        Assert.False(it.buttonSleep.activeSelf);
+        game.Run("press Action");
+        Assert.False(Interactions.isSleeping);
+
+        w.cycle = 20;
+        int total = PlayerPrefs.GetInt("TotalDays");
+        Look(bed, new Vector3(0, 0.6f, -1));
+        Assert.True(it.buttonSleep.activeSelf);
+        game.Run("press Action");
+        Assert.True(Interactions.isSleeping);
+        Assert.False(it.fpsc.enabled);
+        Assert.True(it.blocker.activeSelf);
+        Assert.True(Until(() => eyes.triggers.Contains("Close")));
+        Assert.True(At(bed.Find("CamPos")));
+        Assert.Equal(0, w.days);
+
+        Assert.True(Until(() => w.days == 1)); // the ad network is not ready: the player wakes at once
+        Assert.Equal(7f, w.cycle, 1);
+        Assert.Equal(total + 1, PlayerPrefs.GetInt("TotalDays"));
+        Assert.Equal(1, ES2.Load<int>("DAY"));
+        Assert.Contains("Open", eyes.triggers);
+        Assert.True(Until(() => !Interactions.isSleeping));
+        Assert.Equal(it.transform, cam.parent);
+        Near(new Vector3(0, 0.65f, 0), cam.localPosition);
+        Assert.True(it.fpsc.enabled);
+        Assert.False(it.blocker.activeSelf);
+    }
+
+    [Fact]
+    public void SittingAtTheTableMovesTheCameraThereAndEatingRestoresMore()
+    {
+        Start();
+        var st = game.scene.stats;
+        var table = Build(17, new Vector3(0, 0.15f, 0), m.tablesT);
+        Hand(16, 5);
+        Look(table.Find("chair"), new Vector3(0, 0.4f, 0));
+        Assert.True(it.buttonSit.activeSelf);
+
+        game.Run("press Sit");
+        Assert.True(Interactions.isSitting);
+        Assert.False(it.fpsc.enabled);
+        Assert.True(it.buttonSitCancel.activeSelf);
+        Assert.False(it.buttonSit.activeSelf);
+        Assert.True(Until(() => At(table.Find("CamPos"))));
+
+        st.currentFood = 0.5f;
+        game.Run("press Eat");
+        Assert.Equal(0.85f, st.currentFood, 0.002f);
+
+        game.Run("press SitCancel");
+        Assert.False(it.buttonSitCancel.activeSelf);
+        Assert.True(Until(() => !Interactions.isSitting));
+        Assert.Equal(it.transform, cam.parent);
+        Assert.True(it.fpsc.enabled);
+    }
+}
