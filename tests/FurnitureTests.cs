@@ -20,7 +20,7 @@ public class FurnitureTests : IDisposable
         m = game.scene.saveManager;
         it = GameObject.FindWithTag("Player").GetComponent<Interactions>();
         floor = m.floorsT[0];
-        int[] ids = { 1, 2, 4, 6, 10 };
+        int[] ids = { 1, 2, 3, 4, 6, 10 };
         for (int i = 0; i < ids.Length; i++) Play.Set(m.playerSlots[i], ids[i], 45);
     }
 
@@ -158,5 +158,100 @@ public class FurnitureTests : IDisposable
         Assert.True(Until(() => !Interactions.isSitting));
         Assert.Equal(it.transform, cam.parent);
         Assert.True(it.fpsc.enabled);
+    }
+
+    // A palm box on the floor's middle with soil, seeds (if `seeds`) and water from the player's hand
+    PalmBox PlantedBox(bool seeds = true)
+    {
+        var box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
+        foreach (int id in seeds ? new[] { 3, 6, 8 } : new[] { 3, 8 })
+        {
+            Hand(id, id == 8 ? 1 : 5);
+            Look(box.transform, new Vector3(0, 0.6f, 0));
+            game.Run("press Action");
+        }
+        return box;
+    }
+
+    void Rain()
+    {
+        var w = game.scene.weather;
+        w.days = 3;
+        w.rain = true;
+        w.rainStart = 0;
+        w.rainEnd = 24;
+        w.cloudiness = 0.8f;
+    }
+
+    [Fact]
+    public void ThePalmBoxTakesSoilSeedsAndWaterGrowsWhileWetAndDropsCoconuts()
+    {
+        Start();
+        var box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
+        var soil = Hand(3, 5);
+        Look(box.transform, new Vector3(0, 0.6f, 0));
+        Assert.True(it.buttonInteract.activeSelf);
+        game.Run("press Action");
+        Assert.True(box.gotDirt && box.dirt.activeSelf);
+        Assert.Equal(4, soil.quantity[0]);
+        Assert.True(ES2.LoadList<bool>("PalmBoxDirt")[0]);
+        Hand(6, 5);
+        game.Run("press Action");
+        Assert.True(box.gotSeeds);
+        var skin = Hand(8);
+        game.Run("press Action");
+        Assert.True(box.wet);
+        Assert.Equal(7, skin.propID[0]);
+        Assert.True(skin.propCond[0] < 100);
+        Assert.Same(box.dirtWet, box.dirt.GetComponent<Renderer>().material);
+
+        game.Frames(2);
+        Assert.Equal(0.5f, box.currAnimTime, 0.05f); // the palm's animation at its speed, 0.25 a second
+        var nuts = box.GetComponentsInChildren<Coconut>();
+        foreach (var nut in nuts) nut.maxSize = 0.0011f; // an inspector value: ten growth steps instead of 2900
+        Assert.True(Until(() => box.currAnimTime >= 1));
+        game.Frames(0.2f);
+        Assert.All(nuts, nut => Assert.True(nut.grow));
+        Assert.True(Until(() => box.transform.parent.GetComponentsInChildren<CoconutReady>().Length == 3, 70));
+
+        // The coconut falls onto the box: Unity's collision would stop it, the test does
+        var coconut = box.transform.parent.GetComponentInChildren<CoconutReady>();
+        game.Frames(0.6f);
+        Assert.False(coconut.rb.isKinematic);
+        coconut.rb.velocity = Vector3.zero;
+        game.Frames(0.1f);
+        Assert.True(coconut.rb.isKinematic);
+    }
+
+    [Fact]
+    public void APalmDriesAfterItsWetnessTimeChopsIntoPlanksAndRainWetsTheBox()
+    {
+        Start();
+        m.prefabs[11].transform.Find("Box").GetComponent<PalmBox>().wetnessTime = 2.5f; // an inspector value
+        var box = PlantedBox();
+        Assert.True(Until(() => !box.wet, 3));
+        Assert.Same(box.dirtDry, box.dirt.GetComponent<Renderer>().material);
+        float grown = box.currAnimTime;
+        game.Frames(1);
+        Assert.Equal(grown, box.currAnimTime);
+        Assert.InRange(grown, 0.5f, 0.7f);
+
+        var axe = Hand(13);
+        int planks = m.playerSlots.Where(p => p.propID[0] == 1).Sum(p => p.quantity[0]);
+        Look(box.transform, new Vector3(0, 0.6f, 0));
+        game.Run("press Chop");
+        Assert.Equal(planks + (int)(10 * grown), m.playerSlots.Where(p => p.propID[0] == 1).Sum(p => p.quantity[0]));
+        Assert.False(box.gotSeeds);
+        Assert.Equal(0f, box.currAnimTime);
+        Assert.True(axe.propCond[0] < 100);
+
+        Rain();
+        Assert.True(Until(() => box.wet, 3));
+        Assert.Same(box.dirtWet, box.dirt.GetComponent<Renderer>().material);
+
+        game.Run("press Chop");
+        game.Frames(0.1f);
+        Assert.Empty(m.palmBoxT);
+        Assert.False(box);
     }
 }
