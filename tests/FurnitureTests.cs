@@ -254,4 +254,138 @@ public class FurnitureTests : IDisposable
         Assert.Empty(m.palmBoxT);
         Assert.False(box);
     }
+
+    [Fact]
+    public void TheFloorTorchTakesFatLightsBurnsDownBurnsOutAndGoesOutInTheRain()
+    {
+        Start();
+        var ft = Build(14, new Vector3(0, 0.15f, 0), m.floorTorchT).GetComponent<FloorTorch>();
+        var cup = Hand(32);
+        Look(ft.transform, new Vector3(0, 1.5f, 0));
+        Assert.True(it.buttonInteract.activeSelf);
+        game.Run("press Action");
+        Assert.True(ft.gotFat && ft.fat.activeSelf);
+        Assert.Equal((30, 87), (cup.propID[0], cup.propCond[0]));
+        Assert.Equal(ft.burnTime, ft.timer);
+
+        game.Run("press Action");
+        Assert.True(ft.isActive && ft.fire.activeSelf);
+        game.Frames(3);
+        Assert.InRange(ft.timer, ft.burnTime - 4, ft.burnTime - 3);
+        game.Run("press Action");
+        Assert.False(ft.isActive || ft.fire.activeSelf);
+        float left = ft.timer;
+        game.Frames(2);
+        Assert.Equal(left, ft.timer);
+
+        game.Run("press Action");
+        ft.timer = 1;
+        Assert.True(Until(() => !ft.gotFat, 3));
+        Assert.False(ft.isActive || ft.fat.activeSelf || ft.fire.activeSelf);
+
+        Hand(32);
+        game.Run("press Action");
+        game.Run("press Action");
+        Rain();
+        Assert.True(Until(() => !ft.fire.activeSelf, 5)); // no roof above
+        Assert.False(ft.isActive);
+        Assert.True(ft.gotFat);
+    }
+
+    // Both torches of a wall put on as the wall torch build does (issue 10)
+    WallTorchController TorchWall()
+    {
+        var wtc = Build(1, new Vector3(1, 0.15f, 0), m.wallsT).GetComponent<WallTorchController>();
+        wtc.AddTorch(1);
+        wtc.timerR = wtc.burnTime;
+        wtc.AddTorch(2);
+        wtc.timerL = wtc.burnTime;
+        wtc.Init();
+        m.TorchUpdate();
+        return wtc;
+    }
+
+    [Fact]
+    public void WallTorchesLightAndGoOutOnEachSideBurnDownBurnOutAndGoOutInTheRain()
+    {
+        Start();
+        var wtc = TorchWall();
+        Look(wtc.torchRight.transform, Vector3.zero);
+        Assert.True(it.buttonInteract.activeSelf);
+        game.Run("press Action");
+        Assert.True(wtc.fireRight.activeSelf);
+        Assert.Equal(1, m.torchActive[0]);
+        Look(wtc.torchLeft.transform, Vector3.zero);
+        game.Run("press Action");
+        Assert.Equal(3, m.torchActive[0]);
+        game.Frames(2);
+        Assert.InRange(wtc.timerR, wtc.burnTime - 3, wtc.burnTime - 2);
+        game.Run("press Action");
+        Assert.False(wtc.fireLeft.activeSelf);
+        Assert.Equal((1, wtc.timerL), (m.torchActive[0], m.torchLTimer[0]));
+
+        wtc.timerR = 1;
+        Assert.True(Until(() => !wtc.fireRight.activeSelf, 3));
+        Assert.Same(wtc.fired, wtc.torchRight.GetComponent<MeshRenderer>().material);
+        Assert.Equal(0, m.torchActive[0]);
+
+        game.Run("press Action");
+        Assert.True(wtc.fireLeft.activeSelf);
+        Rain();
+        Assert.True(Until(() => !wtc.fireLeft.activeSelf, 5)); // no roof above
+        Assert.Equal(0, wtc.activeTorch);
+    }
+
+    [Fact]
+    public void LitTorchesComeBackAfterLoading()
+    {
+        string folder = Play.NewFolder();
+        Start(0, folder);
+        var ft = Build(14, new Vector3(0, 0.15f, 0), m.floorTorchT).GetComponent<FloorTorch>();
+        Hand(32);
+        Look(ft.transform, new Vector3(0, 1.5f, 0));
+        game.Run("press Action");
+        game.Run("press Action");
+        var wtc = TorchWall();
+        Look(wtc.torchRight.transform, Vector3.zero);
+        game.Run("press Action");
+        game.Frames(1);
+        game.Quit();
+
+        Start(0, folder);
+        ft = m.floorTorchT[0].GetComponent<FloorTorch>();
+        Assert.True(ft.fat.activeSelf && ft.fire.activeSelf);
+        Assert.InRange(ft.timer, ft.burnTime - 3, ft.burnTime - 1);
+        wtc = m.wallsT[0].GetComponent<WallTorchController>();
+        Assert.Equal((3, 1), (wtc.hasTorches, wtc.activeTorch));
+        Assert.True(wtc.torchRight.activeSelf && wtc.torchLeft.activeSelf);
+        Assert.True(wtc.fireRight.activeSelf);
+        Assert.False(wtc.fireLeft.activeSelf);
+        float left = wtc.timerR;
+        game.Frames(2);
+        Assert.True(wtc.timerR < left);
+    }
+
+    [Fact]
+    public void ThePalmBoxKeepsItsWetTimerAndNutSizesOverLoadingAndIsFullGrownInCreative()
+    {
+        string folder = Play.NewFolder();
+        Start(0, folder);
+        var box = PlantedBox();
+        box.nut_2_script.currSize = 0.002f;
+        game.Frames(1);
+        float wet = box.wetTimer;
+        game.Quit();
+
+        Start(0, folder);
+        box = m.palmBoxT[0].Find("Box").GetComponent<PalmBox>();
+        Assert.True(box.gotSeeds && box.wet);
+        Assert.InRange(box.wetTimer, wet - 1, wet);
+        Assert.Equal(0.002f, box.nut_2_script.currSize);
+
+        Start(1);
+        box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
+        Assert.True(box.dirt.activeSelf && box.palm.activeSelf);
+        Assert.Equal((1f, 0f), (box.palmAnim.normalizedTime, box.palmAnim.speed));
+    }
 }

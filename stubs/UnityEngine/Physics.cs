@@ -154,7 +154,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) =>
             Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
 
-        // Nearest collider whose bounds the ray enters within maxDistance (a ray starting inside a collider skips it).
+        // Nearest collider whose bounds the ray enters within maxDistance (a ray starting inside a collider, or on its surface, skips it).
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
@@ -178,7 +178,7 @@ namespace UnityEngine
                     if (t1 > tmin) { tmin = t1; axis = i; }
                     tmax = Math.Min(tmax, t2);
                 }
-                if (tmin > tmax || tmin < 0 || tmin > best) continue;
+                if (tmin > tmax || tmin <= 0 || tmin > best) continue;
                 best = tmin;
                 found = true;
                 var n = new Vector3();
