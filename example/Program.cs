@@ -161,6 +161,16 @@ public class Host
         Engine.SendToAll("OnApplicationQuit");
     }
 
+    // Doors, beds, tables, and the state of the palm boxes and torches as the save manager keeps it (issue 12)
+    static string Furniture(SaveLoadManager m)
+    {
+        string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+        return ", doors " + m.doorsT.Count + ", beds " + m.bedsT.Count + ", tables " + m.tablesT.Count +
+            "\nPalm boxes (dirt seeds wet grown) " + string.Join(" ", m.palmBoxT.Select((t, i) => m.palmBoxDirt[i] + "/" + m.palmBoxSeed[i] + "/" + m.palmBoxWet[i] + "/" + F(m.palmBoxAnimTime[i]))) +
+            "\nFloor torches (fat lit timer) " + string.Join(" ", m.floorTorchT.Select((t, i) => m.floorTorchFat[i] + "/" + m.floorTorchActive[i] + "/" + F(m.floorTorchTimer[i]))) +
+            "\nWall torches (torches lit right left) " + string.Join(" ", m.wallsT.Select((t, i) => m.hasTorches[i] + "/" + m.torchActive[i] + "/" + F(m.torchRTimer[i]) + "/" + F(m.torchLTimer[i])));
+    }
+
     public string Summary()
     {
         var s = scene;
@@ -173,7 +183,7 @@ public class Host
             ", level " + s.stats.lvl + " (exp " + s.stats.currentExp + ")" +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
-            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) + Furniture(s.saveManager) +
             "\nLanguage " + SmartLocalization.LanguageManager.Instance.languageCode +
             ", Android calls " + string.Join(" ", AndroidJavaObject.calls.Select(c => c.Substring(c.LastIndexOf('.') + 1)));
     }

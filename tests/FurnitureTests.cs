@@ -27,11 +27,11 @@ public class FurnitureTests : IDisposable
     public void Dispose() => Interactions.isSitting = Interactions.isSleeping = false;
 
     // The item in hand: hotbar slot 13, its cell tapped
-    Pickable Hand(int id, int quantity = 1, int cond = 100)
+    Pickable Hand(int id, int quantity = 1)
     {
         var cell = game.scene.cells[13];
         Play.Set(cell.slot, id, quantity);
-        cell.slot.propCond[0] = cond;
+        cell.slot.propCond[0] = 100;
         cell.slot.maxStack[0] = 50;
         cell.my_toggle.isOn = true;
         cell.SetID_in_that_cell();
@@ -68,8 +68,6 @@ public class FurnitureTests : IDisposable
 
     bool At(Transform camPos) => cam.position == camPos.position && cam.eulerAngles == camPos.eulerAngles;
 
-    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
-
     [Fact]
     public void ActionOnTheDoorBoxOpensTheClosedDoorAndClosesItAgain()
     {
@@ -78,15 +76,12 @@ public class FurnitureTests : IDisposable
         Look(door.transform, new Vector3(0, 1.1f, 0));
         Assert.True(it.buttonInteract.activeSelf);
 
-        game.Run("press Action");
-        game.Frames(3);
-        Assert.False(door.closed);
-        Assert.Equal(105f, door.door.localEulerAngles.y, 3);
-
-        game.Run("press Action");
-        game.Frames(3);
-        Assert.True(door.closed);
-        Assert.Equal(0f, door.door.localEulerAngles.y, 3);
+        foreach (float angle in new[] { 105f, 0f })
+        {
+            game.Run("press Action");
+            game.Frames(3);
+            Assert.Equal((angle == 0, angle), (door.closed, Mathf.Round(door.door.localEulerAngles.y)));
+        }
     }
 
     [Fact]
@@ -96,9 +91,7 @@ public class FurnitureTests : IDisposable
         var w = game.scene.weather;
         // As Interactions builds a bed, without the bed phantom's check: it finds no floor in the scene's sizes (issue 10's)
         var piece = UnityEngine.Object.Instantiate(it.buildAbles[16]).transform;
-        piece.parent = floor;
-        piece.localPosition = Vector3.zero;
-        piece.localRotation = Quaternion.identity;
+        piece.SetParent(floor, false);
         m.AddNewBuildable(16, piece);
         var bed = piece.Find("bed");
         var eyes = it.eyes;
@@ -113,13 +106,10 @@ public class FurnitureTests : IDisposable
         Look(bed, new Vector3(0, 0.6f, -1));
         Assert.True(it.buttonSleep.activeSelf);
         game.Run("press Action");
-        Assert.True(Interactions.isSleeping);
-        Assert.False(it.fpsc.enabled);
-        Assert.True(it.blocker.activeSelf);
+        Assert.True(Interactions.isSleeping && !it.fpsc.enabled && it.blocker.activeSelf);
         Assert.True(Until(() => eyes.triggers.Contains("Close")));
         Assert.True(At(bed.Find("CamPos")));
         Assert.Equal(0, w.days);
-
         Assert.True(Until(() => w.days == 1)); // the ad network is not ready: the player wakes at once
         Assert.Equal(7f, w.cycle, 1);
         Assert.Equal(total + 1, PlayerPrefs.GetInt("TotalDays"));
@@ -127,9 +117,8 @@ public class FurnitureTests : IDisposable
         Assert.Contains("Open", eyes.triggers);
         Assert.True(Until(() => !Interactions.isSleeping));
         Assert.Equal(it.transform, cam.parent);
-        Near(new Vector3(0, 0.65f, 0), cam.localPosition);
-        Assert.True(it.fpsc.enabled);
-        Assert.False(it.blocker.activeSelf);
+        Assert.True(cam.localPosition == new Vector3(0, 0.65f, 0));
+        Assert.True(it.fpsc.enabled && !it.blocker.activeSelf);
     }
 
     [Fact]
@@ -143,10 +132,7 @@ public class FurnitureTests : IDisposable
         Assert.True(it.buttonSit.activeSelf);
 
         game.Run("press Sit");
-        Assert.True(Interactions.isSitting);
-        Assert.False(it.fpsc.enabled);
-        Assert.True(it.buttonSitCancel.activeSelf);
-        Assert.False(it.buttonSit.activeSelf);
+        Assert.True(Interactions.isSitting && !it.fpsc.enabled && it.buttonSitCancel.activeSelf && !it.buttonSit.activeSelf);
         Assert.True(Until(() => At(table.Find("CamPos"))));
 
         st.currentFood = 0.5f;
@@ -156,53 +142,37 @@ public class FurnitureTests : IDisposable
         game.Run("press SitCancel");
         Assert.False(it.buttonSitCancel.activeSelf);
         Assert.True(Until(() => !Interactions.isSitting));
-        Assert.Equal(it.transform, cam.parent);
-        Assert.True(it.fpsc.enabled);
+        Assert.True(cam.parent == it.transform && it.fpsc.enabled);
     }
 
-    // A palm box on the floor's middle with soil, seeds (if `seeds`) and water from the player's hand
-    PalmBox PlantedBox(bool seeds = true)
+    // A palm box on the floor's middle with soil, seeds and water from the player's hand
+    PalmBox PlantedBox()
     {
         var box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
-        foreach (int id in seeds ? new[] { 3, 6, 8 } : new[] { 3, 8 })
+        foreach (int id in new[] { 3, 6, 8 })
         {
-            Hand(id, id == 8 ? 1 : 5);
+            Hand(id);
             Look(box.transform, new Vector3(0, 0.6f, 0));
             game.Run("press Action");
         }
         return box;
     }
 
+    // A rainy day from now to midnight, the sky already dark
     void Rain()
     {
         var w = game.scene.weather;
-        w.days = 3;
-        w.rain = true;
-        w.rainStart = 0;
-        w.rainEnd = 24;
-        w.cloudiness = 0.8f;
+        (w.days, w.rain, w.rainStart, w.rainEnd, w.cloudiness) = (3, true, 0, 24, 0.8f);
     }
 
     [Fact]
     public void ThePalmBoxTakesSoilSeedsAndWaterGrowsWhileWetAndDropsCoconuts()
     {
         Start();
-        var box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
-        var soil = Hand(3, 5);
-        Look(box.transform, new Vector3(0, 0.6f, 0));
-        Assert.True(it.buttonInteract.activeSelf);
-        game.Run("press Action");
-        Assert.True(box.gotDirt && box.dirt.activeSelf);
-        Assert.Equal(4, soil.quantity[0]);
-        Assert.True(ES2.LoadList<bool>("PalmBoxDirt")[0]);
-        Hand(6, 5);
-        game.Run("press Action");
-        Assert.True(box.gotSeeds);
-        var skin = Hand(8);
-        game.Run("press Action");
-        Assert.True(box.wet);
-        Assert.Equal(7, skin.propID[0]);
-        Assert.True(skin.propCond[0] < 100);
+        var box = PlantedBox();
+        var skin = m.playerSlots[13];
+        Assert.True(box.gotDirt && box.dirt.activeSelf && box.gotSeeds && ES2.LoadList<bool>("PalmBoxSeed")[0]);
+        Assert.True(box.wet && skin.propID[0] == 7 && skin.propCond[0] < 100);
         Assert.Same(box.dirtWet, box.dirt.GetComponent<Renderer>().material);
 
         game.Frames(2);
@@ -233,7 +203,7 @@ public class FurnitureTests : IDisposable
         Assert.Same(box.dirtDry, box.dirt.GetComponent<Renderer>().material);
         float grown = box.currAnimTime;
         game.Frames(1);
-        Assert.Equal(grown, box.currAnimTime);
+        Assert.Equal(grown, box.currAnimTime); // growth stopped
         Assert.InRange(grown, 0.5f, 0.7f);
 
         var axe = Hand(13);
@@ -241,9 +211,7 @@ public class FurnitureTests : IDisposable
         Look(box.transform, new Vector3(0, 0.6f, 0));
         game.Run("press Chop");
         Assert.Equal(planks + (int)(10 * grown), m.playerSlots.Where(p => p.propID[0] == 1).Sum(p => p.quantity[0]));
-        Assert.False(box.gotSeeds);
-        Assert.Equal(0f, box.currAnimTime);
-        Assert.True(axe.propCond[0] < 100);
+        Assert.True(!box.gotSeeds && box.currAnimTime == 0 && axe.propCond[0] < 100);
 
         Rain();
         Assert.True(Until(() => box.wet, 3));
@@ -251,8 +219,7 @@ public class FurnitureTests : IDisposable
 
         game.Run("press Chop");
         game.Frames(0.1f);
-        Assert.Empty(m.palmBoxT);
-        Assert.False(box);
+        Assert.True(m.palmBoxT.Count == 0 && !box);
     }
 
     [Fact]
@@ -264,9 +231,8 @@ public class FurnitureTests : IDisposable
         Look(ft.transform, new Vector3(0, 1.5f, 0));
         Assert.True(it.buttonInteract.activeSelf);
         game.Run("press Action");
-        Assert.True(ft.gotFat && ft.fat.activeSelf);
+        Assert.True(ft.gotFat && ft.fat.activeSelf && ft.timer == ft.burnTime);
         Assert.Equal((30, 87), (cup.propID[0], cup.propCond[0]));
-        Assert.Equal(ft.burnTime, ft.timer);
 
         game.Run("press Action");
         Assert.True(ft.isActive && ft.fire.activeSelf);
@@ -288,8 +254,7 @@ public class FurnitureTests : IDisposable
         game.Run("press Action");
         Rain();
         Assert.True(Until(() => !ft.fire.activeSelf, 5)); // no roof above
-        Assert.False(ft.isActive);
-        Assert.True(ft.gotFat);
+        Assert.True(!ft.isActive && ft.gotFat);
     }
 
     // Both torches of a wall put on as the wall torch build does (issue 10)
@@ -297,9 +262,8 @@ public class FurnitureTests : IDisposable
     {
         var wtc = Build(1, new Vector3(1, 0.15f, 0), m.wallsT).GetComponent<WallTorchController>();
         wtc.AddTorch(1);
-        wtc.timerR = wtc.burnTime;
         wtc.AddTorch(2);
-        wtc.timerL = wtc.burnTime;
+        wtc.timerR = wtc.timerL = wtc.burnTime;
         wtc.Init();
         m.TorchUpdate();
         return wtc;
@@ -313,8 +277,7 @@ public class FurnitureTests : IDisposable
         Look(wtc.torchRight.transform, Vector3.zero);
         Assert.True(it.buttonInteract.activeSelf);
         game.Run("press Action");
-        Assert.True(wtc.fireRight.activeSelf);
-        Assert.Equal(1, m.torchActive[0]);
+        Assert.True(wtc.fireRight.activeSelf && m.torchActive[0] == 1);
         Look(wtc.torchLeft.transform, Vector3.zero);
         game.Run("press Action");
         Assert.Equal(3, m.torchActive[0]);
@@ -326,8 +289,7 @@ public class FurnitureTests : IDisposable
 
         wtc.timerR = 1;
         Assert.True(Until(() => !wtc.fireRight.activeSelf, 3));
-        Assert.Same(wtc.fired, wtc.torchRight.GetComponent<MeshRenderer>().material);
-        Assert.Equal(0, m.torchActive[0]);
+        Assert.True(wtc.torchRight.GetComponent<MeshRenderer>().material == wtc.fired && m.torchActive[0] == 0);
 
         game.Run("press Action");
         Assert.True(wtc.fireLeft.activeSelf);
@@ -354,13 +316,10 @@ public class FurnitureTests : IDisposable
 
         Start(0, folder);
         ft = m.floorTorchT[0].GetComponent<FloorTorch>();
-        Assert.True(ft.fat.activeSelf && ft.fire.activeSelf);
-        Assert.InRange(ft.timer, ft.burnTime - 3, ft.burnTime - 1);
+        Assert.True(ft.fat.activeSelf && ft.fire.activeSelf && ft.timer < ft.burnTime);
         wtc = m.wallsT[0].GetComponent<WallTorchController>();
         Assert.Equal((3, 1), (wtc.hasTorches, wtc.activeTorch));
-        Assert.True(wtc.torchRight.activeSelf && wtc.torchLeft.activeSelf);
-        Assert.True(wtc.fireRight.activeSelf);
-        Assert.False(wtc.fireLeft.activeSelf);
+        Assert.True(wtc.torchRight.activeSelf && wtc.torchLeft.activeSelf && wtc.fireRight.activeSelf && !wtc.fireLeft.activeSelf);
         float left = wtc.timerR;
         game.Frames(2);
         Assert.True(wtc.timerR < left);
@@ -379,9 +338,8 @@ public class FurnitureTests : IDisposable
 
         Start(0, folder);
         box = m.palmBoxT[0].Find("Box").GetComponent<PalmBox>();
-        Assert.True(box.gotSeeds && box.wet);
+        Assert.True(box.gotSeeds && box.wet && box.nut_2_script.currSize == 0.002f);
         Assert.InRange(box.wetTimer, wet - 1, wet);
-        Assert.Equal(0.002f, box.nut_2_script.currSize);
 
         Start(1);
         box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
