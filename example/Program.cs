@@ -76,8 +76,9 @@ public class Host
                 Input.SetKey(k, true); Frames(Program.Step); Input.SetKey(k, false); Frames(Program.Step);
                 break;
             case "look":
-                var target = GameObject.Find(w[1]);
-                Camera.main.transform.LookAt(target.transform);
+                var target = GameObject.Find(w[1]).transform;
+                if (w.Length > 4) Camera.main.transform.LookAt(target.TransformPoint(new Vector3(Number(w[2]), Number(w[3]), Number(w[4]))));
+                else Camera.main.transform.LookAt(target);
                 break;
             case "send":
                 var go = GameObject.Find(w[1]);
@@ -87,10 +88,13 @@ public class Host
                 Frames(Program.Step);
                 break;
             case "set":
+                string[] field = w[2].Split('[', ']'); // FIELD, or FIELD[i] for an element of an array
                 foreach (var script in GameObject.Find(w[1]).GetComponents<MonoBehaviour>())
-                    if (script.GetType().GetField(w[2]) is System.Reflection.FieldInfo f)
-                        if (f.FieldType.IsArray) ((Array)f.GetValue(script)).SetValue(Convert.ChangeType(Argument(w[3]), f.FieldType.GetElementType(), CultureInfo.InvariantCulture), 0);
+                    if (script.GetType().GetField(field[0]) is System.Reflection.FieldInfo f)
+                    {
+                        if (f.FieldType.IsArray) ((Array)f.GetValue(script)).SetValue(Convert.ChangeType(Argument(w[3]), f.FieldType.GetElementType(), CultureInfo.InvariantCulture), field.Length > 1 ? int.Parse(field[1]) : 0);
                         else f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                    }
                 break;
             case "touch": Touch(GameObject.Find(w[1]), new Vector2(Number(w[2]), Number(w[3])), Number(w[4])); break;
             case "show":
@@ -157,6 +161,16 @@ public class Host
         Engine.SendToAll("OnApplicationQuit");
     }
 
+    // Doors, beds, tables, and the state of the palm boxes and torches as the save manager keeps it (issue 12)
+    static string Furniture(SaveLoadManager m)
+    {
+        string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+        return ", doors " + m.doorsT.Count + ", beds " + m.bedsT.Count + ", tables " + m.tablesT.Count +
+            "\nPalm boxes (dirt seeds wet grown) " + string.Join(" ", m.palmBoxT.Select((t, i) => m.palmBoxDirt[i] + "/" + m.palmBoxSeed[i] + "/" + m.palmBoxWet[i] + "/" + F(m.palmBoxAnimTime[i]))) +
+            "\nFloor torches (fat lit timer) " + string.Join(" ", m.floorTorchT.Select((t, i) => m.floorTorchFat[i] + "/" + m.floorTorchActive[i] + "/" + F(m.floorTorchTimer[i]))) +
+            "\nWall torches (torches lit right left) " + string.Join(" ", m.wallsT.Select((t, i) => m.hasTorches[i] + "/" + m.torchActive[i] + "/" + F(m.torchRTimer[i]) + "/" + F(m.torchLTimer[i])));
+    }
+
     public string Summary()
     {
         var s = scene;
@@ -169,7 +183,7 @@ public class Host
             ", level " + s.stats.lvl + " (exp " + s.stats.currentExp + ")" +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
-            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) + Furniture(s.saveManager) +
             UnityEngine.Object.FindObjectsOfType<WaterMaker>().Aggregate("", (a, w) => a + "\nWater maker: wood " + w.gotWood + ", water " + w.gotWater +
                 ", cup " + w.gotCup + " (" + w.cupCond + "), ready " + w.ready + ", timer " + w.timer) +
             UnityEngine.Object.FindObjectsOfType<FirePlace>().Aggregate("", (a, f) => a + "\nFurnace: wood " + f.gotWood + ", food " + f.foodType +

@@ -249,6 +249,7 @@ public static class SceneBuilder
         Wire(animScript);
         Building(prefabs, floor, interactions, s.saveManager, s.tutorial.buildToggles, roots);
         Stations(s, prefabs, canvas, info, interactions);
+        Coconuts(prefabs, s.saveManager.prefabs[11]);
 
         // The shark lives in the sea
         var shark = Root("Shark");
@@ -606,6 +607,19 @@ public static class SceneBuilder
         go.AddComponent<MeshRenderer>();
         go.SetActive(false);
         return go;
+    }
+
+    // The palm box's coconuts (issue 12): the coconut each nut drops when grown, a body that settles, put under the box
+    static void Coconuts(GameObject prefabs, GameObject palmBox)
+    {
+        var coconut = Child(prefabs, "Coconut");
+        coconut.AddComponent<SphereCollider>().radius = 0.1f;
+        coconut.AddComponent<CoconutReady>().rb = coconut.AddComponent<Rigidbody>();
+        foreach (var nut in palmBox.GetComponentsInChildren<Coconut>(true))
+        {
+            nut.coconut = coconut;
+            nut.parent = palmBox.transform;
+        }
     }
 
     // A piece (or a part of one) with its box collider on a layer

@@ -19,9 +19,7 @@ public class BuildingTests
         m = game.scene.saveManager;
         it = GameObject.FindWithTag("Player").GetComponent<Interactions>();
         floor = m.floorsT[0];
-        game.scene.weather.enabled = false; // a still sea: no waves, the raft lies flat
-        WeatherMaster.WaveHeightMultiplyer = 0;
-        game.Frames(Program.Step);
+        Play.StillSea(game);
         it.transform.position = floor.TransformPoint(new Vector3(-0.95f, 1, -0.95f)); // off the middle, where pieces go
         Hold(inHand);
         Play.Set(m.playerSlots[1], 1, 3);

@@ -7,10 +7,19 @@ public static class Play
     public static Host Start(int sceneIndex = 0, string folder = null)
     {
         TutorialManager.isTutor = false;
+        WeatherMaster.ioTime = 0; // the game's statics start afresh, as in a new run of the program
         var host = new Host(folder ?? NewFolder());
         host.Start(sceneIndex);
         host.Frames(0.5f);
         return host;
+    }
+
+    // A still sea: the weather stops and the waves flatten, so the raft lies level where the test aims at it.
+    public static void StillSea(Host game)
+    {
+        game.scene.weather.enabled = false;
+        WeatherMaster.WaveHeightMultiplyer = 0;
+        game.Frames(Program.Step);
     }
 
     public static string NewFolder()
