@@ -88,7 +88,11 @@ public class Host
                 break;
             case "set":
                 foreach (var script in GameObject.Find(w[1]).GetComponents<MonoBehaviour>())
-                    if (script.GetType().GetField(w[2]) is System.Reflection.FieldInfo f) f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                    if (script.GetType().GetField(w[2]) is System.Reflection.FieldInfo f)
+                    {
+                        if (f.GetValue(script) is Array a) a.SetValue(Convert.ChangeType(Argument(w[3]), f.FieldType.GetElementType(), CultureInfo.InvariantCulture), 0);
+                        else f.SetValue(script, Convert.ChangeType(Argument(w[3]), f.FieldType, CultureInfo.InvariantCulture));
+                    }
                 break;
             case "touch": Touch(GameObject.Find(w[1]), new Vector2(Number(w[2]), Number(w[3])), Number(w[4])); break;
             case "show":

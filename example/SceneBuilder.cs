@@ -22,6 +22,7 @@ public class Scene
     public ActiveItem activeItem;
     public Hook hook;
     public Pickable[] debris;
+    public Shark shark;
 }
 
 public static class SceneBuilder
@@ -267,6 +268,7 @@ public static class SceneBuilder
         SettingsTouchAndCameras(s, canvas, es, cam, player, roots);
         Survival(s, canvas, roots);
         HookAndDebris(s, roots, canvas, player, cam, arms, activeItem, interactions, animScript);
+        TheShark(s, shark, floor, canvas, fpc, animScript);
 
         // Wake the scene as Unity loads it: ES2 types first, then every object.
         es2.SetActive(true);
@@ -337,13 +339,54 @@ public static class SceneBuilder
         dmg.vigneteObj.SetActive(false);
         s.stats.dmgIndi = dmg;
         Child(s.gui.deadScreen.gameObject, "Respawn").AddComponent<Button>().onClick.AddListener(s.saveManager.AfterDeath);
-        // Shark.Start finds the shark indicator that AfterDeath hides; the shark itself is not in this scene yet.
-        Shark.sharkIndi = canvas.transform.Find("SharkAttack").gameObject;
         var thorns = Root("Thorns");
         roots.Add(thorns);
         thorns.transform.position = new Vector3(0, 2, 4);
         thorns.AddComponent<BoxCollider>().isTrigger = true;
         thorns.AddComponent<Thorns>();
+    }
+
+    // The shark (issue 13): its trigger body, rigidbody and animator, the Shark fields, the closed menu it checks
+    // before attacking, the points around each floor where it bites, and the animator of the "SharkAttack" indicator
+    // (Shark.Start finds it). The spear is the arms' items[3].
+    static void TheShark(Scene s, GameObject shark, GameObject floor, GameObject canvas, FirstPersonController fpc, AnimatorScript animScript)
+    {
+        shark.tag = "Shark";
+        shark.layer = LayerMask.NameToLayer("Shark");
+        shark.transform.position = new Vector3(-30, -0.13f, -45);
+        var body = shark.AddComponent<BoxCollider>(); // tall enough to reach the raft's pieces as the bite clip lifts it
+        body.isTrigger = true;
+        body.center = new Vector3(0, 0.5f, 0);
+        body.size = new Vector3(1, 2, 3);
+        var sh = s.shark = shark.AddComponent<Shark>();
+        sh.rb = shark.AddComponent<Rigidbody>();
+        sh.rb.useGravity = false;
+        sh.rb.isKinematic = true;
+        sh.animator = shark.AddComponent<Animator>();
+        sh.fpc = fpc;
+        sh.statsScript = s.stats;
+        sh.slManager = s.saveManager;
+        sh.menu = Child(canvas, "Menu");
+        sh.menu.SetActive(false);
+        sh.canHurt = true;
+        sh.FMODEvent_destroy = "event:/Shark/Destroy";
+        sh.FMODEvent_approach = "event:/Shark/Approach";
+        sh.FMODEvent_splash = "event:/Shark/Splash";
+        sh.FMODEvent_hit = "event:/Shark/Hit";
+        sh.FMODEvent_ouch = "event:/Ouch";
+        animScript.shark = sh;
+        s.tutorial.sharkG = shark;
+        s.tutorial.sharkT = shark.transform;
+        canvas.transform.Find("SharkAttack").gameObject.AddComponent<Animator>();
+        // a bite point at the water on each side of the floor, turned to the floor
+        for (int k = 0; k < 4; k++)
+        {
+            var q = Quaternion.Euler(0, 90 * k, 0);
+            var point = Child(floor, "SharkAttackPoint");
+            point.tag = "SharkAttackPoint";
+            point.transform.localPosition = q * new Vector3(0, -1.13f, -1.6f);
+            point.transform.localRotation = q;
+        }
     }
 
     // Inventory and crafting: each cell's toggle wired as in the inspector (its icon and the held item, the info

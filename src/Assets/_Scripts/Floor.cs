@@ -6,6 +6,16 @@ public class Floor : MonoBehaviour
     public float health = 100f;
     public bool attacked;
 
+    // The shark bites the floor it holds on to (Shark sets attacked) until the floor breaks off the raft.
+    void Update()
+    {
+        if (!attacked)
+            return;
+        health -= Time.deltaTime * 10f;
+        if (health <= 0f)
+            SaveLoadManager.Instance.RemoveBuildable(gameObject);
+    }
+
     // A ceiling stays only while something holds it: the same rule CheckFreeSpace uses to place one.
     public void CheckSupport()
     {
