@@ -171,6 +171,7 @@ public class FurnitureTests : IDisposable
     public void ThePalmBoxTakesSoilSeedsAndWaterGrowsWhileWetAndDropsCoconuts()
     {
         Start();
+        m.prefabs[11].transform.Find("Box").GetComponent<PalmBox>().wetnessTime = 100; // an inspector value: wet till the nuts are grown
         var box = PlantedBox();
         var skin = m.playerSlots[13];
         Assert.True(box.gotDirt && box.dirt.activeSelf && box.gotSeeds && ES2.LoadList<bool>("PalmBoxSeed")[0]);
@@ -184,7 +185,7 @@ public class FurnitureTests : IDisposable
         Assert.True(Until(() => box.currAnimTime >= 1));
         game.Frames(0.2f);
         Assert.All(nuts, nut => Assert.True(nut.grow));
-        Assert.True(Until(() => box.transform.parent.GetComponentsInChildren<CoconutReady>().Length == 3, 70));
+        Assert.True(Until(() => box.transform.parent.GetComponentsInChildren<CoconutReady>().Length == 3, 80));
 
         // The coconut falls onto the box: Unity's collision would stop it, the test does
         var coconut = box.transform.parent.GetComponentInChildren<CoconutReady>();

@@ -1,13 +1,22 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 // Starts the game as the example program does, in a data folder of the test's own.
 public static class Play
 {
+    // The game's static fields as the program starts: each test starts them afresh, as a new run of the program does.
+    static readonly List<(FieldInfo, object)> statics = typeof(SaveLoadManager).Assembly.GetTypes()
+        .Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToList();
+
     public static Host Start(int sceneIndex = 0, string folder = null)
     {
-        TutorialManager.isTutor = false;
-        WeatherMaster.ioTime = 0; // the game's statics start afresh, as in a new run of the program
+        foreach (var (field, value) in statics) field.SetValue(null, value);
         var host = new Host(folder ?? NewFolder());
         host.Start(sceneIndex);
         host.Frames(0.5f);
