@@ -76,8 +76,8 @@ public class Host
                 Input.SetKey(k, true); Frames(Program.Step); Input.SetKey(k, false); Frames(Program.Step);
                 break;
             case "look":
-                var target = GameObject.Find(w[1]);
-                Camera.main.transform.LookAt(target.transform);
+                var target = GameObject.Find(w[1]).transform;
+                Camera.main.transform.LookAt(w.Length > 4 ? target.TransformPoint(new Vector3(Number(w[2]), Number(w[3]), Number(w[4]))) : target.position);
                 break;
             case "send":
                 var go = GameObject.Find(w[1]);
@@ -167,7 +167,7 @@ public class Host
             ", level " + s.stats.lvl + " (exp " + s.stats.currentExp + ")" +
             "\nSlots " + slots +
             "\nMoney " + s.shop.money +
-            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) +
+            "\nRaft floors " + s.saveManager.floorsT.Count(t => t) + ", walls " + s.saveManager.wallsT.Count(t => t) +
             "\nLanguage " + SmartLocalization.LanguageManager.Instance.languageCode +
             ", Android calls " + string.Join(" ", AndroidJavaObject.calls.Select(c => c.Substring(c.LastIndexOf('.') + 1)));
     }

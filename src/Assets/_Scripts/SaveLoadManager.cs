@@ -1657,7 +1657,6 @@ public partial class SaveLoadManager : MonoBehaviour
 		stairsT[index] = go.transform;
 		stairsF[index] = go.GetComponent<Floor>();
 		go.GetComponent<Floor>().id = stairsIds[index];
-		stairsIds[index] = go.GetComponent<Floor>().id;
 	}
 
 	void SpawnCeils(int index)
@@ -1704,7 +1703,6 @@ public partial class SaveLoadManager : MonoBehaviour
 		ceilsT[index] = go.transform;
 		ceilsF[index] = go.GetComponent<Floor>();
 		go.GetComponent<Floor>().id = ceilsIds[index];
-		ceilsIds[index] = go.GetComponent<Floor>().id;
 	}
 
 	// ADD NEW SOMETHING
