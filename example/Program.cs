@@ -165,8 +165,7 @@ public class Host
     static string Furniture(SaveLoadManager m)
     {
         string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
-        return ", doors " + m.doorsT.Count + ", beds " + m.bedsT.Count + ", tables " + m.tablesT.Count +
-            "\nPalm boxes (dirt seeds wet grown) " + string.Join(" ", m.palmBoxT.Select((t, i) => m.palmBoxDirt[i] + "/" + m.palmBoxSeed[i] + "/" + m.palmBoxWet[i] + "/" + F(m.palmBoxAnimTime[i]))) +
+        return "\nPalm boxes (dirt seeds wet grown) " + string.Join(" ", m.palmBoxT.Select((t, i) => m.palmBoxDirt[i] + "/" + m.palmBoxSeed[i] + "/" + m.palmBoxWet[i] + "/" + F(m.palmBoxAnimTime[i]))) +
             "\nFloor torches (fat lit timer) " + string.Join(" ", m.floorTorchT.Select((t, i) => m.floorTorchFat[i] + "/" + m.floorTorchActive[i] + "/" + F(m.floorTorchTimer[i]))) +
             "\nWall torches (torches lit right left) " + string.Join(" ", m.wallsT.Select((t, i) => m.hasTorches[i] + "/" + m.torchActive[i] + "/" + F(m.torchRTimer[i]) + "/" + F(m.torchLTimer[i])));
     }
@@ -198,6 +197,7 @@ public class Host
             ", rain " + w.rain + " " + w.rainStart + "-" + w.rainEnd + ", raining " + w.rainy + ", raft height " + s.saveManager.floorsT.Where(t => t).Select(t => t.position.y.ToString("0.000", CultureInfo.InvariantCulture)).FirstOrDefault() +
             ", water at " + s.water.transform.position +
             "\nBuilt: walls " + s.saveManager.wallsT.Count + ", stairs " + s.saveManager.stairsT.Count + ", ceilings " + s.saveManager.ceilsT.Count +
-            ", water makers " + s.saveManager.watermakerT.Count + ", beds " + s.saveManager.bedsT.Count + ", wall torches " + s.saveManager.hasTorches.Sum(h => h == 3 ? 2 : h > 0 ? 1 : 0);
+            ", doors " + s.saveManager.doorsT.Count + ", water makers " + s.saveManager.watermakerT.Count + ", beds " + s.saveManager.bedsT.Count +
+            ", tables " + s.saveManager.tablesT.Count + ", wall torches " + s.saveManager.hasTorches.Sum(h => h == 3 ? 2 : h > 0 ? 1 : 0);
     }
 }
