@@ -45,6 +45,7 @@ public class Host
         Directory.CreateDirectory(Path.Combine(dataFolder, "screenshots")); // the project's folder for HiResScreenShots
         Application.dataPath = Application.persistentDataPath = dataFolder;
         UnityEngine.Random.InitState(1);
+        Time.time = Time.realtimeSinceStartup = 0; // a new run's clock starts at 0
         Screen.SetResolution(1280, 720, true);
         Engine.quitRequested = false;
         Engine.sceneLoader = Start;
