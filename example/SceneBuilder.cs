@@ -534,9 +534,16 @@ public static class SceneBuilder
         ft.fire.SetActive(false);
         Part(floorTorch, "FloorTorchInteractionTrigger", use, new Vector3(0, 1.5f, 0), new Vector3(0.4f, 0.4f, 0.4f)).tag = "Interactable";
 
-        var net = Child(prefabs, "Net");
-        net.AddComponent<ResourceNet>();
-        Part(net, "web", LayerMask.NameToLayer("Spikes"), Vector3.zero, new Vector3(2, 0.1f, 2)).transform.localPosition = new Vector3(1, 0.05f, -1);
+        // The net: the shark's raft attack finds its root by name; the axe chops its "web", which holds ResourceNet;
+        // the web's trigger tagged "Net", under the web's raft-side half, catches floating debris (the axe's rays, aimed at the
+        // outer half, pass it by). The root's collider, for the shark's touch, lies on "Ignore Raycast", out of those rays.
+        var net = Part(prefabs, "ResourceNet", LayerMask.NameToLayer("Ignore Raycast"), new Vector3(1, 0.05f, -1), new Vector3(2, 0.1f, 2));
+        var web = Part(net, "web", LayerMask.NameToLayer("Spikes"), Vector3.zero, new Vector3(2, 0.1f, 2));
+        web.transform.localPosition = new Vector3(1, 0.05f, -1);
+        web.AddComponent<ResourceNet>();
+        var catcher = Part(web, "NetTrigger", use, new Vector3(-0.5f, -0.25f, 0), new Vector3(1, 0.5f, 2));
+        catcher.tag = "Net";
+        catcher.GetComponent<BoxCollider>().isTrigger = true;
 
         var bed = Part(prefabs, "Bed", raft, new Vector3(0, 0.25f, -1), new Vector3(1, 0.5f, 2));
         var bedUse = Part(bed, "bed", use, new Vector3(0, 0.3f, -1), new Vector3(0.9f, 0.6f, 1.9f));

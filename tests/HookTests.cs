@@ -170,17 +170,10 @@ public class HookTests
     {
         var game = Equipped();
         var s = game.scene;
-        // A minimal net piece at the raft's edge: its web holds ResourceNet, the web's trigger is tagged "Net"
-        // and lies on the Interactions layer, which the pick ray passes through.
-        var piece = new GameObject("ResourceNet(Clone)");
+        // A net at the raft's edge: its web's trigger lies on the Interactions layer, which the pick ray passes through.
+        var piece = UnityEngine.Object.Instantiate(s.saveManager.prefabs[15]);
         piece.transform.position = new Vector3(2.5f, 1, 0);
-        var net = new GameObject("web").AddComponent<ResourceNet>();
-        net.transform.SetParent(piece.transform, false);
-        var trigger = new GameObject("NetTrigger") { tag = "Net", layer = LayerMask.NameToLayer("Interactions") };
-        trigger.transform.SetParent(net.transform, false);
-        var box = trigger.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(1.5f, 2, 1.5f);
+        var net = piece.GetComponentInChildren<ResourceNet>();
         var d = s.debris[0];
         d.transform.position = new Vector3(3.8f, 1, 0);
 

@@ -147,11 +147,8 @@ public class SharkTests
     {
         Start();
         var wall = Place(1, floor, new Vector3(0, 0.15f, -1), 90);
-        var net = new GameObject("ResourceNet(Clone)").transform; // a net piece at the bitten edge, holding debris
-        net.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 0.1f, 2);
-        net.position = floor.TransformPoint(new Vector3(0, 0.05f, -2));
-        var web = new GameObject("web").AddComponent<ResourceNet>();
-        web.transform.SetParent(net, false);
+        var net = Place(15, floor, new Vector3(1, 0.05f, -1), 90); // a net at the bitten edge, holding debris
+        var web = net.GetComponentInChildren<ResourceNet>();
         web.propScript = game.scene.debris[0];
         web.propScript.atNet = true;
         TwoFloors();
