@@ -90,7 +90,7 @@ public class FurnitureTests : IDisposable
         Start();
         Play.StillSea(game); // the camera's way to the bed ends where it is level
         var w = game.scene.weather;
-        // As Interactions builds a bed, without the bed phantom's check: it finds no floor in the scene's sizes (issue 10's)
+        // As Interactions builds a bed (the phantom's two-floor rule is BuildingTests'), on the raft's one floor
         var piece = UnityEngine.Object.Instantiate(it.buildAbles[16]).transform;
         piece.SetParent(floor, false);
         m.AddNewBuildable(16, piece);
