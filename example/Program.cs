@@ -103,7 +103,7 @@ public class Host
                 Debug.Log(w[1] + " at " + t.position + ", turned " + t.eulerAngles + (t.GetComponent<Camera>() is Camera c ? ", fov " + c.fieldOfView : ""));
                 break;
             case "toggle": GameObject.Find(w[1]).GetComponent<Toggle>().isOn = w[2] == "on"; Frames(Program.Step); break;
-            case "click": GameObject.Find(w[1]).GetComponent<Button>().onClick.Invoke(); Frames(Program.Step); break;
+            case "click": GameObject.Find(w[1]).GetComponent<Button>().OnPointerClick(null); Frames(Program.Step); break;
             case "drag": Drag(GameObject.Find(w[1]), GameObject.Find(w[2])); Frames(Program.Step); break;
             default: Debug.Log("Unknown command: " + line); break;
         }
@@ -162,7 +162,7 @@ public class Host
         Engine.SendToAll("OnApplicationQuit");
     }
 
-    // Doors, beds, tables, and the state of the palm boxes and torches as the save manager keeps it (issue 12)
+    // The state of the palm boxes and torches as the save manager keeps it
     static string Furniture(SaveLoadManager m)
     {
         string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
