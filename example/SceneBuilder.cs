@@ -400,9 +400,17 @@ public static class SceneBuilder
         }
     }
 
+    // The craft menu's recipes in toggle order: button name, result id, max stack, condition, needed ids and quantities.
+    static readonly (string, int, int, int, int[], int[])[] recipes = {
+        ("Hammer", 12, 1, 100, new[] { 1, 10 }, new[] { 2, 1 }), ("Bucket", 7, 1, 100, new[] { 1, 10 }, new[] { 3, 1 }),
+        ("Cup", 30, 1, 100, new[] { 1 }, new[] { 1 }), ("Rod", 34, 1, 100, new[] { 1, 10 }, new[] { 2, 2 }),
+        ("Spear", 19, 1, 100, new[] { 1, 2 }, new[] { 2, 1 }), ("Rope", 10, 10, 0, new[] { 1, 4 }, new[] { 1, 2 }),
+        ("Hook", 9, 1, 100, new[] { 2 }, new[] { 2 }), ("HookWithRope", 11, 1, 100, new[] { 9, 10 }, new[] { 1, 2 }),
+        ("Axe", 13, 1, 100, new[] { 1, 2 }, new[] { 2, 2 }), ("Coconut", 37, 5, 0, new[] { 3, 6 }, new[] { 1, 1 }) };
+
     // Inventory and crafting: each cell's toggle wired as in the inspector (its icon and the held item, the info
     // panel of its item), dragging between cells and onto the destroy zone, the inventory's quantity texts, the
-    // items' info panels, the rope recipe with its CraftButton, and the build menu's toggle enabler.
+    // items' info panels, the craft menu's recipes with their CraftButtons, and the build menu's toggle enabler.
     static void InventoryAndCrafting(Scene s, GameObject canvas, ItemInfo_Manager info)
     {
         var dragIcon = Child(canvas, "DragIcon");
@@ -428,22 +436,30 @@ public static class SceneBuilder
         foreach (int id in new[] { 1, 2, 3, 4, 6, 7, 8, 10, 11, 12, 13, 15, 16, 17, 18, 19, 30, 31, 32, 34, 35, 37 })
             info.inventory_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = id, InfoPanel_anim = Child(info.gameObject, "Info" + id).AddComponent<Animator>() });
 
-        // Rope (10) from a plank (1) and two seaweeds (4), stacking up to 10
-        var recipe = Child(canvas, "Recipe10").AddComponent<Toggle>();
-        var rope = recipe.gameObject.AddComponent<Crafting>();
-        rope.resultId = 10;
-        rope.resultQ = 1;
-        rope.resultMS = 10;
-        rope.neededIds = new[] { 1, 4 };
-        rope.neededQs = new[] { 1, 2 };
-        var panel = Child(info.gameObject, "CraftInfo10");
-        info.crafting_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = 10, InfoPanel_anim = panel.AddComponent<Animator>() });
-        var button = panel.AddComponent<CraftButton>();
-        button.craftScript = rope;
-        button.bttnAct = Child(panel, "CraftRopeButton");
-        Wire(button);
-        recipe.onValueChanged.AddListener(on => { rope.Check(recipe); button.Pressed(); });
-        button.bttnAct.AddComponent<Button>().onClick.AddListener(() => { rope.Craft(); button.Pressed(); });
+        // The craft menu's toggles "Craft0".."Craft11" (tutorial and levels unlock 0-4), each with its recipe, the info
+        // panel and its CraftButton; after a craft the button's click refreshes the cells. What a craft costs is not
+        // in the code: placeholders (1 planks, 2 metal, 3 leaf, 4 seaweed, 6 seeds, 9 hook, 10 rope), but the rope's
+        // 1 plank + 2 seaweed fit the tutorial's stages 2 and 3.
+        for (int i = 0; i < recipes.Length; i++)
+        {
+            var (name, resultId, resultMS, resultC, neededIds, neededQs) = recipes[i];
+            var recipe = s.tutorial.craftToggles[i];
+            var craft = recipe.gameObject.AddComponent<Crafting>();
+            craft.resultId = resultId;
+            craft.resultQ = 1;
+            craft.resultMS = resultMS;
+            craft.resultC = resultC;
+            craft.neededIds = neededIds;
+            craft.neededQs = neededQs;
+            var panel = Child(info.gameObject, "CraftInfo" + resultId);
+            info.crafting_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = resultId, InfoPanel_anim = panel.AddComponent<Animator>() });
+            var button = panel.AddComponent<CraftButton>();
+            button.craftScript = craft;
+            button.bttnAct = Child(panel, "Craft" + name + "Button");
+            Wire(button);
+            recipe.onValueChanged.AddListener(on => { craft.Check(recipe); button.Pressed(); });
+            button.bttnAct.AddComponent<Button>().onClick.AddListener(() => { craft.Craft(); button.Pressed(); foreach (MyId cell in s.cells) cell.SetID_in_that_cell(); });
+        }
 
         s.gui.BuildPanel.gameObject.AddComponent<BuildMenuToggleEnabler>().toggles = s.tutorial.buildToggles;
     }

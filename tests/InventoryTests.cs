@@ -196,7 +196,7 @@ public class InventoryTests
         var button = GameObject.Find("CraftInfo10").GetComponent<CraftButton>();
         float exp = s.stats.currentExp;
 
-        game.Run("toggle Recipe10 on");
+        game.Run("toggle Craft5 on");
         Assert.Equal(("4", Color.green, "5", Color.green), (button.text1.text, button.text1.color, button.text2.text, button.text2.color));
         Assert.False(button.bttnDea.activeSelf);
 
@@ -219,7 +219,7 @@ public class InventoryTests
     {
         var game = Play.Start();
         var slots = game.scene.saveManager.playerSlots;
-        var rope = GameObject.Find("Recipe10").GetComponent<Crafting>();
+        var rope = GameObject.Find("Craft5").GetComponent<Crafting>();
         var recipe = rope.GetComponent<Toggle>();
         foreach (var slot in slots) Set(slot, 3, 1, 0, 1);
         Set(slots[0], 1, 1, 0, 20);

@@ -72,4 +72,32 @@ public class NewGameTests
         Assert.Equal(3, ES2.Load<int>("TutorStage"));
         Assert.Contains("Show", t.pageAnims[3].triggers);
     }
+
+    [Fact]
+    public void TutorialCraftsTwoRopesAndAHammerOnTheCraftMenuAndTheCellsShowThem()
+    {
+        var game = Play.Start();
+        var s = game.scene;
+        var slots = s.saveManager.playerSlots;
+        foreach (var line in new[] { "send TutorialManager TutorStart", "send SAVE_MANAGER NewGame 0", "send SAVE_MANAGER CheckNewGame", "send TutorialManager Tutor_2" })
+            game.Run(line);
+        Play.Set(slots[0], 1, 4);
+        Play.Set(slots[1], 4, 4);
+        game.Frames(1);
+        Assert.Equal(3, ES2.Load<int>("TutorStage"));
+        Assert.False(s.tutorial.craftToggles[0].interactable);
+
+        foreach (var line in new[] { "send TutorialManager Tutor_3", "toggle Craft5 on", "click CraftRopeButton", "click CraftRopeButton", "wait 1" })
+            game.Run(line);
+        Assert.Equal(4, ES2.Load<int>("TutorStage"));
+        Assert.True(s.tutorial.craftToggles[0].interactable);
+
+        foreach (var line in new[] { "send TutorialManager Tutor_4", "toggle Craft0 on", "click CraftHammerButton", "wait 1" })
+            game.Run(line);
+        Assert.Equal(5, ES2.Load<int>("TutorStage"));
+        Assert.Equal((12, 1, 100), (slots[0].propID[0], slots[0].quantity[0], slots[0].propCond[0]));
+        Assert.Equal(new[] { 12, 0, 10 }, s.cells.Take(3).Select(c => c.id));
+        var icon = s.cells[0].my_item.GetComponent<UnityEngine.UI.Image>();
+        Assert.Equal((true, "item12"), (icon.enabled, icon.sprite.name));
+    }
 }
