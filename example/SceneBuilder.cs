@@ -675,14 +675,25 @@ public static class SceneBuilder
         return go;
     }
 
-    // The palm box's coconuts (issue 12): the coconut each nut drops when grown, a body that settles, put under the box
+    // The palm box's coconuts (issue 12): the coconut each nut drops when grown, a body that settles, put under the box,
+    // and an item the player takes (issue 21). The nuts hang in the palm's crown, 2 m up, past the box's edge.
     static void Coconuts(GameObject prefabs, GameObject palmBox)
     {
         var coconut = Child(prefabs, "Coconut");
+        coconut.tag = "Pickable";
+        coconut.layer = LayerMask.NameToLayer("Pickable");
         coconut.AddComponent<SphereCollider>().radius = 0.1f;
         coconut.AddComponent<CoconutReady>().rb = coconut.AddComponent<Rigidbody>();
+        var item = coconut.AddComponent<Pickable>();
+        item.isItem = true;
+        item.propID = new[] { 37 };
+        item.propCond = new int[1];
+        item.quantity = new[] { 1 };
+        item.maxStack = new[] { 5 }; // placeholder: the coconut's max stack is not in the code
+        int k = 0;
         foreach (var nut in palmBox.GetComponentsInChildren<Coconut>(true))
         {
+            nut.transform.localPosition = Quaternion.Euler(0, 120 * k++, 0) * new Vector3(0.95f, 2, 0);
             nut.coconut = coconut;
             nut.parent = palmBox.transform;
         }

@@ -168,7 +168,7 @@ public class FurnitureTests : IDisposable
     }
 
     [Fact]
-    public void ThePalmBoxTakesSoilSeedsAndWaterGrowsWhileWetAndDropsCoconuts()
+    public void ThePalmBoxTakesSoilSeedsAndWaterGrowsWhileWetAndDropsCoconutsThePlayerTakes()
     {
         Start();
         m.prefabs[11].transform.Find("Box").GetComponent<PalmBox>().wetnessTime = 100; // an inspector value: wet till the nuts are grown
@@ -187,13 +187,17 @@ public class FurnitureTests : IDisposable
         Assert.All(nuts, nut => Assert.True(nut.grow));
         Assert.True(Until(() => box.transform.parent.GetComponentsInChildren<CoconutReady>().Length == 3, 80));
 
-        // The coconut falls onto the box: Unity's collision would stop it, the test does
+        // A coconut lands on the raft and settles; the player looks at it from above and takes it
         var coconut = box.transform.parent.GetComponentInChildren<CoconutReady>();
-        game.Frames(0.6f);
-        Assert.False(coconut.rb.isKinematic);
-        coconut.rb.velocity = Vector3.zero;
-        game.Frames(0.1f);
-        Assert.True(coconut.rb.isKinematic);
+        Assert.True(Until(() => coconut.rb.isKinematic));
+        Assert.True(Physics.Raycast(coconut.transform.position, Vector3.down, out RaycastHit hit, 0.2f, LayerMask.GetMask("Raft")));
+        Assert.Equal(floor, hit.transform);
+        it.transform.position = coconut.transform.position + Vector3.up;
+        cam.LookAt(coconut.transform);
+        game.Run("press Take");
+        Assert.Single(m.playerSlots, slot => slot.propID[0] == 37 && slot.quantity[0] == 1);
+        game.Run("send arms CanTake");
+        Assert.False(coconut);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's physics (Unity engine): colliders as world axis-aligned bounds, rigidbodies moved by
 // velocity and gravity, Raycast/Overlap queries, and trigger/collision enter/exit events from overlapping bounds.
-// No collision response.
+// No collision response, but a falling body comes to rest on a solid collider it lands on.
 using System;
 using System.Collections.Generic;
 
@@ -217,7 +217,10 @@ namespace UnityEngine
                 var rb = g.GetComponent<Rigidbody>();
                 if (rb is null || rb.isKinematic || !g.activeInHierarchy) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
-                g.transform.position += rb.velocity * dt;
+                Vector3 move = rb.velocity * dt;
+                var own = g.GetComponent<Collider>();
+                if (move.y < 0 && own is not null && own.Live) move.y = Land(rb, own.bounds, move.y);
+                g.transform.position += move;
             }
 
             var cols = Live(AllLayers);
@@ -241,6 +244,22 @@ namespace UnityEngine
                 if (!now.Contains((a, b)) && a.Live && b.Live) Raise(a, b, a.isTrigger || b.isTrigger, "Exit");
             contacts.Clear();
             contacts.UnionWith(now);
+        }
+
+        // A falling body comes to rest on the top of the first solid collider below it that this step's drop reaches
+        // (or that a tilting raft has just lifted a little over its bottom).
+        static float Land(Rigidbody rb, Bounds b, float drop)
+        {
+            float rest = drop;
+            foreach (var c in Live(AllLayers))
+            {
+                if (c.isTrigger || ReferenceEquals(c.attachedRigidbody, rb)) continue;
+                Bounds o = c.bounds;
+                if (b.min.y < o.max.y - 0.05f || b.min.y + drop > o.max.y || b.min.x > o.max.x || b.max.x < o.min.x || b.min.z > o.max.z || b.max.z < o.min.z) continue;
+                rest = Math.Max(rest, o.max.y - b.min.y);
+                rb.velocity = Vector3.zero;
+            }
+            return rest;
         }
 
         static void Raise(Collider a, Collider b, bool trigger, string phase)
