@@ -436,7 +436,7 @@ public static class SceneBuilder
         foreach (int id in new[] { 1, 2, 3, 4, 6, 7, 8, 10, 11, 12, 13, 15, 16, 17, 18, 19, 30, 31, 32, 34, 35, 37 })
             info.inventory_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = id, InfoPanel_anim = Child(info.gameObject, "Info" + id).AddComponent<Animator>() });
 
-        // The craft menu's toggles "Craft0".."Craft11" (tutorial and levels unlock 0-4), each with its recipe, the info
+        // The craft menu's toggles "Craft0".."Craft9" (tutorial and levels unlock 0-4), each with its recipe, the info
         // panel and its CraftButton; after a craft the button's click refreshes the cells. What a craft costs is not
         // in the code: placeholders (1 planks, 2 metal, 3 leaf, 4 seaweed, 6 seeds, 9 hook, 10 rope), but the rope's
         // 1 plank + 2 seaweed fit the tutorial's stages 2 and 3.
