@@ -3,6 +3,7 @@
 // Shared by the example program and the tests.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using PROJECT.Scripts;
 using UnityEngine;
@@ -164,7 +165,11 @@ public static class SceneBuilder
             activeItem.items[i].SetActive(false);
         }
         activeItem.actionButtons = new GameObject[8];
-        for (int i = 0; i < activeItem.actionButtons.Length; i++) activeItem.actionButtons[i] = Child(canvas, "actionButton" + i);
+        for (int i = 0; i < activeItem.actionButtons.Length; i++)
+        {
+            activeItem.actionButtons[i] = Child(canvas, "actionButton" + i);
+            activeItem.actionButtons[i].SetActive(false); // SetButtons and ActionTakeStart show them
+        }
         Wire(activeItem);
 
         // A cell for each slot, toggles in one group: the inventory (slots 0-11) and the hotbar (12-19)
@@ -191,12 +196,23 @@ public static class SceneBuilder
         // Tutorial
         s.tutorial = Child(canvas, "TutorialManager").AddComponent<TutorialManager>();
         s.tutorial.statsScript = s.stats;
-        s.tutorial.pageAnims = new Animator[26];
+        s.tutorial.pageAnims = new Animator[45];
         for (int i = 0; i < s.tutorial.pageAnims.Length; i++) s.tutorial.pageAnims[i] = Child(s.tutorial.gameObject, "Page" + i).AddComponent<Animator>();
-        s.tutorial.craftToggles = Toggles(canvas, "Craft", 12);
-        s.tutorial.buildToggles = Toggles(canvas, "Build", 18);
-        s.tutorial.craftImages = Images(s.tutorial.craftToggles);
-        s.tutorial.buildImages = Images(s.tutorial.buildToggles);
+        // The craft and build menus' toggles; the tutorial manages the first five recipes (hammer, bucket, cup, rod, spear)
+        // and the water maker's and fire place's pieces, which start locked as its NewGame leaves them.
+        s.stats.craftToggles = Toggles(canvas, "Craft", 12);
+        s.stats.buildToggles = Toggles(canvas, "Build", 18);
+        s.stats.craftImages = Images(s.stats.craftToggles);
+        s.stats.buildImages = Images(s.stats.buildToggles);
+        s.tutorial.craftToggles = s.stats.craftToggles.Take(5).ToArray();
+        s.tutorial.buildToggles = new[] { s.stats.buildToggles[5], s.stats.buildToggles[6] };
+        s.tutorial.craftImages = s.stats.craftImages.Take(5).ToArray();
+        s.tutorial.buildImages = new[] { s.stats.buildImages[5], s.stats.buildImages[6] };
+        foreach (var toggle in s.tutorial.craftToggles.Concat(s.tutorial.buildToggles)) toggle.interactable = false;
+        foreach (var image in s.tutorial.craftImages.Concat(s.tutorial.buildImages)) image.color = new Color(0, 0, 0, 0.5f);
+        s.tutorial.planButton = activeItem.actionButtons[2]; // the hammer's button
+        s.gui.FastInventoryPanel_in_inventory = s.tutorial.inventoryWindow = Child(canvas, "FastInventoryPanel_in_inventory");
+        s.tutorial.inventoryWindow.SetActive(false); // shown with the inventory
         s.tutorial.hotbar = s.saveManager.playerSlots.GetRange(12, 8).ToArray();
         s.tutorial.player = player.transform;
         s.tutorial.cam = camGo.transform;
@@ -223,10 +239,6 @@ public static class SceneBuilder
 
         // The player's scripts
         s.stats.guiManager = s.gui;
-        s.stats.craftToggles = s.tutorial.craftToggles;
-        s.stats.buildToggles = s.tutorial.buildToggles;
-        s.stats.craftImages = s.tutorial.craftImages;
-        s.stats.buildImages = s.tutorial.buildImages;
         s.stats.craftTexts = Blanks(canvas, "craftText", 12);
         s.stats.buildTexts = Blanks(canvas, "buildText", 18);
         Wire(s.stats);
@@ -248,7 +260,7 @@ public static class SceneBuilder
         animScript.fpc = fpc;
         animScript.anim = armsAnim;
         Wire(animScript);
-        Building(prefabs, floor, interactions, s.saveManager, s.tutorial.buildToggles, roots);
+        Building(prefabs, floor, interactions, s.saveManager, s.stats.buildToggles, roots);
         Stations(s, prefabs, canvas, info, interactions);
         Coconuts(prefabs, s.saveManager.prefabs[11]);
 
@@ -443,7 +455,7 @@ public static class SceneBuilder
         for (int i = 0; i < recipes.Length; i++)
         {
             var (name, resultId, resultMS, resultC, neededIds, neededQs) = recipes[i];
-            var recipe = s.tutorial.craftToggles[i];
+            var recipe = s.stats.craftToggles[i];
             var craft = recipe.gameObject.AddComponent<Crafting>();
             craft.resultId = resultId;
             craft.resultQ = 1;
@@ -461,7 +473,7 @@ public static class SceneBuilder
             button.bttnAct.AddComponent<Button>().onClick.AddListener(() => { craft.Craft(); button.Pressed(); foreach (MyId cell in s.cells) cell.SetID_in_that_cell(); });
         }
 
-        s.gui.BuildPanel.gameObject.AddComponent<BuildMenuToggleEnabler>().toggles = s.tutorial.buildToggles;
+        s.gui.BuildPanel.gameObject.AddComponent<BuildMenuToggleEnabler>().toggles = s.stats.buildToggles;
     }
 
     // Building: the build controllers and their trigger spots on the floor prefab, the buildable prefabs in
@@ -842,7 +854,10 @@ public static class SceneBuilder
     {
         var water = s.water.gameObject;
         water.layer = LayerMask.NameToLayer("Water");
-        var sea = water.AddComponent<BoxCollider>(); // its top is the surface, at y = 0
+        var seaGo = Child(water, "WaterCollider");
+        seaGo.tag = "Water";
+        seaGo.layer = water.layer;
+        var sea = seaGo.AddComponent<BoxCollider>(); // its top is the surface, at y = 0
         sea.size = new Vector3(1000, 2, 1000);
         sea.center = new Vector3(0, -1, 0);
 

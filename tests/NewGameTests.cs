@@ -16,12 +16,11 @@ public class NewGameTests
         s.stats.currentHealth = 0.3f;
         s.stats.lvl = 5;
 
-        foreach (var toggle in s.tutorial.buildToggles) toggle.interactable = false;
         s.tutorial.TutorSkip();
         m.NewGame(0);
         game.Frames(0.1f);
 
-        Assert.Equal(new[] { true, true, false }, s.tutorial.buildToggles.Take(3).Select(t => t.interactable));
+        Assert.All(s.tutorial.buildToggles, t => Assert.True(t.interactable));
 
         Assert.Equal(0, m.playerSlots[0].propID[0]);
         Assert.Equal((11, 1), (m.playerSlots[12].propID[0], m.playerSlots[12].quantity[0]));
@@ -74,7 +73,7 @@ public class NewGameTests
     }
 
     [Fact]
-    public void TutorialCraftsTwoRopesAndAHammerOnTheCraftMenuAndTheCellsShowThem()
+    public void TutorialCraftsOnTheMenuWaitsForTheInventoryAndStopsThePlayerAtTheShark()
     {
         var game = Play.Start();
         var s = game.scene;
@@ -85,7 +84,8 @@ public class NewGameTests
         Play.Set(slots[1], 4, 4);
         game.Frames(1);
         Assert.Equal(3, ES2.Load<int>("TutorStage"));
-        Assert.False(s.tutorial.craftToggles[0].interactable);
+        Assert.All(s.tutorial.craftToggles, t => Assert.False(t.interactable)); // hammer, bucket, cup, rod, spear
+        Assert.True(s.stats.craftToggles[5].interactable); // the rope is not the tutorial's to lock
 
         foreach (var line in new[] { "send TutorialManager Tutor_3", "toggle Craft5 on", "click CraftRopeButton", "click CraftRopeButton", "wait 1" })
             game.Run(line);
@@ -99,5 +99,25 @@ public class NewGameTests
         Assert.Equal(new[] { 12, 0, 10 }, s.cells.Take(3).Select(c => c.id));
         var icon = s.cells[0].my_item.GetComponent<UnityEngine.UI.Image>();
         Assert.Equal((true, "item12"), (icon.enabled, icon.sprite.name));
+
+        // stage 7: the hammer is not on the hotbar, so the tutorial waits for the inventory
+        game.Run("send TutorialManager Tutor_7");
+        game.Frames(1);
+        Assert.DoesNotContain("Show", s.tutorial.pageAnims[9].triggers);
+        game.Run("send Canvas GUI_InventoryMenu true");
+        game.Frames(1);
+        Assert.Contains("Show", s.tutorial.pageAnims[9].triggers);
+
+        // the shark met within 25 m holds the player on page 41 until its OK
+        game.Run("send TutorialManager SharkGreetings");
+        s.shark.transform.position = new Vector3(10, -0.13f, 10);
+        game.Frames(0.5f);
+        var fpc = s.stats.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
+        Assert.Contains("Show", s.tutorial.pageAnims[41].triggers);
+        Assert.False(fpc.enabled);
+        game.Run("send TutorialManager Tutor_22");
+        Assert.True(fpc.enabled);
+        Assert.Equal(23, ES2.Load<int>("TutorStage"));
+        Assert.Empty(Engine.errors);
     }
 }

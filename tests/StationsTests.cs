@@ -99,6 +99,18 @@ public class StationsTests
     }
 
     [Fact]
+    public void ABucketFillsAtTheSeaAndPoursBack()
+    {
+        Start();
+        Hold(7, 1, 100);
+        Camera.main.transform.LookAt(game.scene.stats.transform.position + new Vector3(-1.5f, -2.5f, 0)); // the sea off the raft's edge
+        game.Run("press Action");
+        Assert.Equal((8, 1), (hand.propID[0], hand.quantity[0]));
+        game.Run("press Action");
+        Assert.Equal((7, 97), (hand.propID[0], hand.propCond[0]));
+    }
+
+    [Fact]
     public void FurnaceCooksWithWoodLeavesFatAndGivesTheFoodBack()
     {
         Start();
