@@ -766,7 +766,8 @@ public static class SceneBuilder
         foreach (int i in new[] { 3, 5, 6, 7, 11, 14, 16, 17 }) Spot(g[i], "Trigger", new Vector3(0, 0.1f, 0), 0, new Vector3(1, 0.2f, 1), raft);
     }
 
-    // The hook's rigging, the look touch pad and the floating debris (issue 8)
+    // The hook's rigging, the look touch pad and the floating debris (issue 8); the action buttons' drags turn the
+    // view and the inventory button opens the inventory (issue 26)
     static void HookAndDebris(Scene s, List<GameObject> roots, GameObject canvas, GameObject player, Camera cam, GameObject arms,
         ActiveItem activeItem, Interactions interactions, AnimatorScript animScript)
     {
@@ -775,6 +776,12 @@ public static class SceneBuilder
         pad.horizontalAxisName = "Mouse X";
         pad.verticalAxisName = "Mouse Y";
         pad.pressTimeAxisName = "LookPressTime"; // each pad its own axes, or it takes over the other's
+        foreach (var b in activeItem.actionButtons) // a drag that starts on an action button turns the view too
+        {
+            var drag = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
+            drag.callback.AddListener(pad.OnUseDrag);
+            b.AddComponent<EventTrigger>().triggers.Add(drag);
+        }
 
         // The arms follow the camera; the hook hangs in the right hand, its rope runs to the rope points.
         // handFinder, where the rope ties on, is the hook itself: Hook pulls its rigidbody home.
@@ -810,6 +817,8 @@ public static class SceneBuilder
         hook.ropePosZ = Child(arms, "ropePosZ").transform;
         hook.fillBar = Child(canvas, "HookFillBar");
         hook.fillBar.AddComponent<Image>();
+        hook.invButton = Child(canvas, "InventoryButton").AddComponent<Button>(); // the rod's too (Fishing)
+        hook.invButton.onClick.AddListener(() => s.gui.GUI_InventoryMenu(true));
         hook.FMODEvent_hook = "event:/Hook";
         Wire(hook);
 
@@ -858,7 +867,7 @@ public static class SceneBuilder
         rod.slManager = s.saveManager;
         rod.anim = activeItem.anim;
         rod.armsBase = rodGo.transform.parent;
-        rod.invButton = Child(canvas, "InventoryButton").AddComponent<Button>();
+        rod.invButton = s.hook.invButton;
         rod.bttnStart = Child(canvas, "FishingStart");
         rod.bttnStop = Child(canvas, "FishingStop");
         rod.bttnFinish = Child(canvas, "FishingFinish");

@@ -89,6 +89,33 @@ public class HookTests
     }
 
     [Fact]
+    public void ADragOnTheHookButtonTurnsTheViewAndTheInventoryButtonOpensOnlyWithTheHookInHand()
+    {
+        var game = Equipped();
+        var s = game.scene;
+        var player = s.stats.transform;
+        game.Run("send arms SetButtons"); // the hook's action button shows, as the clip's event does
+        float y = player.eulerAngles.y;
+        game.Run("touch actionButton1 40 0 0.5");
+        float turn = Mathf.DeltaAngle(y, player.eulerAngles.y);
+        y = player.eulerAngles.y;
+        game.Run("touch LookTouchPad 40 0 0.5");
+        Assert.True(turn > 10);
+        Assert.Equal(Mathf.DeltaAngle(y, player.eulerAngles.y), turn, 6f); // the pad's own end of drag stops it a frame sooner
+
+        s.debris[0].transform.position = new Vector3(8, 1, 0);
+        game.Run("look Debris0");
+        game.Run("hold Hook 1");
+        game.Frames(1);
+        game.Run("click InventoryButton");
+        Assert.DoesNotContain("Show", s.gui.InventoryPanel.triggers);
+        game.Run("hold Hook 3");
+        Assert.True(s.hook.inHand);
+        game.Run("click InventoryButton");
+        Assert.Contains("Show", s.gui.InventoryPanel.triggers);
+    }
+
+    [Fact]
     public void AShortPressKeepsTheHookInHandAndAWornOutHookIsPutAway()
     {
         var game = Equipped();

@@ -1,5 +1,9 @@
 // Stand-in for UnityEngine.EventSystems (Unity UI): event data the host fills in and hands to the
-// drag/pointer handlers the game implements; EventSystem.current is the last enabled EventSystem.
+// drag/pointer handlers the game implements; EventSystem.current is the last enabled EventSystem; an EventTrigger
+// hands the drag it receives on to the callbacks of its Drag entries.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
@@ -36,4 +40,25 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+
+    public enum EventTriggerType { Drag }
+
+    public class EventTrigger : MonoBehaviour, IDragHandler
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            foreach (Entry e in triggers)
+                if (e.eventID == EventTriggerType.Drag) e.callback.Invoke(eventData);
+        }
+    }
 }
