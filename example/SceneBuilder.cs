@@ -80,6 +80,23 @@ public static class SceneBuilder
         return p;
     }
 
+    // A menu toggle's MyId in its group: a slot holding its id, the item image and the counter (SetID_in_that_cell)
+    static MyId MenuId(Toggle toggle, ToggleGroup group, int id, ItemInfo_Manager info)
+    {
+        toggle.group = group;
+        var my = toggle.gameObject.AddComponent<MyId>();
+        my.slot = Child(toggle.gameObject, "Slot").AddComponent<Pickable>();
+        my.slot.isSlot = true;
+        my.slot.propID = new[] { id };
+        my.slot.quantity = new int[1];
+        my.Item_info_manager = info;
+        my.my_item = Child(toggle.gameObject, "Item");
+        my.my_item.AddComponent<Image>();
+        my.my_counter = Child(toggle.gameObject, "Counter");
+        my.my_counter.AddComponent<Text>();
+        return my;
+    }
+
     // Builds scene 0 (survival) or scene 1 (creative: SaveLoadManager.creativeToggle on) and wakes it.
     public static Scene Build(int sceneIndex)
     {
@@ -248,7 +265,7 @@ public static class SceneBuilder
         animScript.fpc = fpc;
         animScript.anim = armsAnim;
         Wire(animScript);
-        Building(prefabs, floor, interactions, s.saveManager, s.tutorial.buildToggles, roots);
+        Building(prefabs, floor, interactions, s.saveManager, s.stats.buildToggles, roots);
         Stations(s, prefabs, canvas, info, interactions);
         Coconuts(prefabs, s.saveManager.prefabs[11]);
 
@@ -439,7 +456,8 @@ public static class SceneBuilder
         // The craft menu's toggles "Craft0".."Craft9" (tutorial and levels unlock 0-4), each with its recipe, the info
         // panel and its CraftButton; after a craft the button's click refreshes the cells. What a craft costs is not
         // in the code: placeholders (1 planks, 2 metal, 3 leaf, 4 seaweed, 6 seeds, 9 hook, 10 rope), but the rope's
-        // 1 plank + 2 seaweed fit the tutorial's stages 2 and 3.
+        // 1 plank + 2 seaweed fit the tutorial's stages 2 and 3. The toggles are in one group, each a MyId of its result.
+        var group = s.gui.CraftingPanel.gameObject.AddComponent<ToggleGroup>();
         for (int i = 0; i < recipes.Length; i++)
         {
             var (name, resultId, resultMS, resultC, neededIds, neededQs) = recipes[i];
@@ -457,7 +475,8 @@ public static class SceneBuilder
             button.craftScript = craft;
             button.bttnAct = Child(panel, "Craft" + name + "Button");
             Wire(button);
-            recipe.onValueChanged.AddListener(on => { craft.Check(recipe); button.Pressed(); });
+            var id = MenuId(recipe, group, resultId, info);
+            recipe.onValueChanged.AddListener(on => { craft.Check(recipe); button.Pressed(); info.Crafting_ItemToggle(id); });
             button.bttnAct.AddComponent<Button>().onClick.AddListener(() => { craft.Craft(); button.Pressed(); foreach (MyId cell in s.cells) cell.SetID_in_that_cell(); });
         }
 
@@ -607,7 +626,11 @@ public static class SceneBuilder
             made[phantomNames[i]] = cfs;
         }
 
-        // The build menu: a BuildButton on each build toggle, showing what its piece needs
+        // The build menu: a BuildButton on each build toggle, showing what its piece needs, and the toggles in one group,
+        // each a MyId and an info panel of its piece (placeholder ids 40.., no item's: the code gives pieces none)
+        var info = interactions.guiManager.ItemInfo_Panel;
+        var enabler = interactions.guiManager.BuildPanel.GetComponent<BuildMenuToggleEnabler>();
+        var group = enabler.gameObject.AddComponent<ToggleGroup>();
         for (int i = 0; i < buildToggles.Length; i++)
         {
             var bb = buildToggles[i].gameObject.AddComponent<BuildButton>();
@@ -616,6 +639,9 @@ public static class SceneBuilder
             bb.text2 = Child(bb.gameObject, "text2").AddComponent<Text>();
             bb.bttnAct = Child(bb.gameObject, "bttnAct");
             bb.bttnDea = Child(bb.gameObject, "bttnDea");
+            var id = MenuId(buildToggles[i], group, 40 + i, info);
+            info.building_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = id.slot.propID[0], InfoPanel_anim = Child(info.gameObject, "BuildInfo" + i).AddComponent<Animator>() });
+            buildToggles[i].onValueChanged.AddListener(on => { info.Building_ItemToggle(id); enabler.Remember(); });
         }
     }
 

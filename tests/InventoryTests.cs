@@ -255,4 +255,34 @@ public class InventoryTests
 
         Assert.True(toggles[3].isOn);
     }
+
+    [Fact]
+    public void ChoosingARecipeOrAPieceShowsItsInfoPanelOneAtATime()
+    {
+        var game = Play.Start();
+        var s = game.scene;
+        var info = s.gui.ItemInfo_Panel;
+        var craft = info.crafting_items.ToDictionary(p => p.my_id, p => p.InfoPanel_anim.triggers);
+        Set(s.saveManager.playerSlots[0], 1, 4, 0, 20);
+        Set(s.saveManager.playerSlots[1], 4, 4, 0, 20);
+
+        game.Run("toggle Craft0 on");
+        game.Run("toggle Craft5 on");
+        Assert.Equal(new[] { "Show", "Hide" }, craft[12]);
+        Assert.Equal(new[] { "Show" }, craft[10]);
+        Assert.False(s.stats.craftToggles[0].isOn);
+        foreach (var line in new[] { "click CraftRopeButton", "click CraftRopeButton", "toggle Craft0 on" })
+            game.Run(line);
+        Assert.True(GameObject.Find("CraftHammerButton").activeSelf);
+
+        // A piece's panel, and the build panel reopened brings back the last piece chosen.
+        var piece = GameObject.Find("Build3").GetComponent<MyId>();
+        game.Run("toggle Build3 on");
+        Assert.Equal(new[] { "Show" }, info.building_items.Single(p => p.my_id == piece.id).InfoPanel_anim.triggers);
+        game.Run("toggle Build3 off");
+        s.gui.BuildPanel.gameObject.SetActive(false);
+        s.gui.BuildPanel.gameObject.SetActive(true);
+        Assert.True(piece.my_toggle.isOn);
+        Assert.Empty(Engine.errors);
+    }
 }
