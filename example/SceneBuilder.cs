@@ -652,7 +652,7 @@ public static class SceneBuilder
             bb.bttnAct = Child(bb.gameObject, "bttnAct");
             bb.bttnDea = Child(bb.gameObject, "bttnDea");
             var id = MenuId(buildToggles[i], group, 40 + i, info);
-            info.building_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = id.slot.propID[0], InfoPanel_anim = Child(info.gameObject, "BuildInfo" + i).AddComponent<Animator>() });
+            info.building_items.Add(new ItemInfo_Manager.ItemInfoPanel { my_id = 40 + i, InfoPanel_anim = Child(info.gameObject, "BuildInfo" + i).AddComponent<Animator>() });
             buildToggles[i].onValueChanged.AddListener(on => { info.Building_ItemToggle(id); enabler.Remember(); });
         }
     }
