@@ -138,13 +138,17 @@ public class FishingTests
         Assert.Equal(Color.red, rod.corkScript.fishZone.sr.color);
     }
 
-    [Fact]
-    public void StopPullsTheCorkBackWithoutAFish()
+    // The stop button, or its key F, which finishes nothing
+    [Theory]
+    [InlineData("press FishingStop")]
+    [InlineData("key F")]
+    public void StopPullsTheCorkBackWithoutAFish(string stop)
     {
         var game = RodInHand();
         var rod = game.scene.rod;
         Cast(game);
-        game.Run("press FishingStop");
+        game.Run(stop);
+        Assert.False(rod.corkScript.fish_1.activeSelf);
         Assert.True(rod.invButton.interactable);
         Assert.Equal("Show", game.scene.gui.BotFastInventoryPanel.triggers.Last());
         game.Frames(2);

@@ -124,4 +124,28 @@ public class SaveLoadTests
         Assert.Empty(m.ceilsT);
         Assert.Empty(m.wallsT);
     }
+
+    [Fact]
+    public void ANewGameLeavesNoSpikesOfTheLastOne()
+    {
+        string folder = Play.NewFolder();
+        var m = Play.Start(0, folder).scene.saveManager;
+        Place(m, 12, m.floorsT[0], new Vector3(1, 0.15f, 0));
+        m.NewGame(0);
+        m.OnApplicationPause(true);
+        Assert.Empty(Play.Start(0, folder).scene.saveManager.spikesT);
+    }
+
+    [Fact]
+    public void RemovingAPieceSavesItsCategory()
+    {
+        var m = Play.Start().scene.saveManager;
+        var wall = Place(m, 1, m.floorsT[0], new Vector3(1, 0.15f, 0), 90);
+        var chest = Place(m, 7, m.floorsT[0], new Vector3(0, 0.15f, 0), 45);
+        m.OnApplicationPause(true);
+        m.RemoveBuildable(wall.gameObject);
+        m.RemoveBuildable(chest.gameObject);
+        Assert.Empty(ES2.LoadList<int>("WallsPids"));
+        Assert.Empty(ES2.LoadList<int>("ChestsPIDs"));
+    }
 }

@@ -17,7 +17,7 @@ public class BuildingScript : MonoBehaviour
     public void Check(Toggle toggle)
     {
         if (toggle && !toggle.isOn) { bttnAct = false; return; }
-        q1total = 0; q2total = 0; tempToggle = toggle;
+        q1total = 0; q2total = 0; tempToggle = toggle; bttnAct = false;
         foreach (var i in slots)
         {
             if (i.propID[0] == neededIds[0]) q1total += i.quantity[0];

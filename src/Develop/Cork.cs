@@ -85,7 +85,7 @@ public partial class Cork : MonoBehaviour
                 if (rodRotator)
                 idleWaves.SetActive(true);
             }
-            if (activeWaves.activeInHierarchy)
+            if (activeWaves.activeInHierarchy && ps.loop)
                 StartCoroutine(StopWaves());
             if (splash.activeInHierarchy)
                 splash.SetActive(false);

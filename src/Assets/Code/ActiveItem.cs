@@ -133,7 +133,7 @@ public partial class ActiveItem : MonoBehaviour
 
     public void DestroyItem()
     {
-        if (theirSlot.propID[0] == 12)
+        if (interactions.buildMode)
             interactions.BuildOff();
 
         foreach (var it in items)

@@ -77,7 +77,7 @@ public partial class FishingRod : MonoBehaviour
 
     public float GetAngle()
     {
-        angle = transform.localEulerAngles.y;
+        angle = armsBase.localEulerAngles.y;
         angle = (angle > 180.0f) ? angle - 360.0f : angle;
 
         return (angle + 15.0f) / 30.0f;
@@ -163,7 +163,7 @@ public partial class FishingRod : MonoBehaviour
             }
 
         if (fishing)
-            if (Input.GetKeyDown(KeyCode.F) || CrossPlatformInputManager.GetButtonDown("FishingFinish"))
+            if (Input.GetKeyDown(KeyCode.R) || CrossPlatformInputManager.GetButtonDown("FishingFinish"))
             {
                 doOnce = true;
                 corkScript.fish_1.SetActive(true);

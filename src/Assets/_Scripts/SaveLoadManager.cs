@@ -457,12 +457,18 @@ public partial class SaveLoadManager : MonoBehaviour
 		stairsPids.Clear();
 		wallsT.Clear();
 		wallsPids.Clear();
+		hasTorches.Clear();
+		torchActive.Clear();
+		torchRTimer.Clear();
+		torchLTimer.Clear();
 		doorsT.Clear();
 		doorsPids.Clear();
 		windowsT.Clear();
 		windowsPids.Clear();
 		columnsT.Clear();
 		columnsPids.Clear();
+		spikesT.Clear();
+		spikesPids.Clear();
 		palmBoxT.Clear();
 		palmBoxPids.Clear();
 		palmBoxDirt.Clear();
@@ -1920,7 +1926,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				checkSupports = true;
 			}
 
-			if (i == stairsIds.Count)
+			if (i == stairsIds.Count - 1)
 				Save(3);
 		}
 
@@ -1937,7 +1943,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				checkSupports = true;
 			}
 
-			if (i == ceilsIds.Count)
+			if (i == ceilsIds.Count - 1)
 				Save(4);
 		}
 
@@ -1956,7 +1962,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				checkSupports = true;
 			}
 
-			if (i == wallsPids.Count)
+			if (i == wallsPids.Count - 1)
 				Save(1);
 		}
 
@@ -1971,7 +1977,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				checkSupports = true;
 			}
 
-			if (i == columnsPids.Count)
+			if (i == columnsPids.Count - 1)
 				Save(9);
 		}
 
@@ -1985,7 +1991,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == spikesPids.Count)
+			if (i == spikesPids.Count - 1)
 				Save(12);
 		}
 
@@ -2000,7 +2006,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				checkSupports = true;
 			}
 
-			if (i == doorsPids.Count)
+			if (i == doorsPids.Count - 1)
 				Save(2);
 		}
 
@@ -2015,7 +2021,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				checkSupports = true;
 			}
 
-			if (i == windowsPids.Count)
+			if (i == windowsPids.Count - 1)
 				Save(8);
 		}
 
@@ -2034,7 +2040,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == furnaceT.Count)
+			if (i == furnaceT.Count - 1)
 				Save(6);
 		}
 
@@ -2051,7 +2057,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == floorTorchT.Count)
+			if (i == floorTorchT.Count - 1)
 				Save(14);
 		}
 
@@ -2065,7 +2071,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == chestsT.Count)
+			if (i == chestsT.Count - 1)
 				Save(7);
 		}
 
@@ -2079,7 +2085,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == netT.Count)
+			if (i == netT.Count - 1)
 				Save(15);
 		}
 		
@@ -2093,7 +2099,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == bedsT.Count)
+			if (i == bedsT.Count - 1)
 				Save(16);
 		}
 		
@@ -2107,7 +2113,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == tablesT.Count)
+			if (i == tablesT.Count - 1)
 				Save(17);
 		}
 
@@ -2129,7 +2135,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == palmBoxT.Count)
+			if (i == palmBoxT.Count - 1)
 				Save(11);
 		}
 
@@ -2149,7 +2155,7 @@ public partial class SaveLoadManager : MonoBehaviour
 				i--;
 			}
 
-			if (i == watermakerT.Count)
+			if (i == watermakerT.Count - 1)
 				Save(5);
 		}
 

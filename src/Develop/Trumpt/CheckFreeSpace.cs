@@ -187,6 +187,7 @@ public partial class CheckFreeSpace : MonoBehaviour
     {
         q1total = 0;
         q2total = 0;
+        haveSpace = false;
         foreach (Pickable s in slots)
         {
             if (s.propID[0] == neededIds[0])

@@ -39,6 +39,7 @@ public class Crafting : MonoBehaviour
         }
 
         q1total = 0; q2total = 0;
+        haveSpace = false; bttnAct = false;
         tempToggle = toggle;
 
         foreach (Pickable slot in slots)
@@ -49,14 +50,14 @@ public class Crafting : MonoBehaviour
             {
                 if (slot.propID[0] == neededIds[1])
                     q2total += slot.quantity[0];
-                if (slot.propID[0] == resultId && resultMS > 1 || slot.propID[0] == neededIds[0] && slot.quantity[0] < neededQs[0] || slot.propID[0] == neededIds[1] && 
+                if (slot.propID[0] == resultId && resultMS > 1 && slot.quantity[0] + resultQ <= resultMS || slot.propID[0] == neededIds[0] && slot.quantity[0] < neededQs[0] || slot.propID[0] == neededIds[1] && 
                     slot.quantity[0] < neededQs[1] || slot.propID[0] == 0)
                     haveSpace = true;
 
             }
             else    // Single crafting drum stick
             {
-                if (slot.propID[0] == resultId && resultMS > 1 || slot.propID[0] == neededIds[0] && slot.quantity[0] < neededQs[0] || slot.propID[0] == 0)
+                if (slot.propID[0] == resultId && resultMS > 1 && slot.quantity[0] + resultQ <= resultMS || slot.propID[0] == neededIds[0] && slot.quantity[0] < neededQs[0] || slot.propID[0] == 0)
                     haveSpace = true;
             }
         }
@@ -171,7 +172,7 @@ public class Crafting : MonoBehaviour
 
 
         foreach (Pickable slot in slots)   // Add the result 1st step
-            if (slot.propID[0] == resultId && resultMS > 1)
+            if (slot.propID[0] == resultId && resultMS > 1 && slot.quantity[0] + resultQ <= resultMS)
             {
                 slot.propID[0] = resultId;
                 slot.quantity[0] += resultQ;
