@@ -42,7 +42,6 @@ public class Host
     public Host(string dataFolder)
     {
         Directory.CreateDirectory(dataFolder);
-        Directory.CreateDirectory(Path.Combine(dataFolder, "screenshots")); // the project's folder for HiResScreenShots
         Application.dataPath = Application.persistentDataPath = dataFolder;
         UnityEngine.Random.InitState(1);
         Time.time = Time.realtimeSinceStartup = 0; // a new run's clock starts at 0

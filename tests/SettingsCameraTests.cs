@@ -163,6 +163,7 @@ public class SettingsCameraTests
             Assert.Equal(new Vector4(0.25f, 1f, 0f, 0f), b[0].mat.values["_bloomParameters"]);
             Assert.Equal(new Vector4(0.1066f, 0.1404f, 0.1656f, 0.1749f), Shader.globals["gauss7"]);
             Assert.Same(b[4].dest, Shader.globals["_bluredTex"]);
+            Assert.False(b[0].mat); // each frame's material is released after its blits
             Assert.Null(cam.targetTexture);
 
             var culled = cam.cullingMatrix;
@@ -175,9 +176,10 @@ public class SettingsCameraTests
     }
 
     [Fact]
-    public void KWritesAPngOfTheShotSizeUnderScreenshots()
+    public void KWritesAPngOfTheShotSizeUnderScreenshotsMakingTheFolder()
     {
         var game = Play.Start();
+        Assert.False(Directory.Exists(Path.Combine(Application.dataPath, "screenshots")));
         Camera.main.GetComponent<HiResScreenShots>().resWidth = 300;
         game.Run("key K");
         var file = Directory.GetFiles(Path.Combine(Application.dataPath, "screenshots")).Single();
@@ -208,6 +210,12 @@ public class SettingsCameraTests
         rig.presets._presets[0].use_this = true;
         game.Frames(2 * Program.Step);
         Assert.Equal((5.67f, 4.5f, 0f, 40f), (cam.transform.position.x, cam.transform.position.y, cam.transform.position.z, cam.fieldOfView), new Near());
+
+        rig._cameraPropertys._distance = 8; // the applied preset keeps its own values
+        game.Frames(Program.Step);
+        rig.presets._presets[0].use_this = true;
+        game.Frames(2 * Program.Step);
+        Assert.Equal((5.67f, 4.5f, 0f, 40f), (cam.transform.position.x, cam.transform.position.y, cam.transform.position.z, cam.fieldOfView), new Near());
     }
 
     [Fact]
@@ -215,6 +223,7 @@ public class SettingsCameraTests
     {
         var game = Play.Start();
         var orbit = GameObject.Find("MenuCamera").transform;
+        Assert.Equal(new Vector3(0, 2, 0), orbit.position); // over the player, who starts at (0, 2, 0)
         float y = orbit.eulerAngles.y;
         game.Frames(1);
         Assert.Equal(y + 3, orbit.eulerAngles.y, 0.01f);

@@ -91,13 +91,32 @@ public class WeatherTests
         Assert.Equal(WeatherMaster.ioTime, (float)Shader.globals["_IOTime"]);
 
         w.cycle = 12;
-        game.Frames(80);
+        game.Frames(30);
 
         Assert.False(w.rainy || w.rain);
         Assert.InRange(w.cloudiness, 0f, 0.2f);
         Assert.False(w.rainChar_1.activeSelf || w.splashPause.activeSelf);
         Assert.Equal(0.5f, WeatherMaster.WindSpeed);
         Assert.Equal(0.2f, WeatherMaster.WaveHeightMultiplyer, 4);
+    }
+
+    [Fact]
+    public void RainClouds1In25EachSecondAtAnyFrameRateWithTheStormTintAndNoDrift()
+    {
+        var game = Play.Start();
+        var w = game.scene.weather;
+        w.lowStormFactor = C(0, 0, 0, 0);
+        w.days = 3;
+        w.rain = true;
+        w.rainStart = 9;
+        w.rainEnd = 20;
+        w.cycle = 9;
+        w.cloudiness = 0.3f;
+        game.Frames(2);
+        Assert.Equal(1 - (w.cloudiness - 0.2f) / 0.7f, RenderSettings.fogColor.r, 0.01f);
+        Assert.Equal(0.38f, w.cloudiness, 0.01f);
+        for (int i = 0; i < 120; i++) Engine.Frame(1 / 60f);
+        Assert.Equal(0.46f, w.cloudiness, 0.01f);
     }
 
     [Fact]

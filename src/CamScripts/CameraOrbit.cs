@@ -7,7 +7,7 @@ public partial class CameraOrbit : MonoBehaviour
 
     private void OnEnable()
     {
-        transform.position = new Vector3(lookAtPoint.position.x, 2, lookAtPoint.position.y);
+        transform.position = new Vector3(lookAtPoint.position.x, 2, lookAtPoint.position.z);
     }
 
     void Update()

@@ -45,7 +45,9 @@ public class HiResScreenShots : MonoBehaviour
         RenderTexture.active = null;
         DestroyImmediate(rt);
         byte[] bytes = screenShot.EncodeToPNG();
+        DestroyImmediate(screenShot);
         string filename = ScreenShotName(resWidth, resHeight);
+        Directory.CreateDirectory(Path.GetDirectoryName(filename));
         System.IO.File.WriteAllBytes(filename, bytes);
         Debug.Log(string.Format("Took screenshot to: {0}", filename));
     }

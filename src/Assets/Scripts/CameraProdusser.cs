@@ -167,7 +167,11 @@ public class CameraProdusser : MonoBehaviour
                 if (presets._presets[i].use_this)
                 {
                     transform.position = presets._presets[i].father_pos;
-                    _cameraPropertys = presets._presets[i].valuses;
+                    _cameraPropertys._angle = presets._presets[i].valuses._angle;
+                    _cameraPropertys._cam_fov = presets._presets[i].valuses._cam_fov;
+                    _cameraPropertys._distance = presets._presets[i].valuses._distance;
+                    _cameraPropertys._height = presets._presets[i].valuses._height;
+                    _cameraPropertys._rot_around = presets._presets[i].valuses._rot_around;
 
                     presets._presets[i].use_this = false;
                 }

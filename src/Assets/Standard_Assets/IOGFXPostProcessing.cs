@@ -228,6 +228,7 @@ public partial class IOGFXPostProcessing : MonoBehaviour {
 			Graphics.Blit( mainRT, null, material, passResultCCOnly );
 			}else
 			Graphics.Blit( mainRT, null );
+		DestroyImmediate(material);
 
 		GetComponent<Camera>().targetTexture=null;
 		transform.position=new Vector3(transform.position.x,transform.position.y-1.5f,transform.position.z);

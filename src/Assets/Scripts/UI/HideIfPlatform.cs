@@ -6,6 +6,10 @@ public class HideIfPlatform : MonoBehaviour {
     public bool hideOnIphone = false;
 
     void Start () {
+#if UNITY_ANDROID
         gameObject.SetActive( !hideOnAndroid);
+#elif UNITY_IOS
+        gameObject.SetActive( !hideOnIphone);
+#endif
     }
 }

@@ -21,6 +21,7 @@ public partial class WeatherMaster : MonoBehaviour {
 	public bool timeLapse;
 	public bool randomizeCloudiness;
 	private bool doOnce = true;
+	private bool resumeCloudiness = true;
 	public static float WindSpeed;
 	public static float WaveHeightMultiplyer;
 	public static float ioTime;
@@ -73,7 +74,7 @@ public partial class WeatherMaster : MonoBehaviour {
 	/// <returns>The start.</returns>
 	IEnumerator RainStart () {
 		while (cloudiness < 0.9f && rain) {
-			cloudiness = Mathf.MoveTowards (cloudiness, 0.9f, Time.deltaTime / 25);
+			cloudiness = Mathf.MoveTowards (cloudiness, 0.9f, 0.1f / 25);
 			currentCloudiness = cloudiness;
 			if (cloudiness > 0.7f) {
 				rainChar_1.GetComponent<MeshRenderer> ().material.SetFloat ("_Size", 0.05f + (cloudiness - 0.7f) / 0.2f * 0.2f);
@@ -100,7 +101,7 @@ public partial class WeatherMaster : MonoBehaviour {
 	/// <returns>The end.</returns>
 	IEnumerator RainEnd () {
 		while (cloudiness > 0.2f) {
-			cloudiness = Mathf.MoveTowards (cloudiness, 0.2f, Time.deltaTime / 35);
+			cloudiness = Mathf.MoveTowards (cloudiness, 0.2f, 0.1f / 35);
 			currentCloudiness = cloudiness;
 			if (cloudiness > 0.7f) {
 				rainChar_1.GetComponent<MeshRenderer> ().material.SetFloat ("_Size", 0.05f + (cloudiness - 0.7f) / 0.2f * 0.2f);
@@ -153,12 +154,16 @@ public partial class WeatherMaster : MonoBehaviour {
 		if (cycle > 0.1f)
 			doOnce = true;
 		if (pause) {
-			if (randomizeCloudiness)
+			if (randomizeCloudiness) {
 				randomizeCloudiness = false;
+				resumeCloudiness = true;
+			}
 		} else {
 			cycle = Mathf.Repeat (cycle + Time.deltaTime * (hourInSeconds / 24), 24f);
-			if (!randomizeCloudiness)
+			if (resumeCloudiness) {
 				randomizeCloudiness = true;
+				resumeCloudiness = false;
+			}
 		}
 		if (days > 2 && rain && !rainy && cycle >= rainStart) {
 			rainy = true;
