@@ -230,4 +230,21 @@ public class BuildingTests
         Aim(0, new Vector3(-2, 0.15f, 0));
         Assert.False(it.canBuild);
     }
+
+    [Fact]
+    public void TheAxeChopsANetByItsWeb()
+    {
+        Start(12);
+        var spot = new Vector3(1, 0.1f, 1);
+        Aim(15, spot);
+        Press("Build", spot);
+        var web = m.netT.Single().Find("web");
+        it.BuildOff();
+        Hold(13);
+        it.transform.position = floor.TransformPoint(new Vector3(0.5f, 1, 0));
+        Aim(-1, new Vector3(-0.5f, 0, 0), web); // the web's raft-side half, over the net's trigger
+        Assert.True(it.buttonChop.activeSelf);
+        Press("Chop", new Vector3(-0.5f, 0, 0), web);
+        Assert.Empty(m.netT);
+    }
 }

@@ -145,6 +145,11 @@ public class FurnitureTests : IDisposable
         Assert.False(it.buttonSitCancel.activeSelf);
         Assert.True(Until(() => !Interactions.isSitting));
         Assert.True(cam.parent == it.transform && it.fpsc.enabled);
+
+        game.Run("press Sit");
+        game.Run("press SitCancel"); // before the camera is at the seat
+        Assert.True(Until(() => !Interactions.isSitting));
+        Assert.True(cam.parent == it.transform && it.fpsc.enabled);
     }
 
     // A palm box on the floor's middle with soil, seeds and water from the player's hand
@@ -198,6 +203,15 @@ public class FurnitureTests : IDisposable
         Assert.Single(m.playerSlots, slot => slot.propID[0] == 37 && slot.quantity[0] == 1);
         game.Run("send arms CanTake");
         Assert.False(coconut);
+
+        // the full-grown palm chops into ten planks
+        Hand(13);
+        it.transform.position = floor.TransformPoint(new Vector3(0, 1, 0));
+        int planks = m.playerSlots.Where(p => p.propID[0] == 1).Sum(p => p.quantity[0]);
+        Look(box.transform, new Vector3(0, 0.6f, 0));
+        game.Run("press Chop");
+        Assert.Equal(planks + 10, m.playerSlots.Where(p => p.propID[0] == 1).Sum(p => p.quantity[0]));
+        Assert.False(box.gotSeeds);
     }
 
     [Fact]

@@ -193,6 +193,28 @@ public class HookTests
     }
 
     [Fact]
+    public void DebrisKeepsWhatFindsNoRoom()
+    {
+        var game = Equipped();
+        var s = game.scene;
+        var slots = s.saveManager.playerSlots;
+        foreach (var slot in slots)
+            if (slot.propID[0] == 0) Play.Set(slot, 37, 1);
+        Play.Set(slots[0], 1, 20);
+        slots[0].maxStack[0] = 50;
+        var d = s.debris[0];
+        d.quantity = new[] { 7, 2, 0, 6, 0, 1 };
+        d.transform.position = new Vector3(2.2f, 1, 0);
+        game.Run("look Debris0");
+        game.Run("press Take");
+        game.Run("send arms CanTake");
+        Assert.Equal(27, slots[0].quantity[0]);
+        Assert.Equal(new[] { 0, 2, 0, 6, 0, 1 }, d.quantity);
+        Assert.Equal("Pickable", d.tag);
+        Assert.True(d.transform.position.x < 3);
+    }
+
+    [Fact]
     public void NetHoldsOneDebrisTheNextSinksAndTakingItFreesTheNet()
     {
         var game = Equipped();

@@ -121,6 +121,9 @@ public class StationsTests
         Hold(17, 2, 0, 3);
         Use("Furnace");
         Assert.Equal((17, 1), (fp.foodType, hand.quantity[0]));
+        var arms = game.scene.activeItem.anim;
+        Use("Furnace", false); // a second raw food is refused: the arms do not place it
+        Assert.False(arms.GetBool("Place"));
         game.Frames(2);
         Assert.Equal(0, fp.timer);
 
@@ -142,6 +145,10 @@ public class StationsTests
         Use("Furnace", false);
         Assert.Equal((32, 80), (hand.propID[0], hand.propCond[0]));
         Assert.False(fp.gotFat);
+
+        Hold(13, 1, 100); // nor does the axe take the cooked food
+        Use("Furnace", false);
+        Assert.False(arms.GetBool("Take"));
 
         // a stack of the same cooked food takes it
         Hold(18, 1, 0, 3);

@@ -69,6 +69,7 @@ namespace PROJECT.Scripts
         public Vector3 bedCamRot;
 
         bool chop = false;
+        Coroutine camToTable;
         public static bool isSleeping = false;
         public static bool isSitting = false;
 
@@ -154,7 +155,7 @@ namespace PROJECT.Scripts
 
             arms.SetBool("Sleep", true);
             blocker.SetActive(true);
-            StartCoroutine(CamToTable());
+            camToTable = StartCoroutine(CamToTable());
         }
 
         IEnumerator CamToBed()
@@ -302,6 +303,7 @@ namespace PROJECT.Scripts
             
             if (isSitting && CrossPlatformInputManager.GetButtonUp("SitCancel"))
             {
+                StopCoroutine(camToTable);
                 StartCoroutine(CamToChar());
                 if (buttonSitCancel.activeSelf)
                     buttonSitCancel.SetActive(false);
@@ -520,6 +522,13 @@ namespace PROJECT.Scripts
                                         ft.UseTorch(1);
                                         activeSlot.theirSlot.propID[0] = 30;
                                         activeSlot.theirSlot.propCond[0] -= 13;
+                                        if (activeSlot.theirSlot.propCond[0] <= 0)
+                                        {
+                                            activeSlot.theirSlot.propID[0] = 0;
+                                            activeSlot.theirSlot.quantity[0] = 0;
+                                            activeSlot.theirSlot.propCond[0] = 0;
+                                            activeSlot.theirSlot.maxStack[0] = 0;
+                                        }
 
                                         if (buttonInteract.activeSelf)
                                             buttonInteract.SetActive(false);
@@ -705,20 +714,20 @@ namespace PROJECT.Scripts
                                 {
                                     if (!buttonInteract.activeSelf)
                                         buttonInteract.SetActive(true);
+
+                                    if (Input.GetKeyDown(KeyCode.E) || (CrossPlatformInputManager.GetButtonUp("Action")))
+                                    {
+                                        arms.SetBool("Place", true);
+
+                                        if (buttonInteract.activeSelf)
+                                            buttonInteract.SetActive(false);
+                                    }
                                 }
                                 else
                                 {
                                     if (buttonInteract.activeSelf)
                                         buttonInteract.SetActive(false);
                                     destroyMode = true;
-                                }
-
-                                if (Input.GetKeyDown(KeyCode.E) || (CrossPlatformInputManager.GetButtonUp("Action")))
-                                {
-                                    arms.SetBool("Place", true);
-
-                                    if (buttonInteract.activeSelf)
-                                        buttonInteract.SetActive(false);
                                 }
 
                                 if (arms.GetComponent<AnimatorScript>().canTake)
@@ -752,6 +761,9 @@ namespace PROJECT.Scripts
                                     {
                                         if (!buttonInteract.activeSelf)
                                             buttonInteract.SetActive(true);
+
+                                        if (CrossPlatformInputManager.GetButtonUp("Action"))
+                                            arms.SetBool("Take", true);
                                     }
                                     else if (objectHit.GetComponent<FirePlace>().gotFat == true)
                                     {
@@ -790,9 +802,6 @@ namespace PROJECT.Scripts
                                 }
                                 else
                                 {
-                                    if (CrossPlatformInputManager.GetButtonUp("Action"))
-                                        arms.SetBool("Take", true);
-
                                     if (arms.GetComponent<AnimatorScript>().canTake)
                                     {
                                         if (objectHit.GetComponent<FirePlace>().foodType == 16)
@@ -1460,7 +1469,7 @@ namespace PROJECT.Scripts
                                             foreach (var slot in inventory.inventory)
                                             {
                                                 //if set of seeds of needed amount is less than 1 (each) stack -> jump
-                                                if (slot.propID[0] == 0 && seeds > 0 && seeds < 10)
+                                                if (slot.propID[0] == 0 && seeds > 0 && seeds <= 10)
                                                 {
                                                     slot.propID[0] = 1;
                                                     slot.quantity[0] = seeds;
@@ -1518,6 +1527,7 @@ namespace PROJECT.Scripts
                 }
                 else if (Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, 2.5f, LayerMask.GetMask("Spikes")))
                 {
+                    objectHit = hit.transform;
                     if (activeSlot.theirSlot.propID[0] == 13 && objectHit.name == "web")
                     {
                         if (!buttonChop.activeSelf && !isSitting)
@@ -1562,6 +1572,7 @@ namespace PROJECT.Scripts
                     {
                         for (int n = 0; n < pick.propID.Length; n++)
                         {
+                            haveFreeSlot = pick.quantity[n] == 0; //Nothing of this kind to place
                             foreach (var slot in inventory.inventory)
                             {
                                 if (slot.propID[0] == pick.propID[n])
@@ -1582,6 +1593,8 @@ namespace PROJECT.Scripts
                             if (!haveFreeSlot) //Если нету места ни в 
                             {
                                 Debug.Log("INVENTORY FULL!");
+                                objectHit.tag = "Pickable"; //What is left stays to be picked
+                                pick.taking = false;
                                 this.pick = false;
                                 return;
                             }
@@ -1659,6 +1672,7 @@ namespace PROJECT.Scripts
                                     }
                                     i++;
                                 }
+                            pick.quantity[n] = 0; //Taken
                         }
                         slManager.SaveSlots();
                     }
@@ -1795,6 +1809,7 @@ namespace PROJECT.Scripts
                 }
                 i++;
             }
+            i = 0;
         }
     }
 }
