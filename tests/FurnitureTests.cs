@@ -147,11 +147,11 @@ public class FurnitureTests : IDisposable
         Assert.True(cam.parent == it.transform && it.fpsc.enabled);
     }
 
-    // A palm box on the floor's middle with soil, seeds and water from the player's hand
-    PalmBox PlantedBox()
+    // A palm box on the floor's middle with soil, seeds and water from the player's hand (in that order, or as given)
+    PalmBox PlantedBox(params int[] ids)
     {
         var box = Build(11, new Vector3(0, 0.15f, 0), m.palmBoxT).Find("Box").GetComponent<PalmBox>();
-        foreach (int id in new[] { 3, 6, 8 })
+        foreach (int id in ids.Length > 0 ? ids : new[] { 3, 6, 8 })
         {
             Hand(id);
             Look(box.transform, new Vector3(0, 0.6f, 0));
@@ -223,10 +223,23 @@ public class FurnitureTests : IDisposable
         Rain();
         Assert.True(Until(() => box.wet, 3));
         Assert.Same(box.dirtWet, box.dirt.GetComponent<Renderer>().material);
+        float wetFor = box.wetTimer;
+        game.Frames(1);
+        Assert.Equal(wetFor - 1, box.wetTimer, 0.15f); // one rain check wets it once and its wetness runs down
 
         game.Run("press Chop");
         game.Frames(0.1f);
         Assert.True(m.palmBoxT.Count == 0 && !box);
+    }
+
+    [Fact]
+    public void SeedsPutIntoAWateredBoxLeaveOneWetnessTimer()
+    {
+        Start();
+        var box = PlantedBox(3, 8, 6); // watered before the seeds
+        float wetFor = box.wetTimer;
+        game.Frames(1);
+        Assert.Equal(wetFor - 1, box.wetTimer, 0.15f);
     }
 
     [Fact]
@@ -303,6 +316,25 @@ public class FurnitureTests : IDisposable
         Rain();
         Assert.True(Until(() => !wtc.fireLeft.activeSelf, 5)); // no roof above
         Assert.Equal(0, wtc.activeTorch);
+    }
+
+    [Fact]
+    public void TorchesPutOutAndLitAgainAtOnceBurnASecondEachSecond()
+    {
+        Start();
+        var ft = Build(14, new Vector3(0, 0.15f, 0), m.floorTorchT).GetComponent<FloorTorch>();
+        var wtc = TorchWall();
+        Hand(32);
+        Look(ft.transform, new Vector3(0, 1.5f, 0));
+        game.Run("press Action");
+        foreach (var (torch, at) in new[] { (ft.transform, new Vector3(0, 1.5f, 0)), (wtc.torchRight.transform, Vector3.zero), (wtc.torchLeft.transform, Vector3.zero) })
+        {
+            Look(torch, at);
+            for (int i = 0; i < 3; i++) game.Run("press Action"); // lit, out and lit again within a second
+        }
+        float[] left = { ft.timer, wtc.timerR, wtc.timerL };
+        game.Frames(3);
+        Assert.All(new[] { left[0] - ft.timer, left[1] - wtc.timerR, left[2] - wtc.timerL }, burnt => Assert.InRange(burnt, 2, 3));
     }
 
     [Fact]

@@ -230,5 +230,30 @@ public class HookTests
         game.Frames(1);
         Assert.True(d.transform.position.x < x - 0.2f);
         Assert.Empty(Engine.errors);
+
+        // The one sunk under the full net drifts clear of the raft and comes up at one step a frame
+        for (int i = 0; i < 900 && next.onRaft; i++) game.Frames(Program.Step);
+        float depth = next.depth;
+        game.Frames(1);
+        Assert.Equal(30 * 0.0025f, next.depth - depth, 0.003f); // 30 frames
+    }
+
+    // At a phone's 60 frames a second (a fixed step or none between two frames) the waves lift the caught debris between
+    // each two steps of its way to the net; taken from the net, it drifts on and is not pulled back to it.
+    [Fact]
+    public void AtSixtyFramesASecondDebrisTakenFromTheNetIsNotPulledBack()
+    {
+        var game = Play.Start();
+        var s = game.scene;
+        UnityEngine.Object.Instantiate(s.saveManager.prefabs[15]).transform.position = new Vector3(2.5f, 1, 0);
+        var d = s.debris[0];
+        d.transform.position = new Vector3(3.8f, 1, 0);
+        for (int i = 0; i < 300 && !(d.atNet && d.transform.position.x == 2.5f); i++) Engine.Frame(1 / 60f);
+        for (int i = 0; i < 6; i++) Engine.Frame(1 / 60f);
+        Assert.Equal(0.2f, d.transform.position.z, 3); // at the net
+        d.Activate(); // taken a moment later, as the arms' CanTake does
+        var p = d.transform.position;
+        for (int i = 0; i < 60; i++) Engine.Frame(1 / 60f);
+        Assert.Equal(p.z, d.transform.position.z);
     }
 }

@@ -17,6 +17,7 @@ public partial class FloorTorch : MonoBehaviour
     public GameObject fire;
 
     bool doOnce;
+    Coroutine burn;
 
     [EventRef]
     public string FMODEvent_work;
@@ -52,7 +53,7 @@ public partial class FloorTorch : MonoBehaviour
                     FMODEventInstance_work.start();
                     FMODEventInstance_work.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                 }
-                StartCoroutine(TorchBurn());
+                burn = StartCoroutine(TorchBurn());
             }
     }
 
@@ -75,7 +76,7 @@ public partial class FloorTorch : MonoBehaviour
                         fire.SetActive(true);
                         FMODEventInstance_work.start();
                         FMODEventInstance_work.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
-                        StartCoroutine(TorchBurn());
+                        burn = StartCoroutine(TorchBurn());
                     }
                     else
                     {
@@ -84,7 +85,8 @@ public partial class FloorTorch : MonoBehaviour
                         FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                         FMODEventInstance_pshh.start();
                         FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
-                        StopCoroutine(TorchBurn());
+                        StopCoroutine(burn);
+                        doOnce = false;
                     }
                     break;
                 }

@@ -274,6 +274,7 @@ public partial class Pickable : MonoBehaviour
             depth += 0.0025f;
             yield return new WaitForEndOfFrame();
         }
+        up = false;
 
         if (goDown == true) StartCoroutine(GoDeeper());
 
@@ -319,7 +320,11 @@ public partial class Pickable : MonoBehaviour
                 floating = true;
                 StartCoroutine(Floating());
             }
-            if (triggersIn == 0 && depth <= howDeep) StartCoroutine(ToSurface());
+            if (triggersIn == 0 && depth <= howDeep && up == false)
+            {
+                up = true;
+                StartCoroutine(ToSurface());
+            }
             if(triggersIn == 0 && depth >= 1) rb.isKinematic = false;
             return;
         }
@@ -480,7 +485,7 @@ public partial class Pickable : MonoBehaviour
 
     IEnumerator MoveToNet()
     {
-        while (transform.position != targetPos)
+        while (new Vector3(transform.position.x, targetPos.y, transform.position.z) != targetPos)
         {
             targetPos.y = transform.position.y;
             transform.position = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime / 2);

@@ -745,7 +745,15 @@ public partial class TutorialManager : MonoBehaviour
     public void Tutor_9()
     {
         questInfoAnim.SetTrigger("Show");
-        questInfo.text = "建造地板";
+        switch (lang)
+        {
+            case 1:
+                questInfo.text = "建造地板";
+                break;
+            case 2:
+                questInfo.text = "Построй пол";
+                break;
+        }
 
         StartCoroutine(Tutor_9_Cor());
     }

@@ -539,7 +539,7 @@ public partial class Shark : MonoBehaviour
             }
         }
 
-        if (raftAttack)
+        if (raftAttack && attackPoint)
         {
 
             if ((other.gameObject.name == "Floor(Clone)" && other.gameObject != attackPoint.root.gameObject) ||

@@ -17,6 +17,8 @@ public partial class WallTorchController : MonoBehaviour {
 	public GameObject fireRight;
 	private bool doOnceR = false;
 	private bool doOnceL = false;
+	private Coroutine burnR;
+	private Coroutine burnL;
 
 
 
@@ -62,11 +64,11 @@ public partial class WallTorchController : MonoBehaviour {
 		}
 		if (fireRight.activeSelf == false && timerR > 0f && timerR != burnTime) {
 			fireRight.SetActive (true);
-			StartCoroutine (RightTorchBurn ());
+			burnR = StartCoroutine (RightTorchBurn ());
 		}
 		if (fireLeft.activeSelf == false && timerL > 0f && timerL != burnTime) {
 			fireLeft.SetActive (true);
-			StartCoroutine (LeftTorchBurn ());
+			burnL = StartCoroutine (LeftTorchBurn ());
 		}
 			
 		if (timerR <= 0f) {
@@ -94,7 +96,8 @@ public partial class WallTorchController : MonoBehaviour {
 				if (fireRight.activeSelf == true) {
 					fireRight.SetActive (false);
 
-					FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+					if (fireLeft.activeSelf == false)
+						FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 					FMODEventInstance_pshh.start();
 					FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				}
@@ -119,7 +122,8 @@ public partial class WallTorchController : MonoBehaviour {
 				if (fireLeft.activeSelf == true) {
 					fireLeft.SetActive (false);
 
-					FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+					if (fireRight.activeSelf == false)
+						FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 					FMODEventInstance_pshh.start();
 					FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				}
@@ -146,7 +150,8 @@ public partial class WallTorchController : MonoBehaviour {
 			torchRight.GetComponent<MeshRenderer> ().material = fired;
 		}
 		if (fireRight.activeSelf == true) {			fireRight.SetActive (false);
-			FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+			if (fireLeft.activeSelf == false)
+				FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 			FMODEventInstance_pshh.start();
 			FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 		}
@@ -175,7 +180,8 @@ public partial class WallTorchController : MonoBehaviour {
 		if (fireLeft.activeSelf == true) {
 			fireLeft.SetActive (false);
 			
-			FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+			if (fireRight.activeSelf == false)
+				FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 			FMODEventInstance_pshh.start();
 			FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 		}
@@ -225,7 +231,8 @@ public partial class WallTorchController : MonoBehaviour {
 				if (fireRight.activeSelf == true) {
 					fireRight.SetActive (false);
 					
-					FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+					if (fireLeft.activeSelf == false)
+						FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 					FMODEventInstance_pshh.start();
 					FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				}
@@ -252,7 +259,8 @@ public partial class WallTorchController : MonoBehaviour {
 				if (fireLeft.activeSelf == true) {
 					fireLeft.SetActive (false);
 					
-					FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+					if (fireRight.activeSelf == false)
+						FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 					FMODEventInstance_pshh.start();
 					FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				}
@@ -274,16 +282,18 @@ public partial class WallTorchController : MonoBehaviour {
 				FMODEventInstance_work.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				
 				CheckFire ();
-				StartCoroutine (RightTorchBurn ());
+				burnR = StartCoroutine (RightTorchBurn ());
 			} else if (fireRight.activeSelf == true) {
 				fireRight.SetActive (false);
 				
-				FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+				if (fireLeft.activeSelf == false)
+					FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 				FMODEventInstance_pshh.start();
 				FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				
 				CheckFire ();
-				StopCoroutine (RightTorchBurn ());
+				StopCoroutine (burnR);
+				doOnceR = false;
 			}
 			break;
 		case 2:
@@ -294,16 +304,18 @@ public partial class WallTorchController : MonoBehaviour {
 				FMODEventInstance_work.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				
 				CheckFire ();
-				StartCoroutine (LeftTorchBurn ());
+				burnL = StartCoroutine (LeftTorchBurn ());
 			} else if (fireLeft.activeSelf == true) {
 				fireLeft.SetActive (false);
 				
-				FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+				if (fireRight.activeSelf == false)
+					FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 				FMODEventInstance_pshh.start();
 				FMODEventInstance_pshh.set3DAttributes(FMODUnity.RuntimeUtils.To3DAttributes(gameObject));
 				
 				CheckFire ();
-				StopCoroutine (LeftTorchBurn ());
+				StopCoroutine (burnL);
+				doOnceL = false;
 			}
 			break;
 		}

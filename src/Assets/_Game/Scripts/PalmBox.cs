@@ -8,6 +8,8 @@ public partial class PalmBox : MonoBehaviour
 	public Coconut nut_2_script;
 	public Coconut nut_3_script;
 	private Animation grow;
+	private Coroutine rainCheck;
+	private Coroutine wetness;
 	public bool gotDirt;
 	public bool gotSeeds;
 	public bool wet;
@@ -80,12 +82,17 @@ public partial class PalmBox : MonoBehaviour
 				dirt.GetComponent<Renderer> ().material = dirtDry;
 				palmAnim.speed = 0f;
 				newWetTimer = wetnessTime;
-				StartCoroutine (RainCheck ());
+				if (rainCheck != null)
+					StopCoroutine (rainCheck);
+				rainCheck = StartCoroutine (RainCheck ());
 			} else if (wet && gotDirt) {
 				dirt.GetComponent<Renderer> ().material = dirtWet;
 				palmAnim.speed = animSpeed;
-				StopCoroutine (RainCheck ());
-				StartCoroutine (Wetness ());
+				if (rainCheck != null)
+					StopCoroutine (rainCheck);
+				if (wetness != null)
+					StopCoroutine (wetness);
+				wetness = StartCoroutine (Wetness ());
 			}
 		} else {
 			dirt.SetActive (true);
@@ -128,6 +135,7 @@ public partial class PalmBox : MonoBehaviour
 			{
 				wet = false;
 				Use ();
+				yield break;
 			}
 			yield return new WaitForSeconds (0.1f);
 			wetTimer -= 0.1f;
