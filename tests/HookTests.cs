@@ -170,7 +170,7 @@ public class HookTests
     }
 
     [Fact]
-    public void AFullInventoryRefusesTheDebris()
+    public void AFullInventoryRefusesTheDebrisAndWhatFindsNoRoomStaysOnIt()
     {
         var game = Equipped();
         var s = game.scene;
@@ -190,25 +190,14 @@ public class HookTests
         Assert.Equal("Pickable", d.tag);
         Assert.False(d.taking);
         Assert.Equal(0, s.stats.currentExp);
-    }
 
-    [Fact]
-    public void DebrisKeepsWhatFindsNoRoom()
-    {
-        var game = Equipped();
-        var s = game.scene;
-        var slots = s.saveManager.playerSlots;
-        foreach (var slot in slots)
-            if (slot.propID[0] == 0) Play.Set(slot, 37, 1);
-        Play.Set(slots[0], 1, 20);
-        slots[0].maxStack[0] = 50;
-        var d = s.debris[0];
+        // Room for the planks alone: they are taken, the rest stays on the debris
+        Play.Set(s.saveManager.playerSlots[0], 1, 20);
+        s.saveManager.playerSlots[0].maxStack[0] = 50;
         d.quantity = new[] { 7, 2, 0, 6, 0, 1 };
-        d.transform.position = new Vector3(2.2f, 1, 0);
-        game.Run("look Debris0");
         game.Run("press Take");
         game.Run("send arms CanTake");
-        Assert.Equal(27, slots[0].quantity[0]);
+        Assert.Equal(27, s.saveManager.playerSlots[0].quantity[0]);
         Assert.Equal(new[] { 0, 2, 0, 6, 0, 1 }, d.quantity);
         Assert.Equal("Pickable", d.tag);
         Assert.True(d.transform.position.x < 3);
