@@ -337,7 +337,7 @@ public static class SceneBuilder
         counter.AddComponent<AddTextTest>();
     }
 
-    // Settings, touch controls, and the camera and graphics scripts (issue 17).
+    // Settings, touch controls, and the camera and graphics scripts.
     static void SettingsTouchAndCameras(Scene s, GameObject canvas, GameObject es, Camera cam, GameObject player, List<GameObject> roots)
     {
         s.saveManager.langToggle.toggle.isOn = true;
@@ -386,7 +386,7 @@ public static class SceneBuilder
         thorns.AddComponent<Thorns>();
     }
 
-    // The shark (issue 13): its trigger body, rigidbody and animator, the Shark fields, the closed menu it checks
+    // The shark: its trigger body, rigidbody and animator, the Shark fields, the closed menu it checks
     // before attacking, the points around each floor where it bites, and the animator of the "SharkAttack" indicator
     // (Shark.Start finds it). The spear is the arms' items[3].
     static void TheShark(Scene s, GameObject shark, GameObject floor, GameObject canvas, FirstPersonController fpc, AnimatorScript animScript)
@@ -657,7 +657,7 @@ public static class SceneBuilder
         }
     }
 
-    // The water maker, the furnace and the chest (issue 11): the models each station shows, the chest's slots, and
+    // The water maker, the furnace and the chest: the models each station shows, the chest's slots, and
     // the chest panel's cells.
     static void Stations(Scene s, GameObject prefabs, GameObject canvas, ItemInfo_Manager info, Interactions interactions)
     {
@@ -713,8 +713,8 @@ public static class SceneBuilder
         return go;
     }
 
-    // The palm box's coconuts (issue 12): the coconut each nut drops when grown, a body that settles, put under the box,
-    // and an item the player takes (issue 21). The nuts hang in the palm's crown, 2 m up, past the box's edge.
+    // The palm box's coconuts: the coconut each nut drops when grown, a body that settles, put under the box,
+    // and an item the player takes. The nuts hang in the palm's crown, 2 m up, past the box's edge.
     static void Coconuts(GameObject prefabs, GameObject palmBox)
     {
         var coconut = Child(prefabs, "Coconut");
@@ -804,8 +804,8 @@ public static class SceneBuilder
         foreach (int i in new[] { 3, 5, 6, 7, 11, 14, 16, 17 }) Spot(g[i], "Trigger", new Vector3(0, 0.1f, 0), 0, new Vector3(1, 0.2f, 1), raft);
     }
 
-    // The hook's rigging, the look touch pad and the floating debris (issue 8); the action buttons' drags turn the
-    // view and the inventory button opens the inventory (issue 26)
+    // The hook's rigging, the look touch pad and the floating debris; the action buttons' drags turn the
+    // view and the inventory button opens the inventory
     static void HookAndDebris(Scene s, List<GameObject> roots, GameObject canvas, GameObject player, Camera cam, GameObject arms,
         ActiveItem activeItem, Interactions interactions, AnimatorScript animScript)
     {

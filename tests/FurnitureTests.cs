@@ -291,7 +291,7 @@ public class FurnitureTests : IDisposable
         Assert.True(!ft.isActive && ft.gotFat);
     }
 
-    // Both torches of a wall put on as the wall torch build does (issue 10)
+    // Both torches of a wall put on as the wall torch build does
     WallTorchController TorchWall()
     {
         var wtc = Build(1, new Vector3(1, 0.15f, 0), m.wallsT).GetComponent<WallTorchController>();
