@@ -54,7 +54,7 @@ public partial class IOGFXPostProcessing : MonoBehaviour {
 		if (vignetteObject == null)
 			return;
 		vignetteObject.GetComponent<Renderer> ().enabled = vignette;
-		vignetteMaterial = (Material)vignetteObject.GetComponent<Renderer> ().sharedMaterial;
+		vignetteMaterial = vignetteObject.GetComponent<Renderer> ().sharedMaterial;
 		vignetteMaterial.SetColor ("_Color", vignetteColor);
 		vignetteMaterial.SetFloat ("_VignetteUpScale", vignetteUpScale);
 		vignetteMaterial.SetFloat ("_VignetteContraction", vignetteContraction);

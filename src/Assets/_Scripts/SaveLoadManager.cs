@@ -1787,7 +1787,7 @@ public partial class SaveLoadManager : MonoBehaviour
 
 			case 6: // FURNACE
 				FirePlace fp = trans.GetComponentInChildren<FirePlace>();
-				furnaceT.Add(trans.transform);
+				furnaceT.Add(trans);
 				furnacePids.Add(trans.parent.GetComponent<Floor>().id);
 				furnaceWood.Add(fp.gotWood);
 				furnaceFood.Add(fp.gotFood);
@@ -1898,7 +1898,7 @@ public partial class SaveLoadManager : MonoBehaviour
 	{
 		FMODEventInstance_destroy.start();
 		FMODEventInstance_destroy.set3DAttributes
-			(FMODUnity.RuntimeUtils.To3DAttributes(go.gameObject));
+			(FMODUnity.RuntimeUtils.To3DAttributes(go));
 		DestroyImmediate(go);
 
 		// DESTROY FLOOR

@@ -134,7 +134,7 @@ public partial class Shark : MonoBehaviour
                 {
                     PLAYBACK_STATE state;
                     FMODEventInstance_approach.getPlaybackState(out state);
-                    if (state == (FMOD.Studio.PLAYBACK_STATE)FMOD.Studio.PLAYBACK_STATE.STOPPED)
+                    if (state == FMOD.Studio.PLAYBACK_STATE.STOPPED)
                         FMODEventInstance_approach.start();
 
                     transform.forward = Vector3.Lerp(transform.forward, new Vector3(attackPoint.position.x - transform.position.x, 0, attackPoint.position.z - transform.position.z), Time.deltaTime * 2f);
@@ -259,7 +259,7 @@ public partial class Shark : MonoBehaviour
             {
                 PLAYBACK_STATE state;
                 FMODEventInstance_approach.getPlaybackState(out state);
-                if (state == (FMOD.Studio.PLAYBACK_STATE)FMOD.Studio.PLAYBACK_STATE.STOPPED)
+                if (state == FMOD.Studio.PLAYBACK_STATE.STOPPED)
                     FMODEventInstance_approach.start();
 
                 speed = 4;
@@ -273,7 +273,7 @@ public partial class Shark : MonoBehaviour
         {
             PLAYBACK_STATE state;
             FMODEventInstance_approach.getPlaybackState(out state);
-            if (!raftAttack && Distance(fpc.transform.position, transform.position) > 5.5f + 0f && state == (FMOD.Studio.PLAYBACK_STATE)FMOD.Studio.PLAYBACK_STATE.PLAYING)
+            if (!raftAttack && Distance(fpc.transform.position, transform.position) > 5.5f + 0f && state == FMOD.Studio.PLAYBACK_STATE.PLAYING)
             {
                 StopMusic();
                 if (sharkIndi.activeSelf) sharkIndi.SetActive(false);
@@ -308,7 +308,7 @@ public partial class Shark : MonoBehaviour
 
         FMOD.Studio.PLAYBACK_STATE state;
         FMODEventInstance_approach.getPlaybackState(out state);
-        if (state == (FMOD.Studio.PLAYBACK_STATE)FMOD.Studio.PLAYBACK_STATE.STOPPED)
+        if (state == FMOD.Studio.PLAYBACK_STATE.STOPPED)
             FMODEventInstance_approach.start();
 
         if (!sharkIndi.activeSelf) sharkIndi.SetActive(true);

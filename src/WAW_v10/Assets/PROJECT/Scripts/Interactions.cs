@@ -1695,7 +1695,7 @@ namespace PROJECT.Scripts
         static float Distance(Vector3 a, Vector3 b)
         {
             Vector3 vector = new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-            return (float)Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z); //SQRT FOR HYPOTENUSE
+            return Mathf.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z); //SQRT FOR HYPOTENUSE
         }
 
         public bool AddItem(int propId, int quantity)
