@@ -349,10 +349,7 @@ public class ItemInfo_Manager : MonoBehaviour
 
     public Sprite FindSprite_ByID(int id)
     {
-        Sprite _result = null;
-        _result = Sprites_by_id[id];
-
-        return _result;
+        return Sprites_by_id[id];
     }
 
     void ReNameElements()

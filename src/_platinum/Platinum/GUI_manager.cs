@@ -167,9 +167,6 @@ public partial class GUI_manager : MonoBehaviour
 
     public void GUI_MainMenu(bool value)
     {
-         
-        bool TRUE = true;
-        
          if (!value)
             {
                 if (mainMenu_IsActive)
@@ -179,7 +176,7 @@ public partial class GUI_manager : MonoBehaviour
                 }
 
             }
-            if (value == TRUE)
+            if (value)
                 if (!mainMenu_IsActive)
                 {
                     MainGG();
@@ -192,8 +189,6 @@ public partial class GUI_manager : MonoBehaviour
 
     public void GUI_GameplayMenu(bool value)
     {
-        bool TRUE = true;
-
             if (!value)
             {
                 if (gameplayMainFrame_IsActive)
@@ -209,7 +204,7 @@ public partial class GUI_manager : MonoBehaviour
                 }
                 
             }
-            if (value == TRUE)
+            if (value)
             {
                 if (!gameplayMainFrame_IsActive)
                 {
@@ -227,8 +222,6 @@ public partial class GUI_manager : MonoBehaviour
     }
     public void GUI_BotPanel(bool value)
     {
-        bool TRUE = true;
-            
             if (!value)
             {
                 if (fast_inventory_panel_is_active)
@@ -238,7 +231,7 @@ public partial class GUI_manager : MonoBehaviour
                 }
 
             }
-            if (value == TRUE)
+            if (value)
                 if (!fast_inventory_panel_is_active) {
                     Debug.Log("弹广告：bot建造界面");
                     BotFastInventoryPanel.SetTrigger("Show");
@@ -248,9 +241,6 @@ public partial class GUI_manager : MonoBehaviour
     }
 
     public void GUI_DeadScreen(bool value){
-
-        bool TRUE = true;
-        
         GUI_BotPanel(false);
         
          if (!value)
@@ -263,7 +253,7 @@ public partial class GUI_manager : MonoBehaviour
 
             }
 
-            if (value == TRUE)
+            if (value)
                 if (!deadScreen_IsActive)
                 {
                     DeadGG();
@@ -272,11 +262,8 @@ public partial class GUI_manager : MonoBehaviour
             }
     }
 
-    public void GUI_InventoryMenu(bool value)
+    public void GUI_InventoryMenu(bool is_active)
     {            
-
-        bool is_active = value;
-
         if (InventoryPanel == null)
             { print("Я не могу заставить анимироваться [InventoryPanel] если ты мне её не дал :C"); return; }
 
@@ -312,11 +299,8 @@ public partial class GUI_manager : MonoBehaviour
         BlockRaycast();
     }
 
-    public void GUI_CraftMenu(bool value)
+    public void GUI_CraftMenu(bool is_active)
     {        
-
-        bool is_active = value;
-
         if (CraftingPanel == null)
             { print("Петя, ты Дурак? Я не могу заставить анимироваться [CraftingPanel] если ты мне её не дал :C"); return; }
 
@@ -438,9 +422,6 @@ public partial class GUI_manager : MonoBehaviour
 
     public void GUI_SettingsPanel(bool value)
     {
-        bool TRUE = true;
-       
-
             if (!value)
             {
                 if (settingPanel_IsActive)
@@ -450,7 +431,7 @@ public partial class GUI_manager : MonoBehaviour
                 }
 
             }
-            if (value == TRUE)
+            if (value)
                 if (!settingPanel_IsActive)
                 {
                     SettingGG();
@@ -461,8 +442,6 @@ public partial class GUI_manager : MonoBehaviour
     }
     public void GUI_NewGameAcceptPanel(bool value)
     {
-        bool TRUE = true;
-  
             if (!value)
             {
                 if (newGameAcceptPanel_IsActive)
@@ -472,7 +451,7 @@ public partial class GUI_manager : MonoBehaviour
                 }
 
             }
-            if (value == TRUE)
+            if (value)
                 if (!newGameAcceptPanel_IsActive)
                 {
                     NewGameAcceptGG();

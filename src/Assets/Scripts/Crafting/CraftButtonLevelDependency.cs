@@ -27,8 +27,7 @@ public class CraftButtonLevelDependency : MonoBehaviour
 
     void OnEnable()
     {
-        GameObject objWithTag = GameObject.FindGameObjectWithTag("Player");
-        CharacterStats = objWithTag.GetComponent<CharacterStats>();
+        CharacterStats = GameObject.FindGameObjectWithTag("Player").GetComponent<CharacterStats>();
 
         Sync();
     }

@@ -354,8 +354,7 @@ public partial class ShopController : MonoBehaviour
             }
             else
             {
-                int temp = 35;
-            if (PlayerInventory.AddItem(temp, 10))
+            if (PlayerInventory.AddItem(35, 10))
             {
                 money -= price;
                 Debug.Log("购买成功！！！");
@@ -377,9 +376,8 @@ public partial class ShopController : MonoBehaviour
             }
             else
             {
-                int temp = 16;
 
-            if (PlayerInventory.AddItem(temp, 10))
+            if (PlayerInventory.AddItem(16, 10))
             {
                 money -= price;
                 Debug.Log("购买成功！！！");
@@ -401,18 +399,14 @@ public partial class ShopController : MonoBehaviour
             }
             else
             {
-                 int temp = 1;
-                int temp1 = 3;
-                int temp2 = 10;
-                int temp3 = 6;
 
                 bool hasSpace =
-                    PlayerInventory.AddItem(temp, 20);
+                    PlayerInventory.AddItem(1, 20);
 
                 if (hasSpace)
                 {
                     money -= price;
-                    if (PlayerInventory.AddItem(temp1, 5) && PlayerInventory.AddItem(temp2, 20) && PlayerInventory.AddItem(temp3, 5))
+                    if (PlayerInventory.AddItem(3, 5) && PlayerInventory.AddItem(10, 20) && PlayerInventory.AddItem(6, 5))
                     {
                         Debug.Log("购买成功！！！");
                     }
@@ -438,17 +432,14 @@ public partial class ShopController : MonoBehaviour
             else
             {
                
-                int temp = 19;
-                int temp1 = 13;
-                int temp2 = 12;
 
                 bool hasSpace =
-                    PlayerInventory.AddItem(temp, 1);
+                    PlayerInventory.AddItem(19, 1);
 
                     if (hasSpace)
                 {
                     money -= price;
-                    if (PlayerInventory.AddItem(temp1, 1) && PlayerInventory.AddItem(temp2, 1))
+                    if (PlayerInventory.AddItem(13, 1) && PlayerInventory.AddItem(12, 1))
                     {
                         Debug.Log("购买成功！！！");
                     }
@@ -474,8 +465,7 @@ public partial class ShopController : MonoBehaviour
             else
             {
                
-                int temp = 1;
-            if (PlayerInventory.AddItem(temp, 50))
+            if (PlayerInventory.AddItem(1, 50))
             {
                 money -= price;
                 Debug.Log("购买成功！！！");
@@ -497,9 +487,8 @@ public partial class ShopController : MonoBehaviour
             }
             else
             {
-                int temp = 4;
 
-                if (PlayerInventory.AddItem(temp, 100))
+                if (PlayerInventory.AddItem(4, 100))
                 {
                     money -= price;
                     Debug.Log("购买成功！！！");
@@ -521,9 +510,8 @@ public partial class ShopController : MonoBehaviour
             }
             else
             {
-                int temp = 2;
 
-                if (PlayerInventory.AddItem(temp, 50))
+                if (PlayerInventory.AddItem(2, 50))
                 {
                     money -= price;
                     Debug.Log("购买成功！！！");
