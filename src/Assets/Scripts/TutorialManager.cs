@@ -578,16 +578,16 @@ public partial class TutorialManager : MonoBehaviour
     IEnumerator Tutor_5_Cor()
     {
         int planksCnt;
-        int ropeCnt;
+        int seaweedCnt;
 
         activeRoutine = 5;
 
         while (true)
         {
             planksCnt = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-            ropeCnt = slots.Where(slot => slot.propID[0] == 4).Sum(slot => slot.quantity[0]);
+            seaweedCnt = slots.Where(slot => slot.propID[0] == 4).Sum(slot => slot.quantity[0]);
 
-            if (planksCnt >= 10 && ropeCnt >= 10 && hookScript.inHand)
+            if (planksCnt >= 10 && seaweedCnt >= 10 && hookScript.inHand)
             {
                 break;
             }
@@ -600,9 +600,9 @@ public partial class TutorialManager : MonoBehaviour
         step = 6;
         ES2.Save(step, "TutorStage");
 
-        int ropeCnt2;
-        ropeCnt2 = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]); ;
-        if (ropeCnt2 < 5) pageAnims[7].SetTrigger("Show");
+        int ropeCnt;
+        ropeCnt = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]); ;
+        if (ropeCnt < 5) pageAnims[7].SetTrigger("Show");
         else pageAnims[8].SetTrigger("Show");
     }
 
@@ -624,15 +624,15 @@ public partial class TutorialManager : MonoBehaviour
 
     IEnumerator Tutor_6_Cor()
     {
-        int ropeCnt2;
+        int ropeCnt;
 
         activeRoutine = 6;
 
         while (true)
         {
-            ropeCnt2 = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
+            ropeCnt = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
 
-            if (ropeCnt2 >= 5)
+            if (ropeCnt >= 5)
             {
                 break;
             }
@@ -1192,13 +1192,13 @@ public partial class TutorialManager : MonoBehaviour
 
     IEnumerator Tutor_18_Cor()
     {
-        int clothQty;
+        int rodQty;
         activeRoutine = 18;
 
         while (true)
         {
-            clothQty = slots.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
-            if (clothQty > 0)
+            rodQty = slots.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
+            if (rodQty > 0)
             {
                 break;
             }
@@ -1233,14 +1233,14 @@ public partial class TutorialManager : MonoBehaviour
 
     IEnumerator Tutor_19_Cor()
     {
-        int clothQty;
+        int rodQty;
         activeRoutine = 19;
 
         while (true)
         {
-            clothQty = hotbar.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
+            rodQty = hotbar.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
 
-            if (clothQty > 0)
+            if (rodQty > 0)
             {
                 break;
             }

@@ -1566,17 +1566,17 @@ namespace PROJECT.Scripts
                     if (!activeSlot.actionButtons[0].activeSelf)
                         activeSlot.actionButtons[0].SetActive(true);
 
-                    Pickable pick = objectHit.GetComponent<Pickable>();
+                    Pickable pickable = objectHit.GetComponent<Pickable>();
 
                     if (this.pick)
                     {
-                        for (int n = 0; n < pick.propID.Length; n++)
+                        for (int n = 0; n < pickable.propID.Length; n++)
                         {
-                            haveFreeSlot = pick.quantity[n] == 0; //Nothing of this kind to place
+                            haveFreeSlot = pickable.quantity[n] == 0; //Nothing of this kind to place
                             foreach (var slot in inventory.inventory)
                             {
-                                if (slot.propID[0] == pick.propID[n])
-                                    if ((slot.quantity[0] + pick.quantity[n]) <= slot.maxStack[0])
+                                if (slot.propID[0] == pickable.propID[n])
+                                    if ((slot.quantity[0] + pickable.quantity[n]) <= slot.maxStack[0])
                                     //Если есть место хоть в одном слоте (или)
                                     {
                                         haveFreeSlot = true;
@@ -1594,14 +1594,14 @@ namespace PROJECT.Scripts
                             {
                                 Debug.Log("INVENTORY FULL!");
                                 objectHit.tag = "Pickable"; //What is left stays to be picked
-                                pick.taking = false;
+                                pickable.taking = false;
                                 this.pick = false;
                                 return;
                             }
 
                             objectHit.tag = "Untagged"; //Untagged, чтобы пикабл был вижен
 
-                            if (pick.quantity[n] != 0) //If there are picking item
+                            if (pickable.quantity[n] != 0) //If there are picking item
                                 foreach (var slot in inventory.inventory)
                                 {
                                     if (i < inventory.inventory.Length)
@@ -1609,13 +1609,13 @@ namespace PROJECT.Scripts
                                         if (inventory.inventory[i].propID[0] == 0)
                                         //empty slot
                                         {
-                                            AddItem(i, pick.quantity[n], n);
+                                            AddItem(i, pickable.quantity[n], n);
                                             if (hook.parent == objectHit)
                                                 hook.parent = null;
 
                                             fpsc.enabled = false;
                                             arms.SetBool("Take", true);
-                                            pick.taking = true;
+                                            pickable.taking = true;
 
                                             this.pick = false;
                                             i = 0;
@@ -1623,14 +1623,14 @@ namespace PROJECT.Scripts
                                         }
 
                                         //Если слот не пустой и содержит стак той вещи, что мы подбираем и она не полная
-                                        if (inventory.inventory[i].propID[0] == pick.propID[n] && inventory.inventory[i].quantity[0] <
+                                        if (inventory.inventory[i].propID[0] == pickable.propID[n] && inventory.inventory[i].quantity[0] <
                                             inventory.inventory[i].maxStack[0])
                                         {
                                             //Если предмет переполняет стак
 
-                                            if (pick.quantity[n] > (inventory.inventory[i].maxStack[0] - inventory.inventory[i].quantity[0]))
+                                            if (pickable.quantity[n] > (inventory.inventory[i].maxStack[0] - inventory.inventory[i].quantity[0]))
                                             {
-                                                int newQuantity = pick.quantity[n] - (inventory.inventory[i].maxStack[0] - //Новое количество предмета
+                                                int newQuantity = pickable.quantity[n] - (inventory.inventory[i].maxStack[0] - //Новое количество предмета
                                                                                       inventory.inventory[i].quantity[0]); //Заполняем стак до максимума и возвращаем остатки
 
                                                 inventory.inventory[i].quantity[0] = inventory.inventory[i].maxStack[0]; //Добавляем в стак максимум, сколько помещается
@@ -1642,21 +1642,21 @@ namespace PROJECT.Scripts
 
                                                 fpsc.enabled = false;
                                                 arms.SetBool("Take", true);
-                                                pick.taking = true;
+                                                pickable.taking = true;
 
                                                 this.pick = false;
                                                 i = 0;
                                                 break;
                                             }
 
-                                            AddItem(i, pick.quantity[n], n); //Иначе - просто добавляем то, что осталось
+                                            AddItem(i, pickable.quantity[n], n); //Иначе - просто добавляем то, что осталось
 
                                             if (hook.parent == objectHit)
                                                 hook.parent = null;
 
                                             fpsc.enabled = false;
                                             arms.SetBool("Take", true);
-                                            pick.taking = true;
+                                            pickable.taking = true;
 
                                             this.pick = false;
                                             i = 0;
@@ -1672,7 +1672,7 @@ namespace PROJECT.Scripts
                                     }
                                     i++;
                                 }
-                            pick.quantity[n] = 0; //Taken
+                            pickable.quantity[n] = 0; //Taken
                         }
                         slManager.SaveSlots();
                     }
@@ -1744,7 +1744,7 @@ namespace PROJECT.Scripts
 
         public void AddAfterFullStack(int newQuantity, int n)
         {
-            Pickable pick = objectHit.GetComponent<Pickable>();
+            Pickable pickable = objectHit.GetComponent<Pickable>();
             //в стаке, в который пытались добавить, не было места. берем следующий
             foreach (var slot in inventory.inventory)
             {
@@ -1757,13 +1757,13 @@ namespace PROJECT.Scripts
                         if (hook.parent == objectHit) hook.parent = null;
                         fpsc.enabled = false;
                         arms.SetBool("Take", true);
-                        pick.taking = true;
+                        pickable.taking = true;
                         this.pick = false;
                         i = 0;
                         break;
                     }
 
-                    if (inventory.inventory[i].propID[0] == pick.propID[n] && inventory.inventory[i].quantity[0] <
+                    if (inventory.inventory[i].propID[0] == pickable.propID[n] && inventory.inventory[i].quantity[0] <
                         inventory.inventory[i].maxStack[0])
                     //Если слот не пустой и содержит стак той вещи, что мы подбираем и он не полный
                     {
@@ -1780,7 +1780,7 @@ namespace PROJECT.Scripts
                             if (hook.parent == objectHit) hook.parent = null;
                             fpsc.enabled = false;
                             arms.SetBool("Take", true);
-                            pick.taking = true;
+                            pickable.taking = true;
                             this.pick = false;
                             i = 0;
                             break;
@@ -1793,7 +1793,7 @@ namespace PROJECT.Scripts
                                 hook.parent = null;
                             fpsc.enabled = false;
                             arms.SetBool("Take", true);
-                            pick.taking = true;
+                            pickable.taking = true;
                             this.pick = false;
                             i = 0;
                             break;
