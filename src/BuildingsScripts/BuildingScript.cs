@@ -148,12 +148,12 @@ public class BuildingScript : MonoBehaviour
     public Pickable FindLowest(int idx)
     {
         Pickable pickable = null;
-        int temp = 999;
+        int lowest = 999;
         foreach (var i in slots)
         {
-            if (i.propID[0] == neededIds[idx] && i.quantity[0] < temp)
+            if (i.propID[0] == neededIds[idx] && i.quantity[0] < lowest)
             {
-                temp = i.quantity[0];
+                lowest = i.quantity[0];
                 pickable = i;
             }
         }

@@ -14,9 +14,9 @@ public class BuildMenuToggleEnabler : MonoBehaviour
     public void Remember()
     {
         int i = 0;
-        foreach (var iti in toggles)
+        foreach (var toggle in toggles)
         {
-            if (iti.isOn) activToggleId = i;
+            if (toggle.isOn) activToggleId = i;
             i++;
         }
     }

@@ -19,7 +19,7 @@ public partial class Cork : MonoBehaviour
     public FishCatchZone catchZoneScript;
     private float xMove;
     private float yMove;
-    private float yMovePrev;
+    private float yMoveTarget;
     public FishingRod fishRodScript;
     public float ropeLength;
     public bool rodRotator;
@@ -168,16 +168,16 @@ public partial class Cork : MonoBehaviour
                 splash.SetActive(true);
                 corkUp = false;
                 corkDown = true;
-                yMovePrev = Random.Range(0.1f, -0.15f);
+                yMoveTarget = Random.Range(0.1f, -0.15f);
                 time = Random.Range(2f, 4f);
             }
             if (corkDown)
             {
-                yMove = Mathf.Lerp(yMove, yMovePrev, (Time.deltaTime / time) * 100);
-                if (yMove <= yMovePrev + 0.0001f)
-                    yMove = yMovePrev;
+                yMove = Mathf.Lerp(yMove, yMoveTarget, (Time.deltaTime / time) * 100);
+                if (yMove <= yMoveTarget + 0.0001f)
+                    yMove = yMoveTarget;
             }
-            if (yMove == yMovePrev)
+            if (yMove == yMoveTarget)
             {
                 corkDown = false;
                 corkUp = true;
@@ -214,16 +214,16 @@ public partial class Cork : MonoBehaviour
         {
             corkUp = false;
             corkDown = true;
-            yMovePrev = Random.Range(0.1f, -0.15f);
+            yMoveTarget = Random.Range(0.1f, -0.15f);
             time = Random.Range(3f, 5f);
         }
         if (corkDown)
         {
-            yMove = Mathf.Lerp(yMove, yMovePrev, (Time.deltaTime / time) * 100);
-            if (yMove <= yMovePrev + 0.0001f)
-                yMove = yMovePrev;
+            yMove = Mathf.Lerp(yMove, yMoveTarget, (Time.deltaTime / time) * 100);
+            if (yMove <= yMoveTarget + 0.0001f)
+                yMove = yMoveTarget;
         }
-        if (yMove == yMovePrev)
+        if (yMove == yMoveTarget)
         {
             corkDown = false;
             corkUp = true;

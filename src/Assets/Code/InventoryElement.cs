@@ -62,11 +62,11 @@ public partial class MyId : MonoBehaviour
         my_group = my_toggle.group;
         my_counter_text = my_counter.GetComponent<Text>();
 
-        int d = slot.quantity[0];
-        if (d > 1)
+        int quantity = slot.quantity[0];
+        if (quantity > 1)
         {
             my_counter.SetActive(true);
-            my_counter_text.text = System.Convert.ToString(d);
+            my_counter_text.text = System.Convert.ToString(quantity);
         }
         else
             my_counter.SetActive(false);

@@ -191,7 +191,7 @@ public partial class SaveLoadManager : MonoBehaviour
 		currentActivity.Call("Toast1");
 	}
 
-	void ff(bool callback) {
+	void OnRewardedAdResult(bool callback) {
             UnityEngine.Debug.Log("点击成功1");
             if (callback)
                 {

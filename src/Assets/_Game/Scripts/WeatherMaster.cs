@@ -242,11 +242,11 @@ public partial class WeatherMaster : MonoBehaviour {
 			currentPack = 0;
 			lerpWeight = 0f;
 		}
-		int pack1 = ((currentPack >= 5) ? 0 : currentPack+1);
-		Vector4 lerpedSunColor = Vector4.Lerp (colors [currentPack].sunColor, colors [pack1].sunColor, lerpWeight);
+		int nextPack = ((currentPack >= 5) ? 0 : currentPack+1);
+		Vector4 lerpedSunColor = Vector4.Lerp (colors [currentPack].sunColor, colors [nextPack].sunColor, lerpWeight);
 		Shader.SetGlobalColor ("_SunColor", lerpedSunColor);
-		Color lerpedHighGradientColor = Vector4.Lerp (colors [currentPack].highGradientColor, colors [pack1].highGradientColor, lerpWeight);
-		Color lerpedLowGradientColor = Vector4.Lerp (colors [currentPack].lowGradientColor, colors [pack1].lowGradientColor, lerpWeight);
+		Color lerpedHighGradientColor = Vector4.Lerp (colors [currentPack].highGradientColor, colors [nextPack].highGradientColor, lerpWeight);
+		Color lerpedLowGradientColor = Vector4.Lerp (colors [currentPack].lowGradientColor, colors [nextPack].lowGradientColor, lerpWeight);
 		Color gray = lerpedHighGradientColor;
 		Vector3 hsv;
 		Color.RGBToHSV (gray, out hsv.x, out hsv.y, out hsv.z);

@@ -275,12 +275,12 @@ public class Crafting : MonoBehaviour
     public Pickable FindLowest(int idx)
     {
         Pickable resultSlot = null;
-        int q3lowest = 99999;
+        int lowest = 99999;
 
         foreach (Pickable slot in slots)
-            if (slot.propID[0] == neededIds[idx] && slot.quantity[0] < q3lowest)
+            if (slot.propID[0] == neededIds[idx] && slot.quantity[0] < lowest)
             {
-                q3lowest = slot.quantity[0];
+                lowest = slot.quantity[0];
                 resultSlot = slot;
             }
 

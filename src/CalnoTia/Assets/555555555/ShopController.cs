@@ -293,14 +293,14 @@ public partial class ShopController : MonoBehaviour
     {
         Debug.Log(productId);
         int price = 0;
-        int a = 1;
-        string[] ints ={ "1", "2","4","10","16","18" };
+        int index = 1;
+        string[] itemIds ={ "1", "2","4","10","16","18" };
 
         if (productId == "random_pack")
         {
             price = 125;
-            a =  UnityEngine.Random.Range(0, 6);
-            Debug.Log("随机数"+a);
+            index =  UnityEngine.Random.Range(0, 6);
+            Debug.Log("随机数"+index);
             if (money < price)
             {
                 Debug.Log("随机珍珠不足！！！");
@@ -310,7 +310,7 @@ public partial class ShopController : MonoBehaviour
             {
              
 
-            if (PlayerInventory.AddItem(int.Parse(ints[a]), 50))
+            if (PlayerInventory.AddItem(int.Parse(itemIds[index]), 50))
             {
                 money -= price;
                 Debug.Log("随机购买成功！！！");
@@ -332,8 +332,8 @@ public partial class ShopController : MonoBehaviour
         if (money < productPrice) return;
 
         FMODUnity.RuntimeManager.PlayOneShot(FMODEvent_buy);
-        int pay= UnityEngine.Random.Range(1, product.definition.payouts.Count());
-        var payout = product.definition.payouts.ToArray()[pay];
+        int payoutIndex= UnityEngine.Random.Range(1, product.definition.payouts.Count());
+        var payout = product.definition.payouts.ToArray()[payoutIndex];
 
         bool hasSpace = PlayerInventory.AddItem(Convert.ToInt32(payout.subtype), (int)payout.quantity);
 
